@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// A Text subclass with no added behaviour.
+/// </summary>
+public class TextExtended : Text
+{}

@@ -1,0 +1,25 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class UIDialogInput : UIDialogPart {
+
+	[SerializeField]
+	InputField inputField;
+	[SerializeField]
+	Text backgroundText;
+
+	public string InputData {
+		get {
+			return inputField.text;
+		}
+	}
+
+	/// <summary>
+	/// Listeners added to the field while shown are removed, so a reused input carries none into
+	/// the next dialog.
+	/// </summary>
+	public override void OnDisable( ) {
+		base.OnDisable( );
+		inputField.onValueChanged.RemoveAllListeners( );
+	}
+}
