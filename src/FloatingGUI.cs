@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Easing;
+using static Easing;
 
 using Mimenia.SDK.Entities;
 

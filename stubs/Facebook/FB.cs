@@ -1,0 +1,91 @@
+// Stand-in for the Facebook SDK (Facebook.Unity): a sign-in that is never logged in unless a test logs it in; callbacks answer at once.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void FacebookDelegate<T>(T _result) where T : IResult;
+
+    public delegate void InitDelegate();
+
+    public delegate void HideUnityDelegate(bool _isUnityShown);
+
+    public enum HttpMethod
+    {
+        GET,
+        POST,
+        DELETE,
+    }
+
+    public static class FB
+    {
+        public const string NotLoggedInError = "not logged in: the Facebook stand-in has no account";
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsLoggedIn
+        {
+            get { return AccessToken.CurrentAccessToken != null; }
+        }
+
+        public static void Init(InitDelegate _onInitComplete = null, HideUnityDelegate _onHideUnity = null, string _authResponse = null)
+        {
+            IsInitialized = true;
+            if (_onInitComplete != null)
+            {
+                _onInitComplete();
+            }
+        }
+
+        /// <summary>
+        /// Succeeds only when a test has logged in with LogInForTest; otherwise answers the error
+        /// NotLoggedInError.
+        /// </summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> _permissions = null, FacebookDelegate<ILoginResult> _callback = null)
+        {
+            LogIn(_permissions, _callback);
+        }
+
+        public static void LogInWithPublishPermissions(IEnumerable<string> _permissions = null, FacebookDelegate<ILoginResult> _callback = null)
+        {
+            LogIn(_permissions, _callback);
+        }
+
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        /// <summary>
+        /// There is no Graph server: a logged-out call answers NotLoggedInError, a logged-in one an
+        /// error saying the server is absent.
+        /// </summary>
+        public static void API(string _query, HttpMethod _method, FacebookDelegate<IGraphResult> _callback = null, IDictionary<string, string> _formData = null)
+        {
+            Debug.Log("FB.API " + _method + " " + _query);
+            string error = IsLoggedIn ? "no Graph server in the Facebook stand-in" : NotLoggedInError;
+            if (_callback != null)
+            {
+                _callback(new GraphResult(error));
+            }
+        }
+
+        /// <summary>
+        /// For tests only: logs the stand-in in as this user, as if the player had signed in.
+        /// </summary>
+        public static void LogInForTest(string _userId, IEnumerable<string> _permissions = null)
+        {
+            AccessToken.CurrentAccessToken = new AccessToken("test-token-" + _userId, _userId, DateTime.UtcNow.AddDays(60), _permissions ?? new string[0]);
+        }
+
+        static void LogIn(IEnumerable<string> _permissions, FacebookDelegate<ILoginResult> _callback)
+        {
+            Debug.Log("FB login asked" + (IsLoggedIn ? "" : ": " + NotLoggedInError));
+            if (_callback != null)
+            {
+                _callback(new LoginResult(AccessToken.CurrentAccessToken, IsLoggedIn ? null : NotLoggedInError));
+            }
+        }
+    }
+}

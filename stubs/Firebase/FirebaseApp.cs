@@ -1,0 +1,57 @@
+// Stand-in for Firebase's FirebaseApp: the dependency check answers Available and the default app is a plain object.
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+    public enum DependencyStatus
+    {
+        Available,
+        UnavailableOther,
+    }
+
+    public sealed class FirebaseApp
+    {
+        public const string DefaultName = "__FIRAPP_DEFAULT";
+
+        static FirebaseApp defaultInstance;
+        static readonly object sync = new object();
+
+        FirebaseApp(string _name)
+        {
+            Name = _name;
+        }
+
+        public string Name { get; private set; }
+
+        /// <summary>
+        /// The default app, created on first use.
+        /// </summary>
+        public static FirebaseApp DefaultInstance
+        {
+            get
+            {
+                lock (sync)
+                {
+                    if (defaultInstance == null)
+                    {
+                        defaultInstance = new FirebaseApp(DefaultName);
+                    }
+                    return defaultInstance;
+                }
+            }
+        }
+
+        public static FirebaseApp Create()
+        {
+            return DefaultInstance;
+        }
+
+        /// <summary>
+        /// Already completed with Available: nothing is missing on this machine.
+        /// </summary>
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+        {
+            return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}

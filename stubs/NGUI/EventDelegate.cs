@@ -1,0 +1,123 @@
+// Stand-in for NGUI's EventDelegate: a callback kept in a list and run when a tween finishes.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    /// <summary>
+    /// A one-shot delegate is removed from its list after it runs once.
+    /// </summary>
+    public bool oneShot;
+
+    Callback callback;
+
+    public EventDelegate(Callback _call)
+    {
+        callback = _call;
+    }
+
+    public bool isValid
+    {
+        get { return callback != null; }
+    }
+
+    public bool Execute()
+    {
+        if (callback == null)
+        {
+            return false;
+        }
+        callback();
+        return true;
+    }
+
+    /// <summary>
+    /// Runs every delegate of the list in order; an exception is logged and the rest still run.
+    /// </summary>
+    public static void Execute(List<EventDelegate> _list)
+    {
+        if (_list == null)
+        {
+            return;
+        }
+        for (int i = 0; i < _list.Count;)
+        {
+            EventDelegate del = _list[i];
+            if (del != null)
+            {
+                try
+                {
+                    del.Execute();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                }
+                // The callback may have changed the list.
+                if (i >= _list.Count)
+                {
+                    break;
+                }
+                if (_list[i] != del)
+                {
+                    continue;
+                }
+                if (del.oneShot)
+                {
+                    _list.RemoveAt(i);
+                    continue;
+                }
+            }
+            i++;
+        }
+    }
+
+    /// <summary>
+    /// Replaces the list's content with this one callback.
+    /// </summary>
+    public static EventDelegate Set(List<EventDelegate> _list, Callback _callback)
+    {
+        if (_list == null)
+        {
+            return null;
+        }
+        var del = new EventDelegate(_callback);
+        _list.Clear();
+        _list.Add(del);
+        return del;
+    }
+
+    /// <summary>
+    /// Adds the callback unless the list already holds it.
+    /// </summary>
+    public static EventDelegate Add(List<EventDelegate> _list, Callback _callback, bool _oneShot = false)
+    {
+        if (_list == null)
+        {
+            return null;
+        }
+        foreach (var existing in _list)
+        {
+            if (existing != null && existing.callback == _callback)
+            {
+                return existing;
+            }
+        }
+        var del = new EventDelegate(_callback);
+        del.oneShot = _oneShot;
+        _list.Add(del);
+        return del;
+    }
+
+    public static bool Remove(List<EventDelegate> _list, Callback _callback)
+    {
+        if (_list == null)
+        {
+            return false;
+        }
+        return _list.RemoveAll(d => d != null && d.callback == _callback) > 0;
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine.EventSystems.BaseRaycaster: raycasters register themselves while enabled so EventSystem.RaycastAll can ask them.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class BaseRaycaster : UIBehaviour
+    {
+        private static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
+
+        /// <summary>The raycasters that are enabled on active objects, in the order they were enabled.</summary>
+        internal static List<BaseRaycaster> GetRaycasters()
+        {
+            s_Raycasters.RemoveAll(r => r == null);
+            return s_Raycasters;
+        }
+
+        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+
+        public abstract Camera eventCamera { get; }
+
+        public virtual int sortOrderPriority
+        {
+            get { return int.MinValue; }
+        }
+
+        public virtual int renderOrderPriority
+        {
+            get { return int.MinValue; }
+        }
+
+        /// <summary>The topmost raycaster above this one in the hierarchy.</summary>
+        public BaseRaycaster rootRaycaster
+        {
+            get
+            {
+                BaseRaycaster[] raycasters = GetComponentsInParent<BaseRaycaster>();
+                return raycasters.Length > 0 ? raycasters[raycasters.Length - 1] : null;
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!s_Raycasters.Contains(this))
+            {
+                s_Raycasters.Add(this);
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            s_Raycasters.Remove(this);
+            base.OnDisable();
+        }
+
+        public override string ToString()
+        {
+            return "Name: " + gameObject + "\neventCamera: " + eventCamera + "\nsortOrderPriority: " + sortOrderPriority
+                + "\nrenderOrderPriority: " + renderOrderPriority;
+        }
+    }
+}

@@ -1,0 +1,172 @@
+// Stand-in for UnityEngine.Networking's UnityWebRequest and download handlers: the host has no network, so every request fails at once with a connection error and no data.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler : IDisposable
+    {
+        internal byte[] m_Data;
+
+        /// <summary>The bytes received (null: nothing was received).</summary>
+        public byte[] data
+        {
+            get { return m_Data; }
+        }
+
+        public string text
+        {
+            get { return m_Data == null ? null : Encoding.UTF8.GetString(m_Data); }
+        }
+
+        public bool isDone { get; internal set; }
+
+        public string error { get; internal set; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+        public static string GetContent(UnityWebRequest www)
+        {
+            return www.downloadHandler != null ? www.downloadHandler.text : null;
+        }
+    }
+
+    public class UploadHandler : IDisposable
+    {
+        public byte[] data { get; protected set; }
+
+        public string contentType { get; set; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data)
+        {
+            this.data = data;
+        }
+    }
+
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbPOST = "POST";
+
+        private readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
+        private bool m_Sent;
+
+        public UnityWebRequest() : this(null, kHttpVerbGET, null, null)
+        {
+        }
+
+        public UnityWebRequest(string url) : this(url, kHttpVerbGET, null, null)
+        {
+        }
+
+        public UnityWebRequest(string url, string method) : this(url, method, null, null)
+        {
+        }
+
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        {
+            this.url = url;
+            this.method = method;
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+            result = Result.InProgress;
+            timeout = 0;
+        }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+        }
+
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            UploadHandlerRaw upload = new UploadHandlerRaw(string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(postData)) { contentType = "application/x-www-form-urlencoded" };
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
+        }
+
+        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (KeyValuePair<string, string> f in formFields)
+            {
+                if (sb.Length > 0) sb.Append('&');
+                sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value ?? ""));
+            }
+            return Post(uri, sb.ToString());
+        }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public UploadHandler uploadHandler { get; set; }
+        public int timeout { get; set; }
+        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+
+        public Result result { get; private set; }
+        public string error { get; private set; }
+        public long responseCode { get; private set; }
+        public bool isDone { get; private set; }
+
+        public bool isNetworkError
+        {
+            get { return result == Result.ConnectionError; }
+        }
+
+        public bool isHttpError
+        {
+            get { return result == Result.ProtocolError; }
+        }
+
+        public void SetRequestHeader(string name, string value)
+        {
+            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot set a Request Header with a null or empty name");
+            m_Headers[name] = value;
+        }
+
+        /// <summary>Fails at once: there is no network.</summary>
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (m_Sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin sending the request again");
+            m_Sent = true;
+            result = Result.ConnectionError;
+            error = "Cannot resolve destination host";
+            responseCode = 0;
+            isDone = true;
+            if (downloadHandler != null)
+            {
+                downloadHandler.isDone = true;
+                downloadHandler.error = error;
+            }
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation { webRequest = this };
+            op.Complete();
+            return op;
+        }
+
+        public void Dispose()
+        {
+            if (disposeDownloadHandlerOnDispose) downloadHandler?.Dispose();
+            if (disposeUploadHandlerOnDispose) uploadHandler?.Dispose();
+        }
+    }
+}

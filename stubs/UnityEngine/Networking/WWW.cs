@@ -1,0 +1,64 @@
+// Stand-in for UnityEngine.WWW (the old web request): the host has no network, so a request is done at once with a connection error and no data.
+using System;
+using UnityEngine.Networking;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private readonly UnityWebRequest m_Request;
+
+        public WWW(string url)
+        {
+            m_Request = UnityWebRequest.Get(url);
+            m_Request.SendWebRequest();
+        }
+
+        public WWW(string url, byte[] postData)
+        {
+            m_Request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(postData));
+            m_Request.SendWebRequest();
+        }
+
+        public string url
+        {
+            get { return m_Request.url; }
+        }
+
+        public bool isDone
+        {
+            get { return m_Request.isDone; }
+        }
+
+        public float progress
+        {
+            get { return m_Request.isDone ? 1f : 0f; }
+        }
+
+        /// <summary>Null on success; the reason of the failure otherwise.</summary>
+        public string error
+        {
+            get { return m_Request.error; }
+        }
+
+        public string text
+        {
+            get { return m_Request.downloadHandler.text ?? ""; }
+        }
+
+        public byte[] bytes
+        {
+            get { return m_Request.downloadHandler.data ?? new byte[0]; }
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !m_Request.isDone; }
+        }
+
+        public void Dispose()
+        {
+            m_Request.Dispose();
+        }
+    }
+}

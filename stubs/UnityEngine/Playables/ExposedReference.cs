@@ -1,0 +1,82 @@
+// Stand-in for UnityEngine's PropertyName, IExposedPropertyTable and ExposedReference<T>: a reference from an asset to a scene object, resolved by name through a table (a PlayableDirector).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct PropertyName : IEquatable<PropertyName>
+    {
+        [SerializeField] private string m_Name;
+
+        public PropertyName(string name)
+        {
+            m_Name = name;
+        }
+
+        public static bool IsNullOrEmpty(PropertyName prop)
+        {
+            return string.IsNullOrEmpty(prop.m_Name);
+        }
+
+        public bool Equals(PropertyName other)
+        {
+            return (m_Name ?? "") == (other.m_Name ?? "");
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is PropertyName p && Equals(p);
+        }
+
+        public override int GetHashCode()
+        {
+            return (m_Name ?? "").GetHashCode();
+        }
+
+        public static bool operator ==(PropertyName lhs, PropertyName rhs)
+        {
+            return lhs.Equals(rhs);
+        }
+
+        public static bool operator !=(PropertyName lhs, PropertyName rhs)
+        {
+            return !lhs.Equals(rhs);
+        }
+
+        public static implicit operator PropertyName(string name)
+        {
+            return new PropertyName(name);
+        }
+
+        public override string ToString()
+        {
+            return m_Name ?? "";
+        }
+    }
+
+    public interface IExposedPropertyTable
+    {
+        void SetReferenceValue(PropertyName id, Object value);
+        Object GetReferenceValue(PropertyName id, out bool idValid);
+        void ClearReferenceValue(PropertyName id);
+    }
+
+    [Serializable]
+    public struct ExposedReference<T> where T : Object
+    {
+        public PropertyName exposedName;
+        public Object defaultValue;
+
+        /// <summary>The table's object under exposedName when it has one, else defaultValue.</summary>
+        public T Resolve(IExposedPropertyTable resolver)
+        {
+            if (resolver != null)
+            {
+                bool valid;
+                Object value = resolver.GetReferenceValue(exposedName, out valid);
+                if (valid) return value as T;
+            }
+            return defaultValue as T;
+        }
+    }
+}

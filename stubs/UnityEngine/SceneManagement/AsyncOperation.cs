@@ -1,0 +1,89 @@
+// Stand-in for UnityEngine.AsyncOperation: an operation that finishes in a later frame (a coroutine can yield it); progress, allowSceneActivation and the completed event work as in Unity.
+using System;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        private bool m_Done;
+        private float m_Progress;
+        private bool m_AllowActivation = true;
+        private Action<AsyncOperation> m_Completed;
+        // Moves the operation on when it is asked about (set by whoever started it).
+        internal Action<AsyncOperation> m_Poll;
+
+        public AsyncOperation()
+        {
+        }
+
+        internal AsyncOperation(Action<AsyncOperation> poll)
+        {
+            m_Poll = poll;
+        }
+
+        private void Poll()
+        {
+            if (!m_Done) m_Poll?.Invoke(this);
+        }
+
+        public bool isDone
+        {
+            get
+            {
+                Poll();
+                return m_Done;
+            }
+        }
+
+        /// <summary>0 to 1; a scene load waiting for allowSceneActivation stops at 0.9.</summary>
+        public float progress
+        {
+            get
+            {
+                Poll();
+                return m_Progress;
+            }
+        }
+
+        public int priority { get; set; }
+
+        public bool allowSceneActivation
+        {
+            get { return m_AllowActivation; }
+            set
+            {
+                m_AllowActivation = value;
+                Poll();
+            }
+        }
+
+        /// <summary>Raised once when the operation finishes; a handler added afterwards is called at once.</summary>
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (m_Done) value?.Invoke(this);
+                else m_Completed += value;
+            }
+            remove
+            {
+                m_Completed -= value;
+            }
+        }
+
+        internal void SetProgress(float value)
+        {
+            m_Progress = value;
+        }
+
+        internal void Complete()
+        {
+            if (m_Done) return;
+            m_Done = true;
+            m_Progress = 1f;
+            Action<AsyncOperation> handlers = m_Completed;
+            m_Completed = null;
+            handlers?.Invoke(this);
+        }
+    }
+}

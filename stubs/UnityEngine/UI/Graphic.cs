@@ -1,0 +1,428 @@
+// Stand-in for UnityEngine.UI.Graphic and MaskableGraphic: colour, material and dirty flags; a rebuild fills a VertexHelper with the real mesh, runs the mesh effects and hands it to the CanvasRenderer. Nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [DisallowMultipleComponent]
+    [RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(CanvasRenderer))]
+    [ExecuteInEditMode]
+    public abstract class Graphic : UIBehaviour, ICanvasElement
+    {
+        private static readonly VertexHelper s_VertexHelper = new VertexHelper();
+        private static Material s_DefaultUI;
+
+        [SerializeField]
+        protected Material m_Material;
+
+        [SerializeField]
+        private Color m_Color = Color.white;
+
+        [SerializeField]
+        private bool m_RaycastTarget = true;
+
+        [System.NonSerialized]
+        private RectTransform m_RectTransform;
+
+        [System.NonSerialized]
+        private CanvasRenderer m_CanvasRenderer;
+
+        [System.NonSerialized]
+        private bool m_VertsDirty;
+
+        [System.NonSerialized]
+        private bool m_MaterialDirty;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set
+            {
+                if (m_Color == value)
+                {
+                    return;
+                }
+                m_Color = value;
+                SetVerticesDirty();
+            }
+        }
+
+        public virtual bool raycastTarget
+        {
+            get { return m_RaycastTarget; }
+            set { m_RaycastTarget = value; }
+        }
+
+        /// <summary>Depth among the drawn graphics; nothing is drawn, so always -1.</summary>
+        public int depth
+        {
+            get { return -1; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get
+            {
+                if (m_RectTransform == null)
+                {
+                    m_RectTransform = GetComponent<RectTransform>();
+                }
+                return m_RectTransform;
+            }
+        }
+
+        /// <summary>The nearest enabled Canvas at or above this object.</summary>
+        public Canvas canvas
+        {
+            get
+            {
+                foreach (Canvas c in GetComponentsInParent<Canvas>(false))
+                {
+                    if (c.isActiveAndEnabled)
+                    {
+                        return c;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public CanvasRenderer canvasRenderer
+        {
+            get
+            {
+                if (m_CanvasRenderer == null)
+                {
+                    m_CanvasRenderer = GetComponent<CanvasRenderer>();
+                }
+                return m_CanvasRenderer;
+            }
+        }
+
+        /// <summary>The built-in UI material (shader "UI/Default"), shared by every graphic.</summary>
+        public static Material defaultGraphicMaterial
+        {
+            get
+            {
+                if (s_DefaultUI == null)
+                {
+                    s_DefaultUI = new Material(Shader.Find("UI/Default"));
+                    s_DefaultUI.name = "Default UI Material";
+                }
+                return s_DefaultUI;
+            }
+        }
+
+        /// <summary>The material used when none is set.</summary>
+        public virtual Material defaultMaterial
+        {
+            get { return defaultGraphicMaterial; }
+        }
+
+        public virtual Material material
+        {
+            get { return m_Material != null ? m_Material : defaultMaterial; }
+            set
+            {
+                if (m_Material == value)
+                {
+                    return;
+                }
+                m_Material = value;
+                SetMaterialDirty();
+            }
+        }
+
+        /// <summary>The material after every IMaterialModifier on the object had its say.</summary>
+        public virtual Material materialForRendering
+        {
+            get
+            {
+                Material current = material;
+                foreach (IMaterialModifier modifier in GetComponents<IMaterialModifier>())
+                {
+                    if (modifier is Behaviour b && !b.isActiveAndEnabled)
+                    {
+                        continue;
+                    }
+                    current = modifier.GetModifiedMaterial(current);
+                }
+                return current;
+            }
+        }
+
+        public virtual Texture mainTexture
+        {
+            get { return null; }
+        }
+
+        public virtual void SetAllDirty()
+        {
+            SetLayoutDirty();
+            SetVerticesDirty();
+            SetMaterialDirty();
+        }
+
+        public virtual void SetLayoutDirty()
+        {
+            if (!IsActive())
+            {
+                return;
+            }
+            LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
+        }
+
+        public virtual void SetVerticesDirty()
+        {
+            if (!IsActive())
+            {
+                return;
+            }
+            m_VertsDirty = true;
+            CanvasUpdateRegistry.RegisterCanvasElementForGraphicRebuild(this);
+        }
+
+        public virtual void SetMaterialDirty()
+        {
+            if (!IsActive())
+            {
+                return;
+            }
+            m_MaterialDirty = true;
+            CanvasUpdateRegistry.RegisterCanvasElementForGraphicRebuild(this);
+        }
+
+        protected override void OnRectTransformDimensionsChange()
+        {
+            if (gameObject.activeInHierarchy)
+            {
+                if (CanvasUpdateRegistry.IsRebuildingLayout())
+                {
+                    SetVerticesDirty();
+                }
+                else
+                {
+                    SetVerticesDirty();
+                    SetLayoutDirty();
+                }
+            }
+        }
+
+        protected override void OnBeforeTransformParentChanged()
+        {
+            LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
+        }
+
+        protected override void OnTransformParentChanged()
+        {
+            base.OnTransformParentChanged();
+            if (!IsActive())
+            {
+                return;
+            }
+            SetAllDirty();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            SetAllDirty();
+        }
+
+        protected override void OnDisable()
+        {
+            CanvasUpdateRegistry.UnRegisterCanvasElementForRebuild(this);
+            if (canvasRenderer != null)
+            {
+                canvasRenderer.Clear();
+            }
+            LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
+            base.OnDisable();
+        }
+
+        protected override void OnDidApplyAnimationProperties()
+        {
+            SetAllDirty();
+        }
+
+        public virtual void Rebuild(CanvasUpdate update)
+        {
+            if (canvasRenderer == null || canvasRenderer.cull)
+            {
+                return;
+            }
+            if (update == CanvasUpdate.PreRender)
+            {
+                if (m_VertsDirty)
+                {
+                    UpdateGeometry();
+                    m_VertsDirty = false;
+                }
+                if (m_MaterialDirty)
+                {
+                    UpdateMaterial();
+                    m_MaterialDirty = false;
+                }
+            }
+        }
+
+        public virtual void LayoutComplete()
+        {
+        }
+
+        public virtual void GraphicUpdateComplete()
+        {
+        }
+
+        protected virtual void UpdateMaterial()
+        {
+            if (!IsActive() || canvasRenderer == null)
+            {
+                return;
+            }
+            canvasRenderer.SetMaterial(materialForRendering, 0);
+            canvasRenderer.SetTexture(mainTexture);
+        }
+
+        /// <summary>Builds the mesh: OnPopulateMesh, then every enabled mesh modifier on the object.</summary>
+        protected virtual void UpdateGeometry()
+        {
+            DoMeshGeneration();
+        }
+
+        private void DoMeshGeneration()
+        {
+            if (rectTransform != null && rectTransform.rect.width >= 0 && rectTransform.rect.height >= 0)
+            {
+                OnPopulateMesh(s_VertexHelper);
+            }
+            else
+            {
+                s_VertexHelper.Clear();
+            }
+
+            List<Component> components = new List<Component>(GetComponents<Component>());
+            foreach (Component component in components)
+            {
+                IMeshModifier modifier = component as IMeshModifier;
+                if (modifier == null || (component is Behaviour b && !b.isActiveAndEnabled))
+                {
+                    continue;
+                }
+                modifier.ModifyMesh(s_VertexHelper);
+            }
+
+            canvasRenderer.SetMesh(s_VertexHelper);
+            s_VertexHelper.Clear();
+        }
+
+        /// <summary>A quad over the rect in the graphic's colour.</summary>
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            Rect r = GetPixelAdjustedRect();
+            Vector4 v = new Vector4(r.x, r.y, r.x + r.width, r.y + r.height);
+            Color32 color32 = color;
+            vh.Clear();
+            vh.AddVert(new Vector3(v.x, v.y), color32, new Vector2(0f, 0f));
+            vh.AddVert(new Vector3(v.x, v.w), color32, new Vector2(0f, 1f));
+            vh.AddVert(new Vector3(v.z, v.w), color32, new Vector2(1f, 1f));
+            vh.AddVert(new Vector3(v.z, v.y), color32, new Vector2(1f, 0f));
+            vh.AddTriangle(0, 1, 2);
+            vh.AddTriangle(2, 3, 0);
+        }
+
+        public virtual void SetNativeSize()
+        {
+        }
+
+        public Vector2 PixelAdjustPoint(Vector2 point)
+        {
+            return point;
+        }
+
+        public Rect GetPixelAdjustedRect()
+        {
+            return rectTransform.rect;
+        }
+
+        /// <summary>Tints the CanvasRenderer. Nothing is animated: the target colour is applied at once.</summary>
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
+        }
+
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
+        {
+            if (canvasRenderer == null || (!useRGB && !useAlpha))
+            {
+                return;
+            }
+            Color current = canvasRenderer.GetColor();
+            Color result = targetColor;
+            if (!useRGB)
+            {
+                result = new Color(current.r, current.g, current.b, targetColor.a);
+            }
+            else if (!useAlpha)
+            {
+                result = new Color(targetColor.r, targetColor.g, targetColor.b, current.a);
+            }
+            canvasRenderer.SetColor(result);
+        }
+
+        /// <summary>Sets the CanvasRenderer's alpha. Nothing is animated: the target alpha is applied at once.</summary>
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
+        }
+    }
+
+    public interface IMaterialModifier
+    {
+        Material GetModifiedMaterial(Material baseMaterial);
+    }
+
+    /// <summary>A Graphic that a Mask or RectMask2D can clip.</summary>
+    public abstract class MaskableGraphic : Graphic, IMaterialModifier
+    {
+        [SerializeField]
+        private bool m_Maskable = true;
+
+        [System.NonSerialized]
+        protected bool m_ShouldRecalculateStencil = true;
+
+        public bool maskable
+        {
+            get { return m_Maskable; }
+            set
+            {
+                if (value == m_Maskable)
+                {
+                    return;
+                }
+                m_Maskable = value;
+                m_ShouldRecalculateStencil = true;
+                SetMaterialDirty();
+            }
+        }
+
+        public virtual Material GetModifiedMaterial(Material baseMaterial)
+        {
+            return baseMaterial;
+        }
+
+        public virtual void RecalculateMasking()
+        {
+            m_ShouldRecalculateStencil = true;
+            SetMaterialDirty();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            m_ShouldRecalculateStencil = true;
+        }
+    }
+}
+

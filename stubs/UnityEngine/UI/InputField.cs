@@ -1,0 +1,277 @@
+// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component, raises onValueChanged on change and onEndEdit when editing ends. There is no keyboard: callers set the text.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ContentType
+        {
+            Standard,
+            Autocorrected,
+            IntegerNumber,
+            DecimalNumber,
+            Alphanumeric,
+            Name,
+            EmailAddress,
+            Password,
+            Pin,
+            Custom
+        }
+
+        public enum LineType
+        {
+            SingleLine,
+            MultiLineSubmit,
+            MultiLineNewline
+        }
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        [SerializeField]
+        protected Text m_TextComponent;
+
+        [SerializeField]
+        protected Graphic m_Placeholder;
+
+        [SerializeField]
+        private ContentType m_ContentType = ContentType.Standard;
+
+        [SerializeField]
+        private LineType m_LineType = LineType.SingleLine;
+
+        [SerializeField]
+        private int m_CharacterLimit;
+
+        [SerializeField]
+        private bool m_ReadOnly;
+
+        [SerializeField]
+        private char m_AsteriskChar = '*';
+
+        [SerializeField]
+        private SubmitEvent m_OnEndEdit = new SubmitEvent();
+
+        [SerializeField]
+        private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        [SerializeField]
+        protected string m_Text = string.Empty;
+
+        [NonSerialized]
+        private bool m_HasFocus;
+
+        protected InputField()
+        {
+        }
+
+        public string text
+        {
+            get { return m_Text; }
+            set { SetText(value, true); }
+        }
+
+        public void SetTextWithoutNotify(string input)
+        {
+            SetText(input, false);
+        }
+
+        private void SetText(string value, bool sendCallback)
+        {
+            if (m_Text == value)
+            {
+                return;
+            }
+            if (value == null)
+            {
+                value = string.Empty;
+            }
+            if (m_LineType == LineType.SingleLine)
+            {
+                value = value.Replace("\n", string.Empty).Replace("\t", string.Empty);
+            }
+            m_Text = m_CharacterLimit > 0 && value.Length > m_CharacterLimit ? value.Substring(0, m_CharacterLimit) : value;
+            UpdateLabel();
+            if (sendCallback)
+            {
+                m_OnValueChanged.Invoke(m_Text);
+            }
+        }
+
+        public Text textComponent
+        {
+            get { return m_TextComponent; }
+            set
+            {
+                m_TextComponent = value;
+                UpdateLabel();
+            }
+        }
+
+        public Graphic placeholder
+        {
+            get { return m_Placeholder; }
+            set
+            {
+                m_Placeholder = value;
+                UpdateLabel();
+            }
+        }
+
+        public ContentType contentType
+        {
+            get { return m_ContentType; }
+            set
+            {
+                m_ContentType = value;
+                UpdateLabel();
+            }
+        }
+
+        public LineType lineType
+        {
+            get { return m_LineType; }
+            set { m_LineType = value; }
+        }
+
+        public bool multiLine
+        {
+            get { return m_LineType != LineType.SingleLine; }
+        }
+
+        public int characterLimit
+        {
+            get { return m_CharacterLimit; }
+            set
+            {
+                m_CharacterLimit = Math.Max(0, value);
+                if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit)
+                {
+                    text = m_Text.Substring(0, m_CharacterLimit);
+                }
+            }
+        }
+
+        public bool readOnly
+        {
+            get { return m_ReadOnly; }
+            set { m_ReadOnly = value; }
+        }
+
+        public char asteriskChar
+        {
+            get { return m_AsteriskChar; }
+            set { m_AsteriskChar = value; }
+        }
+
+        public SubmitEvent onEndEdit
+        {
+            get { return m_OnEndEdit; }
+            set { m_OnEndEdit = value; }
+        }
+
+        public OnChangeEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public bool isFocused
+        {
+            get { return m_HasFocus; }
+        }
+
+        /// <summary>Starts editing (when active and interactable).</summary>
+        public void ActivateInputField()
+        {
+            if (m_TextComponent == null || !IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            m_HasFocus = true;
+        }
+
+        /// <summary>Ends editing and raises onEndEdit with the text.</summary>
+        public void DeactivateInputField()
+        {
+            if (!m_HasFocus)
+            {
+                return;
+            }
+            m_HasFocus = false;
+            m_OnEndEdit.Invoke(m_Text);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left)
+            {
+                return;
+            }
+            ActivateInputField();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            if (m_HasFocus)
+            {
+                DeactivateInputField();
+            }
+            else
+            {
+                ActivateInputField();
+            }
+        }
+
+        public override void OnDeselect(BaseEventData eventData)
+        {
+            DeactivateInputField();
+            base.OnDeselect(eventData);
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (m_Text == null)
+            {
+                m_Text = string.Empty;
+            }
+            UpdateLabel();
+        }
+
+        protected override void OnDisable()
+        {
+            m_HasFocus = false;
+            base.OnDisable();
+        }
+
+        /// <summary>Shows the text (masked for passwords and pins) and the placeholder only while the text is empty.</summary>
+        protected void UpdateLabel()
+        {
+            if (m_Placeholder != null)
+            {
+                m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
+            }
+            if (m_TextComponent == null)
+            {
+                return;
+            }
+            bool masked = m_ContentType == ContentType.Password || m_ContentType == ContentType.Pin;
+            m_TextComponent.text = masked ? new string(m_AsteriskChar, m_Text.Length) : m_Text;
+        }
+    }
+}
