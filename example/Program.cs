@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using Mimenia.SDK;
+using Mimenia.SDK.Plugins;
 using UnityEngine;
 
 namespace Example
@@ -7,10 +10,26 @@ namespace Example
     {
         public static void Main(string[] _args)
         {
-            GameObject scene = GameScene.Build();
+            GameScene.Build();
+            EngineLoop.RunFrame(0.1f);
+            Player player = Player.Current;
+            Print(player.Loaded && player.level == 1 && player.Items.Experience.Count == 0 ? "Started" : "Loaded");
+
+            player.Items.AddItem(ItemDatabase.instance.expId, 130, null, StatisticTag.Reward);
+            player.Items.AddItem(4, 2, null, StatisticTag.Reward);
             EngineLoop.Run(1f);
-            Console.WriteLine("Ran " + Time.frameCount + " frames, " + Time.time.ToString("0.00") + " s; scene objects: " + scene.GetComponentsInChildren<Transform>().Length);
+            Print("Played");
+
+            player.Save(true, false);
+            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerData.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k))));
             EngineLoop.Quit();
+        }
+
+        private static void Print(string _what)
+        {
+            Player player = Player.Current;
+            Console.WriteLine(_what + ": level " + player.level + ", experience " + player.Items.Experience.Count + ", items: "
+                + string.Join(", ", ItemDatabase.instance.entries.Select(e => e.name + " " + player.Items.ItemCount(e.id))));
         }
     }
 }

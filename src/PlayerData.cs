@@ -352,9 +352,8 @@ public class PlayerData : PlayerStored
 	/// </summary>
 	public static T GlobalSerializationSubscribe<T>(string _key, GlobalSerializatorDelegate<T> _onSerialize)
 	{
-		// This checks the per-player dictionary, not the global one; if the key is found there,
-		// nothing is registered.
-		if (CustomSerializers.ContainsKey(_key))
+		// A key already registered keeps its first serializer.
+		if (CustomGlobalSerializers.ContainsKey(_key))
 		{
 			return GetGlobal<T>(_key);
 		}

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Mimenia.SDK;
-using Mimenia.SDK.Items.PlayerItems;
+using static PlayerItems;
 using Mimenia.SDK.Quests;
 using Mimenia.SDK.Entities;
 

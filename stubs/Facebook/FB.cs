@@ -7,10 +7,6 @@ namespace Facebook.Unity
 {
     public delegate void FacebookDelegate<T>(T _result) where T : IResult;
 
-    public delegate void InitDelegate();
-
-    public delegate void HideUnityDelegate(bool _isUnityShown);
-
     public enum HttpMethod
     {
         GET,
@@ -22,34 +18,9 @@ namespace Facebook.Unity
     {
         public const string NotLoggedInError = "not logged in: the Facebook stand-in has no account";
 
-        public static bool IsInitialized { get; private set; }
-
         public static bool IsLoggedIn
         {
             get { return AccessToken.CurrentAccessToken != null; }
-        }
-
-        public static void Init(InitDelegate _onInitComplete = null, HideUnityDelegate _onHideUnity = null, string _authResponse = null)
-        {
-            IsInitialized = true;
-            if (_onInitComplete != null)
-            {
-                _onInitComplete();
-            }
-        }
-
-        /// <summary>
-        /// Succeeds only when a test has logged in with LogInForTest; otherwise answers the error
-        /// NotLoggedInError.
-        /// </summary>
-        public static void LogInWithReadPermissions(IEnumerable<string> _permissions = null, FacebookDelegate<ILoginResult> _callback = null)
-        {
-            LogIn(_permissions, _callback);
-        }
-
-        public static void LogInWithPublishPermissions(IEnumerable<string> _permissions = null, FacebookDelegate<ILoginResult> _callback = null)
-        {
-            LogIn(_permissions, _callback);
         }
 
         public static void LogOut()
@@ -77,15 +48,6 @@ namespace Facebook.Unity
         public static void LogInForTest(string _userId, IEnumerable<string> _permissions = null)
         {
             AccessToken.CurrentAccessToken = new AccessToken("test-token-" + _userId, _userId, DateTime.UtcNow.AddDays(60), _permissions ?? new string[0]);
-        }
-
-        static void LogIn(IEnumerable<string> _permissions, FacebookDelegate<ILoginResult> _callback)
-        {
-            Debug.Log("FB login asked" + (IsLoggedIn ? "" : ": " + NotLoggedInError));
-            if (_callback != null)
-            {
-                _callback(new LoginResult(AccessToken.CurrentAccessToken, IsLoggedIn ? null : NotLoggedInError));
-            }
         }
     }
 }

@@ -13,11 +13,6 @@ namespace Facebook.Unity
         bool Cancelled { get; }
     }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
-
     public interface IGraphResult : IResult
     {
     }
@@ -62,16 +57,6 @@ namespace Facebook.Unity
         {
             get { return false; }
         }
-    }
-
-    class LoginResult : ResultBase, ILoginResult
-    {
-        public LoginResult(AccessToken _token, string _error) : base(_error)
-        {
-            AccessToken = _token;
-        }
-
-        public AccessToken AccessToken { get; private set; }
     }
 
     class GraphResult : ResultBase, IGraphResult

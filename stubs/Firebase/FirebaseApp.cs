@@ -41,11 +41,6 @@ namespace Firebase
             }
         }
 
-        public static FirebaseApp Create()
-        {
-            return DefaultInstance;
-        }
-
         /// <summary>
         /// Already completed with Available: nothing is missing on this machine.
         /// </summary>

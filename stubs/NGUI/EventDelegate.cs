@@ -19,11 +19,6 @@ public class EventDelegate
         callback = _call;
     }
 
-    public bool isValid
-    {
-        get { return callback != null; }
-    }
-
     public bool Execute()
     {
         if (callback == null)
@@ -73,51 +68,5 @@ public class EventDelegate
             }
             i++;
         }
-    }
-
-    /// <summary>
-    /// Replaces the list's content with this one callback.
-    /// </summary>
-    public static EventDelegate Set(List<EventDelegate> _list, Callback _callback)
-    {
-        if (_list == null)
-        {
-            return null;
-        }
-        var del = new EventDelegate(_callback);
-        _list.Clear();
-        _list.Add(del);
-        return del;
-    }
-
-    /// <summary>
-    /// Adds the callback unless the list already holds it.
-    /// </summary>
-    public static EventDelegate Add(List<EventDelegate> _list, Callback _callback, bool _oneShot = false)
-    {
-        if (_list == null)
-        {
-            return null;
-        }
-        foreach (var existing in _list)
-        {
-            if (existing != null && existing.callback == _callback)
-            {
-                return existing;
-            }
-        }
-        var del = new EventDelegate(_callback);
-        del.oneShot = _oneShot;
-        _list.Add(del);
-        return del;
-    }
-
-    public static bool Remove(List<EventDelegate> _list, Callback _callback)
-    {
-        if (_list == null)
-        {
-            return false;
-        }
-        return _list.RemoveAll(d => d != null && d.callback == _callback) > 0;
     }
 }

@@ -60,12 +60,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     protected virtual void Start()
     {
         DoUpdate();
@@ -265,22 +259,6 @@ public abstract class UITweener : MonoBehaviour
         mStarted = false;
         mFactor = amountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
-    }
-
-    /// <summary>
-    /// Turns the direction around and plays.
-    /// </summary>
-    public void Toggle()
-    {
-        if (mFactor > 0f)
-        {
-            mAmountPerDelta = -amountPerDelta;
-        }
-        else
-        {
-            mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        }
-        enabled = true;
     }
 
     protected abstract void OnUpdate(float _factor, bool _isFinished);

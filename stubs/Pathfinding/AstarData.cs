@@ -17,19 +17,6 @@ namespace Pathfinding
             get { return (GridGraph)FindGraphOfType(typeof(GridGraph)); }
         }
 
-        public NavGraph AddGraph(Type _type)
-        {
-            if (!typeof(NavGraph).IsAssignableFrom(_type) || _type.IsAbstract)
-            {
-                throw new ArgumentException("Not a graph type: " + _type);
-            }
-            var graph = (NavGraph)Activator.CreateInstance(_type);
-            var list = new List<NavGraph>(graphs);
-            list.Add(graph);
-            graphs = list.ToArray();
-            return graph;
-        }
-
         public NavGraph FindGraphOfType(Type _type)
         {
             foreach (var graph in graphs)

@@ -21,11 +21,6 @@ namespace Pathfinding
             Walkable = true;
         }
 
-        public int NodeIndex
-        {
-            get { return nodeIndex; }
-        }
-
         /// <summary>
         /// Tag used by the game to mark what lies on the node (road, crossing, ...); 0 by default.
         /// </summary>

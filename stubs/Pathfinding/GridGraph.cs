@@ -33,13 +33,6 @@ namespace Pathfinding
         /// </summary>
         public GridNode[] nodes;
 
-        public void SetDimensions(int _width, int _depth, float _nodeSize)
-        {
-            width = _width;
-            depth = _depth;
-            nodeSize = _nodeSize;
-        }
-
         public override void Scan()
         {
             if (width <= 0 || depth <= 0 || nodeSize <= 0f)

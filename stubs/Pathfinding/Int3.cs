@@ -7,7 +7,6 @@ namespace Pathfinding
     [Serializable]
     public struct Int3 : IEquatable<Int3>
     {
-        public const int Precision = 1000;
         public const float FloatPrecision = 1000f;
         public const float PrecisionFactor = 0.001f;
 

@@ -21,11 +21,6 @@ namespace PathologicalGames
             }
         }
 
-        public int Count
-        {
-            get { return pools.Count; }
-        }
-
         /// <summary>
         /// Creates a GameObject "{name}Pool" holding a new SpawnPool, which registers itself.
         /// </summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
-using Mimenia.SDK.Items.PlayerItems;
+using static PlayerItems;
 using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Road;
 using UnityEngine;

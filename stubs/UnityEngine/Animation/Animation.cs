@@ -1,8 +1,7 @@
-// Stand-in for UnityEngine's legacy Animation and AnimationState: named clips whose states play, advance their time each frame by their wrap mode, send the clips' events and stop at the end. Nothing is animated.
+// Stand-in for UnityEngine's legacy Animation and AnimationState: named clips whose states play, and stop at the end unless they loop. Nothing is animated.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,23 +9,18 @@ namespace UnityEngine
 
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-
     public sealed class AnimationState
     {
-        internal readonly Animation m_Owner;
-        private readonly AnimationClip m_Clip;
-        private readonly string m_Name;
-        internal bool m_Started;
+        private readonly Animation m_Owner;
 
         internal AnimationState(Animation owner, AnimationClip clip, string name)
         {
             m_Owner = owner;
-            m_Clip = clip;
-            m_Name = name;
+            this.clip = clip;
+            this.name = name;
             speed = 1f;
             weight = 1f;
-            wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
+            wrapMode = clip.wrapMode;
         }
 
         public bool enabled { get; set; }
@@ -34,45 +28,19 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public float speed { get; set; }
         public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
-
-        /// <summary>Seconds into the clip.</summary>
         public float time { get; set; }
+        public AnimationClip clip { get; private set; }
+        public string name { get; private set; }
+        public float length { get { return clip.length; } }
+        public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
-        public float normalizedSpeed
-        {
-            get { return length > 0f ? speed / length : 0f; }
-            set { speed = value * length; }
-        }
-
-        public float length
-        {
-            get { return m_Clip != null ? m_Clip.length : 0f; }
-        }
-
-        public AnimationClip clip
-        {
-            get { return m_Clip; }
-        }
-
-        public string name
-        {
-            get { return m_Name; }
-        }
-
-        internal WrapMode EffectiveWrap
+        // Whether the state goes on past its end, by its, the Animation's or the clip's wrap mode.
+        internal bool Repeats
         {
             get
             {
-                if (wrapMode != WrapMode.Default) return wrapMode;
-                if (m_Owner.wrapMode != WrapMode.Default) return m_Owner.wrapMode;
-                return m_Clip != null && m_Clip.isLooping ? WrapMode.Loop : WrapMode.Once;
+                WrapMode wrap = wrapMode != WrapMode.Default ? wrapMode : m_Owner.wrapMode != WrapMode.Default ? m_Owner.wrapMode : clip.isLooping ? WrapMode.Loop : WrapMode.Once;
+                return wrap == WrapMode.Loop || wrap == WrapMode.PingPong || wrap == WrapMode.ClampForever;
             }
         }
     }
@@ -84,12 +52,10 @@ namespace UnityEngine
         [SerializeField] private List<string> m_AnimationNames = new List<string>();
         [SerializeField] private WrapMode m_WrapMode = WrapMode.Default;
         [SerializeField] private bool m_PlayAutomatically = true;
-        [SerializeField] private bool m_AnimatePhysics;
 
         [NonSerialized] private List<AnimationState> m_States;
         [NonSerialized] private readonly List<string> m_Queue = new List<string>();
 
-        /// <summary>The default clip, played by Play() and on enable when playAutomatically.</summary>
         public AnimationClip clip
         {
             get { return m_Animation; }
@@ -100,24 +66,9 @@ namespace UnityEngine
             }
         }
 
-        public bool playAutomatically
-        {
-            get { return m_PlayAutomatically; }
-            set { m_PlayAutomatically = value; }
-        }
+        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
 
-        public WrapMode wrapMode
-        {
-            get { return m_WrapMode; }
-            set { m_WrapMode = value; }
-        }
-
-        public bool animatePhysics
-        {
-            get { return m_AnimatePhysics; }
-            set { m_AnimatePhysics = value; }
-        }
-
+        // The states of the serialised clips, made when first needed.
         private List<AnimationState> States
         {
             get
@@ -127,14 +78,8 @@ namespace UnityEngine
                     m_States = new List<AnimationState>();
                     for (int i = 0; i < m_Animations.Count; i++)
                     {
-                        AnimationClip c = m_Animations[i];
-                        if (c == null) continue;
-                        string n = i < m_AnimationNames.Count && !string.IsNullOrEmpty(m_AnimationNames[i]) ? m_AnimationNames[i] : c.name;
-                        m_States.Add(new AnimationState(this, c, n));
-                    }
-                    if (m_Animation != null && !m_States.Any(s => s.name == m_Animation.name))
-                    {
-                        m_States.Add(new AnimationState(this, m_Animation, m_Animation.name));
+                        string n = i < m_AnimationNames.Count ? m_AnimationNames[i] : m_Animations[i].name;
+                        m_States.Add(new AnimationState(this, m_Animations[i], n));
                     }
                 }
                 return m_States;
@@ -143,63 +88,34 @@ namespace UnityEngine
 
         private AnimationState GetState(string name)
         {
-            return States.FirstOrDefault(s => s.name == name);
-        }
-
-        public AnimationState this[string name]
-        {
-            get { return GetState(name); }
+            return States.Find(s => s.name == name);
         }
 
         public IEnumerator GetEnumerator()
         {
-            return States.ToList().GetEnumerator();
-        }
-
-        public int GetClipCount()
-        {
-            return States.Count;
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = GetState(name);
-            return s != null ? s.clip : null;
+            return new List<AnimationState>(States).GetEnumerator();
         }
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            if (clip == null) throw new ArgumentNullException(nameof(clip));
             RemoveClip(newName);
-            m_Animations.Add(clip);
-            while (m_AnimationNames.Count < m_Animations.Count - 1) m_AnimationNames.Add("");
-            m_AnimationNames.Add(newName);
             States.Add(new AnimationState(this, clip, newName));
+            m_Animations.Add(clip);
+            m_AnimationNames.Add(newName);
         }
 
         public void RemoveClip(string clipName)
         {
             int i = States.FindIndex(s => s.name == clipName);
             if (i < 0) return;
-            AnimationState s = States[i];
             States.RemoveAt(i);
-            int k = m_Animations.IndexOf(s.clip);
-            if (k >= 0)
-            {
-                m_Animations.RemoveAt(k);
-                if (k < m_AnimationNames.Count) m_AnimationNames.RemoveAt(k);
-            }
+            m_Animations.RemoveAt(i);
+            m_AnimationNames.RemoveAt(i);
         }
 
         public bool isPlaying
         {
-            get { return States.Any(s => s.enabled); }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = GetState(name);
-            return s != null && s.enabled;
+            get { return States.Exists(s => s.enabled); }
         }
 
         public bool Play()
@@ -217,105 +133,42 @@ namespace UnityEngine
             return Play(animation, PlayMode.StopSameLayer);
         }
 
-        /// <summary>Starts the state and stops the others (of its layer, or all); a state already playing goes on without rewinding.</summary>
+        // Stops the others (of its layer, or all); a playing state goes on.
         public bool Play(string animation, PlayMode mode)
         {
             AnimationState state = GetState(animation);
             if (state == null)
             {
-                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!\nPlease attach an animation clip with the name '" + animation + "' or call this function only for existing animations.", this);
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!", this);
                 return false;
             }
             foreach (AnimationState other in States)
             {
                 if (other != state && (mode == PlayMode.StopAll || other.layer == state.layer)) StopState(other);
             }
-            if (!state.enabled)
-            {
-                state.enabled = true;
-                state.m_Started = false;
-            }
+            state.enabled = true;
             return true;
         }
 
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength, PlayMode mode)
-        {
-            Play(animation, mode);
-        }
-
-        public AnimationState CrossFadeQueued(string animation)
-        {
-            return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength)
-        {
-            return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-        {
-            return CrossFadeQueued(animation, fadeLength, queue, PlayMode.StopSameLayer);
-        }
-
-        /// <summary>PlayNow plays at once from the start; CompleteOthers plays once nothing else is playing.</summary>
+        // No fading; CompleteOthers waits until nothing plays.
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode)
-        {
-            return Queued(animation, queue, mode);
-        }
-
-        public AnimationState PlayQueued(string animation)
-        {
-            return Queued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue)
-        {
-            return Queued(animation, queue, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
-        {
-            return Queued(animation, queue, mode);
-        }
-
-        private AnimationState Queued(string animation, QueueMode queue, PlayMode mode)
         {
             AnimationState state = GetState(animation);
             if (state == null) return null;
-            if (queue == QueueMode.PlayNow || !isPlaying)
-            {
-                state.time = 0f;
-                state.enabled = false;
-                Play(animation, mode);
-            }
-            else
+            if (queue == QueueMode.CompleteOthers && isPlaying)
             {
                 m_Queue.Add(animation);
+                return state;
             }
+            state.time = 0f;
+            Play(animation, mode);
             return state;
         }
 
         public void Stop()
         {
-            foreach (AnimationState s in States) StopState(s);
+            States.ForEach(StopState);
             m_Queue.Clear();
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = GetState(name);
-            if (s != null) StopState(s);
         }
 
         private static void StopState(AnimationState s)
@@ -324,24 +177,9 @@ namespace UnityEngine
             s.time = 0f;
         }
 
-        public void Rewind()
-        {
-            foreach (AnimationState s in States) s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = GetState(name);
-            if (s != null) s.time = 0f;
-        }
-
-        public void Sample()
-        {
-        }
-
         private void OnEnable()
         {
-            if (m_PlayAutomatically && m_Animation != null) Play();
+            if (m_PlayAutomatically) Play();
         }
 
         private void OnDisable()
@@ -351,49 +189,16 @@ namespace UnityEngine
 
         private void Update()
         {
-            Advance(Time.deltaTime);
-        }
-
-        private void Advance(float dt)
-        {
-            foreach (AnimationState s in States.ToArray())
+            foreach (AnimationState s in States)
             {
                 if (!s.enabled) continue;
-                float from = s.time;
-                float to = from + dt * s.speed;
-                float len = s.length;
-                if (s.clip != null && to >= from && gameObject != null)
-                {
-                    s.clip.FireEvents(gameObject, from, to, !s.m_Started, s, new AnimatorStateInfo());
-                }
-                s.m_Started = true;
-                WrapMode wrap = s.EffectiveWrap;
-                if (len <= 0f || to < len)
-                {
-                    s.time = len <= 0f ? 0f : to;
-                    if (len <= 0f && wrap != WrapMode.Loop && wrap != WrapMode.PingPong && wrap != WrapMode.ClampForever) s.enabled = false;
-                    continue;
-                }
-                switch (wrap)
-                {
-                    case WrapMode.Loop:
-                    case WrapMode.PingPong:
-                        // The time keeps counting; the clip repeats every length seconds.
-                        s.time = to;
-                        break;
-                    case WrapMode.ClampForever:
-                        s.time = len;
-                        break;
-                    default:
-                        StopState(s);
-                        break;
-                }
+                s.time += Time.deltaTime * s.speed;
+                if (s.time >= s.length && !s.Repeats) StopState(s);
             }
             if (m_Queue.Count > 0 && !isPlaying)
             {
-                string next = m_Queue[0];
+                Play(m_Queue[0]);
                 m_Queue.RemoveAt(0);
-                Play(next);
             }
         }
     }

@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
 
     public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 
@@ -29,20 +28,9 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.example.game";
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Company";
         public static string unityVersion
         {
             get { return "stand-in"; }
@@ -59,43 +47,15 @@ namespace UnityEngine
         {
             get { return ApplicationInstallMode.Unknown; }
         }
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability
         {
             get { return NetworkReachability.NotReachable; }
         }
-        public static string persistentDataPath
-        {
-            get { return EngineLoop.DataPath; }
-        }
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-        public static string streamingAssetsPath
-        {
-            get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
-        }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static string[] GetBuildTags()
         {
             return new string[0];
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("OpenURL " + url);
-        }
-
-        public static void Quit()
-        {
-            EngineLoop.Quit();
         }
     }
 
@@ -116,10 +76,6 @@ namespace UnityEngine
         public static int processorFrequency
         {
             get { return 0; }
-        }
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
         }
         public static string operatingSystem
         {
@@ -145,9 +101,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 96f;
         public static bool fullScreen { get; set; }
     }
 
@@ -157,14 +110,6 @@ namespace UnityEngine
         private static readonly int[] s_Changed = new int[3];
 
         public static Vector3 mousePosition { get; set; }
-
-        /// <summary>Presses or releases a mouse button in this frame, as the host's input would.</summary>
-        public static void SetMouseButton(int button, bool pressed)
-        {
-            if (s_Buttons[button] == pressed) return;
-            s_Buttons[button] = pressed;
-            s_Changed[button] = Time.frameCount + 1;
-        }
 
         public static bool GetMouseButton(int button)
         {

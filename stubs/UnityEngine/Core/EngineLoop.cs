@@ -134,9 +134,9 @@ namespace UnityEngine
         /// <summary>Calls the named message on a component, with one argument or none; true when it has such a method.</summary>
         internal static bool CallMessage(Object target, string name, object arg = null)
         {
-            MethodInfo m = FindMethod(target.GetType(), name, 1);
+            MethodInfo m = arg == null ? null : FindMethod(target.GetType(), name, 1);
             object[] args = new[] { arg };
-            if (m == null || (arg != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
+            if (m == null || !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
             {
                 MethodInfo m0 = FindMethod(target.GetType(), name, 0);
                 if (m0 == null && m == null) return false;
@@ -312,6 +312,7 @@ namespace UnityEngine
             {
                 if (b.m_Started && b.isActiveAndEnabled) Send(b, "LateUpdate");
             }
+            SceneManagement.SceneManager.Update();
             Canvas.SendWillRenderCanvases();
             RunCoroutines(true);
             RunDestroys();
@@ -458,6 +459,7 @@ namespace UnityEngine
             foreach (Object a in s_Assets.ToArray()) a.m_Destroyed = true;
             s_Assets.Clear();
             s_Destroys.Clear();
+            SceneManagement.SceneManager.Reset();
             Time.ResetClock();
         }
     }

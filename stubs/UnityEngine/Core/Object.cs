@@ -23,11 +23,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
-
         internal bool IsAlive
         {
             get { return !m_Destroyed; }
@@ -36,6 +31,11 @@ namespace UnityEngine
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
+        }
+
+        public int GetInstanceID()
+        {
+            return m_InstanceID;
         }
 
         public override int GetHashCode()
@@ -159,17 +159,6 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
-        // Searches
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -178,16 +167,6 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             return EngineLoop.AllObjects(type, false).ToArray();
-        }
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
-        {
-            return (T)EngineLoop.AllObjects(typeof(T), includeInactive).FirstOrDefault();
-        }
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            return EngineLoop.AllObjects(typeof(T), includeInactive).Cast<T>().ToArray();
         }
     }
 }

@@ -9,23 +9,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
         public static float timeSinceLevelLoad { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static double timeAsDouble
-        {
-            get { return time; }
-        }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime
-        {
-            get { return time; }
-        }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {
@@ -54,11 +40,6 @@ namespace UnityEngine
             realtimeSinceStartup = 0f;
             frameCount = 0;
             s_TimeScale = 1f;
-        }
-
-        internal static void LevelLoaded()
-        {
-            timeSinceLevelLoad = 0f;
         }
     }
 }

@@ -7,13 +7,6 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
 
-        /// <summary>The raycasters that are enabled on active objects, in the order they were enabled.</summary>
-        internal static List<BaseRaycaster> GetRaycasters()
-        {
-            s_Raycasters.RemoveAll(r => r == null);
-            return s_Raycasters;
-        }
-
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
 
         public abstract Camera eventCamera { get; }
@@ -26,16 +19,6 @@ namespace UnityEngine.EventSystems
         public virtual int renderOrderPriority
         {
             get { return int.MinValue; }
-        }
-
-        /// <summary>The topmost raycaster above this one in the hierarchy.</summary>
-        public BaseRaycaster rootRaycaster
-        {
-            get
-            {
-                BaseRaycaster[] raycasters = GetComponentsInParent<BaseRaycaster>();
-                return raycasters.Length > 0 ? raycasters[raycasters.Length - 1] : null;
-            }
         }
 
         protected override void OnEnable()

@@ -5,22 +5,6 @@ namespace UnityEngine.EventSystems
 {
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-
-        public virtual bool used
-        {
-            get { return m_Used; }
-        }
-
-        public virtual void Reset()
-        {
-            m_Used = false;
-        }
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
     }
 
     public class BaseEventData : AbstractEventData
@@ -36,18 +20,6 @@ namespace UnityEngine.EventSystems
         {
             get { return m_EventSystem; }
         }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set
-            {
-                if (m_EventSystem != null)
-                {
-                    m_EventSystem.SetSelectedGameObject(value, this);
-                }
-            }
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -57,14 +29,6 @@ namespace UnityEngine.EventSystems
             Left = 0,
             Right = 1,
             Middle = 2
-        }
-
-        public enum FramePressState
-        {
-            Pressed,
-            Released,
-            PressedAndReleased,
-            NotChanged
         }
 
         private GameObject m_PointerPress;
@@ -91,11 +55,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The object that last received the press; kept when pointerPress changes.</summary>
         public GameObject lastPress { get; private set; }
 
-        public GameObject rawPointerPress { get; set; }
-
         public GameObject pointerDrag { get; set; }
-
-        public RaycastResult pointerCurrentRaycast { get; set; }
 
         public RaycastResult pointerPressRaycast { get; set; }
 
@@ -135,24 +95,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool IsPointerMoving()
-        {
-            return delta.sqrMagnitude > 0f;
-        }
-
         public bool IsScrolling()
         {
             return scrollDelta.sqrMagnitude > 0f;
-        }
-
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
-        }
-
-        public Camera pressEventCamera
-        {
-            get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
         }
 
         public override string ToString()
@@ -169,14 +114,7 @@ namespace UnityEngine.EventSystems
 
         public BaseRaycaster module;
         public float distance;
-        public float index;
         public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
-        public int displayIndex;
 
         public GameObject gameObject
         {
@@ -187,20 +125,6 @@ namespace UnityEngine.EventSystems
         public bool isValid
         {
             get { return module != null && gameObject != null; }
-        }
-
-        public void Clear()
-        {
-            gameObject = null;
-            module = null;
-            distance = 0f;
-            index = 0f;
-            depth = 0;
-            sortingLayer = 0;
-            sortingOrder = 0;
-            worldNormal = Vector3.up;
-            worldPosition = Vector3.zero;
-            screenPosition = Vector2.zero;
         }
 
         public override string ToString()

@@ -37,10 +37,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void Reset()
-        {
-        }
-
         protected virtual void OnRectTransformDimensionsChange()
         {
         }

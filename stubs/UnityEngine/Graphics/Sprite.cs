@@ -3,17 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 
     public enum SpritePackingMode { Tight = 0, Rectangle = 1 }
 
-    public enum SpritePackingRotation { None = 0, Any = 15 }
-
-    public enum SpriteAlignment { Center = 0, TopLeft = 1, TopCenter = 2, TopRight = 3, LeftCenter = 4, RightCenter = 5, BottomLeft = 6, BottomCenter = 7, BottomRight = 8, Custom = 9 }
-
     public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-
-    public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
 
     public sealed class Sprite : Object
     {
@@ -21,8 +14,6 @@ namespace UnityEngine
         [SerializeField] private Rect m_Rect;
         [SerializeField] private Vector2 m_Pivot;
         [SerializeField] private float m_PixelsPerUnit = 100f;
-        [SerializeField] private Vector4 m_Border;
-        [SerializeField] private SpriteMeshType m_MeshType = SpriteMeshType.Tight;
         [SerializeField] private bool m_Packed;
         [SerializeField] private SpritePackingMode m_PackingMode = SpritePackingMode.Rectangle;
 
@@ -30,43 +21,14 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>A sprite over a rect of a texture; the pivot is given from 0 to 1 of the rect.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-        }
-
-        /// <summary>pivot is normalised to the rect (0.5, 0.5 = centre), as in Unity.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-        {
-            if (texture == null) return null;
-            if (rect.x < 0 || rect.y < 0 || rect.xMax > texture.width || rect.yMax > texture.height)
-            {
-                throw new ArgumentException("Could not create sprite (" + rect.x + ", " + rect.y + ", " + rect.width + ", " + rect.height + ") from a " + texture.width + "x" + texture.height + " texture.");
-            }
-            Sprite s = new Sprite();
-            s.m_Texture = texture;
-            s.m_Rect = rect;
-            s.m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            s.m_PixelsPerUnit = pixelsPerUnit <= 0f ? 100f : pixelsPerUnit;
-            s.m_Border = border;
-            s.m_MeshType = meshType;
-            EngineLoop.RegisterAsset(s);
-            return s;
+            Sprite sprite = new Sprite();
+            sprite.m_Texture = texture;
+            sprite.m_Rect = rect;
+            sprite.m_Pivot = Vector2.Scale(pivot, rect.size);
+            return sprite;
         }
 
         public Texture2D texture
@@ -74,24 +36,9 @@ namespace UnityEngine
             get { return m_Texture; }
         }
 
-        public Texture2D associatedAlphaSplitTexture
-        {
-            get { return null; }
-        }
-
         public Rect rect
         {
             get { return m_Rect; }
-        }
-
-        public Rect textureRect
-        {
-            get { return m_Rect; }
-        }
-
-        public Vector2 textureRectOffset
-        {
-            get { return Vector2.zero; }
         }
 
         /// <summary>The pivot in pixels from the rect's bottom-left corner.</summary>
@@ -105,12 +52,6 @@ namespace UnityEngine
             get { return m_PixelsPerUnit; }
         }
 
-        /// <summary>Left, bottom, right, top borders in pixels (9-slicing).</summary>
-        public Vector4 border
-        {
-            get { return m_Border; }
-        }
-
         public bool packed
         {
             get { return m_Packed; }
@@ -119,11 +60,6 @@ namespace UnityEngine
         public SpritePackingMode packingMode
         {
             get { return m_PackingMode; }
-        }
-
-        public SpritePackingRotation packingRotation
-        {
-            get { return SpritePackingRotation.None; }
         }
 
         /// <summary>The sprite's box in its own units, the pivot at the origin.</summary>

@@ -27,64 +27,8 @@ namespace UnityEngine
             this.b = b;
             a = 1f;
         }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return r;
-                    case 1: return g;
-                    case 2: return b;
-                    case 3: return a;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: r = value; break;
-                    case 1: g = value; break;
-                    case 2: b = value; break;
-                    case 3: a = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-                }
-            }
-        }
-
-        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-        public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public float grayscale
-        {
-            get { return 0.299f * r + 0.587f * g + 0.114f * b; }
-        }
-
-        public Color linear
-        {
-            get { return new Color(Mathf.GammaToLinearSpace(r), Mathf.GammaToLinearSpace(g), Mathf.GammaToLinearSpace(b), a); }
-        }
-
-        public Color gamma
-        {
-            get { return new Color(Mathf.LinearToGammaSpace(r), Mathf.LinearToGammaSpace(g), Mathf.LinearToGammaSpace(b), a); }
-        }
-
-        public float maxColorComponent
-        {
-            get { return Math.Max(Math.Max(r, g), b); }
-        }
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -97,135 +41,9 @@ namespace UnityEngine
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
 
-        public static Color HSVToRGB(float H, float S, float V)
-        {
-            return HSVToRGB(H, S, V, true);
-        }
-
-        /// <summary>Hue, saturation and value 0..1 to an opaque colour; without hdr the result is clamped to 0..1.</summary>
-        public static Color HSVToRGB(float H, float S, float V, bool hdr)
-        {
-            Color result = white;
-            if (S == 0f)
-            {
-                result.r = V;
-                result.g = V;
-                result.b = V;
-            }
-            else if (V == 0f)
-            {
-                result.r = 0f;
-                result.g = 0f;
-                result.b = 0f;
-            }
-            else
-            {
-                float hueSector = H * 6f;
-                int sector = (int)Math.Floor(hueSector);
-                float f = hueSector - sector;
-                float p = V * (1f - S);
-                float q = V * (1f - S * f);
-                float t = V * (1f - S * (1f - f));
-                switch (sector)
-                {
-                    case -1:
-                        result.r = V; result.g = p; result.b = q;
-                        break;
-                    case 0:
-                        result.r = V; result.g = t; result.b = p;
-                        break;
-                    case 1:
-                        result.r = q; result.g = V; result.b = p;
-                        break;
-                    case 2:
-                        result.r = p; result.g = V; result.b = t;
-                        break;
-                    case 3:
-                        result.r = p; result.g = q; result.b = V;
-                        break;
-                    case 4:
-                        result.r = t; result.g = p; result.b = V;
-                        break;
-                    case 5:
-                        result.r = V; result.g = p; result.b = q;
-                        break;
-                    case 6:
-                        result.r = V; result.g = t; result.b = p;
-                        break;
-                }
-                if (!hdr)
-                {
-                    result.r = Mathf.Clamp01(result.r);
-                    result.g = Mathf.Clamp01(result.g);
-                    result.b = Mathf.Clamp01(result.b);
-                }
-            }
-            return result;
-        }
-
-        /// <summary>Hue, saturation and value, each 0..1.</summary>
-        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-        {
-            float max = rgbColor.maxColorComponent;
-            float min = Math.Min(Math.Min(rgbColor.r, rgbColor.g), rgbColor.b);
-            float delta = max - min;
-            V = max;
-            if (max <= 0f || delta <= 0f)
-            {
-                H = 0f;
-                S = 0f;
-                return;
-            }
-            S = delta / max;
-            float hue;
-            if (rgbColor.r >= max)
-            {
-                hue = (rgbColor.g - rgbColor.b) / delta;
-            }
-            else if (rgbColor.g >= max)
-            {
-                hue = 2f + (rgbColor.b - rgbColor.r) / delta;
-            }
-            else
-            {
-                hue = 4f + (rgbColor.r - rgbColor.g) / delta;
-            }
-            hue /= 6f;
-            if (hue < 0f)
-            {
-                hue += 1f;
-            }
-            H = hue;
-        }
-
-        public static Color operator +(Color a, Color b)
-        {
-            return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        }
-
-        public static Color operator -(Color a, Color b)
-        {
-            return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        }
-
-        public static Color operator *(Color a, Color b)
-        {
-            return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        }
-
         public static Color operator *(Color a, float b)
         {
             return new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-        }
-
-        public static Color operator *(float b, Color a)
-        {
-            return new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-        }
-
-        public static Color operator /(Color a, float b)
-        {
-            return new Color(a.r / b, a.g / b, a.b / b, a.a / b);
         }
 
         /// <summary>Approximate, as in the engine (compared as Vector4s).</summary>
@@ -242,11 +60,6 @@ namespace UnityEngine
         public static implicit operator Vector4(Color c)
         {
             return new Vector4(c.r, c.g, c.b, c.a);
-        }
-
-        public static implicit operator Color(Vector4 v)
-        {
-            return new Color(v.x, v.y, v.z, v.w);
         }
 
         public override bool Equals(object other)

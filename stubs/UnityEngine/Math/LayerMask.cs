@@ -61,34 +61,5 @@ namespace UnityEngine
             }
             return -1;
         }
-
-        /// <summary>The layer's name, or the empty string for an unnamed or invalid layer.</summary>
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= layerNames.Length)
-            {
-                return "";
-            }
-            return layerNames[layer] ?? "";
-        }
-
-        /// <summary>A mask with the bits of the named layers set; unknown names are skipped.</summary>
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null)
-            {
-                throw new ArgumentNullException("layerNames");
-            }
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
     }
 }

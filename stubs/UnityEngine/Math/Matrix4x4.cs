@@ -101,60 +101,9 @@ namespace UnityEngine
             get { return new Matrix4x4(); }
         }
 
-        public static Matrix4x4 identity
-        {
-            get
-            {
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = 1f;
-                m.m11 = 1f;
-                m.m22 = 1f;
-                m.m33 = 1f;
-                return m;
-            }
-        }
-
-        public bool isIdentity
-        {
-            get { return Equals(identity); }
-        }
-
         public Matrix4x4 inverse
         {
             get { return Inverse(this); }
-        }
-
-        public Matrix4x4 transpose
-        {
-            get { return Transpose(this); }
-        }
-
-        public float determinant
-        {
-            get { return Determinant(this); }
-        }
-
-        /// <summary>The rotation part, assuming the matrix is a TRS.</summary>
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 xAxis = new Vector3(m00, m10, m20).normalized;
-                Vector3 yAxis = new Vector3(m01, m11, m21).normalized;
-                Vector3 zAxis = new Vector3(m02, m12, m22).normalized;
-                return Quaternion.FromAxes(xAxis, yAxis, zAxis);
-            }
-        }
-
-        /// <summary>The scale part, assuming the matrix is a TRS.</summary>
-        public Vector3 lossyScale
-        {
-            get
-            {
-                return new Vector3(new Vector3(m00, m10, m20).magnitude,
-                    new Vector3(m01, m11, m21).magnitude,
-                    new Vector3(m02, m12, m22).magnitude);
-            }
         }
 
         public Vector4 GetColumn(int index)
@@ -167,34 +116,6 @@ namespace UnityEngine
                 case 3: return new Vector4(m03, m13, m23, m33);
                 default: throw new IndexOutOfRangeException("Invalid column index!");
             }
-        }
-
-        public Vector4 GetRow(int index)
-        {
-            switch (index)
-            {
-                case 0: return new Vector4(m00, m01, m02, m03);
-                case 1: return new Vector4(m10, m11, m12, m13);
-                case 2: return new Vector4(m20, m21, m22, m23);
-                case 3: return new Vector4(m30, m31, m32, m33);
-                default: throw new IndexOutOfRangeException("Invalid row index!");
-            }
-        }
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
         }
 
         /// <summary>Transforms a position, dividing by w (so projections work too).</summary>
@@ -212,31 +133,6 @@ namespace UnityEngine
             return res;
         }
 
-        /// <summary>Transforms a position by the affine part only (no projective divide).</summary>
-        public Vector3 MultiplyPoint3x4(Vector3 point)
-        {
-            Vector3 res;
-            res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            return res;
-        }
-
-        /// <summary>Transforms a direction: rotation and scale, no translation.</summary>
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            Vector3 res;
-            res.x = m00 * vector.x + m01 * vector.y + m02 * vector.z;
-            res.y = m10 * vector.x + m11 * vector.y + m12 * vector.z;
-            res.z = m20 * vector.x + m21 * vector.y + m22 * vector.z;
-            return res;
-        }
-
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            this = TRS(pos, q, s);
-        }
-
         /// <summary>Translation * rotation * scale.</summary>
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -248,25 +144,6 @@ namespace UnityEngine
             m.m03 = pos.x;
             m.m13 = pos.y;
             m.m23 = pos.z;
-            return m;
-        }
-
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = vector.x;
-            m.m11 = vector.y;
-            m.m22 = vector.z;
-            m.m33 = 1f;
             return m;
         }
 
@@ -291,58 +168,6 @@ namespace UnityEngine
             m.m02 = xz + wy; m.m12 = yz - wx; m.m22 = 1f - (xx + yy); m.m32 = 0f;
             m.m03 = 0f; m.m13 = 0f; m.m23 = 0f; m.m33 = 1f;
             return m;
-        }
-
-        /// <summary>Orthographic projection to the -1..1 clip cube (OpenGL convention).</summary>
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = 2f / (right - left);
-            m.m11 = 2f / (top - bottom);
-            m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left);
-            m.m13 = -(top + bottom) / (top - bottom);
-            m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-
-        /// <summary>Perspective projection, fov is the vertical angle in degrees (OpenGL convention).</summary>
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float cotangent = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            float deltaZ = zNear - zFar;
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = cotangent / aspect;
-            m.m11 = cotangent;
-            m.m22 = (zFar + zNear) / deltaZ;
-            m.m23 = 2f * zNear * zFar / deltaZ;
-            m.m32 = -1f;
-            return m;
-        }
-
-        /// <summary>An object-to-world matrix at from, with its z axis looking at to.</summary>
-        public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up)
-        {
-            return TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-        }
-
-        public static Matrix4x4 Transpose(Matrix4x4 m)
-        {
-            Matrix4x4 t = new Matrix4x4();
-            for (int row = 0; row < 4; row++)
-            {
-                for (int column = 0; column < 4; column++)
-                {
-                    t[row, column] = m[column, row];
-                }
-            }
-            return t;
-        }
-
-        public static float Determinant(Matrix4x4 m)
-        {
-            float[] inv = Adjugate(m);
-            return m.m00 * inv[0] + m.m01 * inv[1] + m.m02 * inv[2] + m.m03 * inv[3];
         }
 
         /// <summary>The inverse, or the zero matrix when the matrix cannot be inverted.</summary>
@@ -406,30 +231,6 @@ namespace UnityEngine
             inv[15] = m[0] * m[5] * m[10] - m[0] * m[6] * m[9] - m[4] * m[1] * m[10]
                 + m[4] * m[2] * m[9] + m[8] * m[1] * m[6] - m[8] * m[2] * m[5];
             return inv;
-        }
-
-        public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
-        {
-            Matrix4x4 res = new Matrix4x4();
-            for (int row = 0; row < 4; row++)
-            {
-                for (int column = 0; column < 4; column++)
-                {
-                    res[row, column] = lhs[row, 0] * rhs[0, column] + lhs[row, 1] * rhs[1, column]
-                        + lhs[row, 2] * rhs[2, column] + lhs[row, 3] * rhs[3, column];
-                }
-            }
-            return res;
-        }
-
-        public static Vector4 operator *(Matrix4x4 lhs, Vector4 vector)
-        {
-            Vector4 res;
-            res.x = lhs.m00 * vector.x + lhs.m01 * vector.y + lhs.m02 * vector.z + lhs.m03 * vector.w;
-            res.y = lhs.m10 * vector.x + lhs.m11 * vector.y + lhs.m12 * vector.z + lhs.m13 * vector.w;
-            res.z = lhs.m20 * vector.x + lhs.m21 * vector.y + lhs.m22 * vector.z + lhs.m23 * vector.w;
-            res.w = lhs.m30 * vector.x + lhs.m31 * vector.y + lhs.m32 * vector.z + lhs.m33 * vector.w;
-            return res;
         }
 
         public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)

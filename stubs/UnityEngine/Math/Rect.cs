@@ -41,29 +41,6 @@ namespace UnityEngine
             get { return new Rect(0f, 0f, 0f, 0f); }
         }
 
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
-        public void Set(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
-
-        public Vector2 position
-        {
-            get { return new Vector2(x, y); }
-            set
-            {
-                x = value.x;
-                y = value.y;
-            }
-        }
-
         public Vector2 center
         {
             get { return new Vector2(x + width / 2f, y + height / 2f); }
@@ -139,70 +116,11 @@ namespace UnityEngine
             set { height = value - y; }
         }
 
-        /// <summary>Inclusive of the min edges, exclusive of the max edges.</summary>
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point, bool allowInverse)
-        {
-            if (!allowInverse)
-            {
-                return Contains(point);
-            }
-            bool xAxis = (width < 0f && point.x <= x && point.x > x + width) || (width >= 0f && point.x >= x && point.x < x + width);
-            bool yAxis = (height < 0f && point.y <= y && point.y > y + height) || (height >= 0f && point.y >= y && point.y < y + height);
-            return xAxis && yAxis;
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
-
-        public bool Overlaps(Rect other, bool allowInverse)
-        {
-            Rect self = this;
-            if (allowInverse)
-            {
-                self = OrderMinMax(self);
-                other = OrderMinMax(other);
-            }
-            return self.Overlaps(other);
-        }
-
-        private static Rect OrderMinMax(Rect rect)
-        {
-            if (rect.width < 0f)
-            {
-                rect.x += rect.width;
-                rect.width = -rect.width;
-            }
-            if (rect.height < 0f)
-            {
-                rect.y += rect.height;
-                rect.height = -rect.height;
-            }
-            return rect;
-        }
-
         /// <summary>Point inside the rectangle at the normalised (0..1, clamped) coordinates.</summary>
         public static Vector2 NormalizedToPoint(Rect rectangle, Vector2 normalizedRectCoordinates)
         {
             return new Vector2(Mathf.Lerp(rectangle.x, rectangle.xMax, normalizedRectCoordinates.x),
                 Mathf.Lerp(rectangle.y, rectangle.yMax, normalizedRectCoordinates.y));
-        }
-
-        public static Vector2 PointToNormalized(Rect rectangle, Vector2 point)
-        {
-            return new Vector2(Mathf.InverseLerp(rectangle.x, rectangle.xMax, point.x),
-                Mathf.InverseLerp(rectangle.y, rectangle.yMax, point.y));
         }
 
         public static bool operator ==(Rect lhs, Rect rhs)

@@ -7,18 +7,6 @@ namespace UnityEngine.Networking
 {
     public class DownloadHandler : IDisposable
     {
-        internal byte[] m_Data;
-
-        /// <summary>The bytes received (null: nothing was received).</summary>
-        public byte[] data
-        {
-            get { return m_Data; }
-        }
-
-        public string text
-        {
-            get { return m_Data == null ? null : Encoding.UTF8.GetString(m_Data); }
-        }
 
         public bool isDone { get; internal set; }
 
@@ -31,17 +19,11 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www)
-        {
-            return www.downloadHandler != null ? www.downloadHandler.text : null;
-        }
     }
 
     public class UploadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
-
-        public string contentType { get; set; }
 
         public void Dispose()
         {
@@ -67,8 +49,6 @@ namespace UnityEngine.Networking
 
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-
-        private readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         private bool m_Sent;
 
         public UnityWebRequest() : this(null, kHttpVerbGET, null, null)
@@ -98,23 +78,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         }
 
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            UploadHandlerRaw upload = new UploadHandlerRaw(string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(postData)) { contentType = "application/x-www-form-urlencoded" };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, string> f in formFields)
-            {
-                if (sb.Length > 0) sb.Append('&');
-                sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value ?? ""));
-            }
-            return Post(uri, sb.ToString());
-        }
-
         public string url { get; set; }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
@@ -127,22 +90,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public bool isDone { get; private set; }
-
-        public bool isNetworkError
-        {
-            get { return result == Result.ConnectionError; }
-        }
-
-        public bool isHttpError
-        {
-            get { return result == Result.ProtocolError; }
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot set a Request Header with a null or empty name");
-            m_Headers[name] = value;
-        }
 
         /// <summary>Fails at once: there is no network.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()

@@ -20,35 +20,15 @@ namespace UnityEngine
             m_Request.SendWebRequest();
         }
 
-        public string url
-        {
-            get { return m_Request.url; }
-        }
-
         public bool isDone
         {
             get { return m_Request.isDone; }
-        }
-
-        public float progress
-        {
-            get { return m_Request.isDone ? 1f : 0f; }
         }
 
         /// <summary>Null on success; the reason of the failure otherwise.</summary>
         public string error
         {
             get { return m_Request.error; }
-        }
-
-        public string text
-        {
-            get { return m_Request.downloadHandler.text ?? ""; }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_Request.downloadHandler.data ?? new byte[0]; }
         }
 
         public override bool keepWaiting

@@ -13,11 +13,6 @@ namespace UnityEngine
             m_Name = name;
         }
 
-        public static bool IsNullOrEmpty(PropertyName prop)
-        {
-            return string.IsNullOrEmpty(prop.m_Name);
-        }
-
         public bool Equals(PropertyName other)
         {
             return (m_Name ?? "") == (other.m_Name ?? "");
@@ -31,21 +26,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return (m_Name ?? "").GetHashCode();
-        }
-
-        public static bool operator ==(PropertyName lhs, PropertyName rhs)
-        {
-            return lhs.Equals(rhs);
-        }
-
-        public static bool operator !=(PropertyName lhs, PropertyName rhs)
-        {
-            return !lhs.Equals(rhs);
-        }
-
-        public static implicit operator PropertyName(string name)
-        {
-            return new PropertyName(name);
         }
 
         public override string ToString()

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Playables' PlayableBehaviour and PlayableAsset: the script part of a playable, called by the graph, and the asset that makes playables for a graph.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Playables
 {

@@ -35,16 +35,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>0 to 1; a scene load waiting for allowSceneActivation stops at 0.9.</summary>
-        public float progress
-        {
-            get
-            {
-                Poll();
-                return m_Progress;
-            }
-        }
-
         public int priority { get; set; }
 
         public bool allowSceneActivation
@@ -54,20 +44,6 @@ namespace UnityEngine
             {
                 m_AllowActivation = value;
                 Poll();
-            }
-        }
-
-        /// <summary>Raised once when the operation finishes; a handler added afterwards is called at once.</summary>
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_Done) value?.Invoke(this);
-                else m_Completed += value;
-            }
-            remove
-            {
-                m_Completed -= value;
             }
         }
 

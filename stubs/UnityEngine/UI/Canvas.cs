@@ -18,7 +18,6 @@ namespace UnityEngine
         public static event WillRenderCanvases willRenderCanvases;
 
         private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
-        private float m_ScaleFactor = 1f;
         private float m_ReferencePixelsPerUnit = 100f;
         private int m_SortingOrder;
 
@@ -30,23 +29,7 @@ namespace UnityEngine
 
         public Camera worldCamera { get; set; }
 
-        public float planeDistance { get; set; } = 100f;
-
-        public bool pixelPerfect { get; set; }
-
         public bool overrideSorting { get; set; }
-
-        public int sortingLayerID { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
-        public int targetDisplay { get; set; }
-
-        public float scaleFactor
-        {
-            get { return m_ScaleFactor; }
-            set { m_ScaleFactor = value > 0f ? value : m_ScaleFactor; }
-        }
 
         public float referencePixelsPerUnit
         {
@@ -97,11 +80,6 @@ namespace UnityEngine
                 roots.Sort((a, b) => a.m_SortingOrder.CompareTo(b.m_SortingOrder));
                 return roots.IndexOf(rootCanvas);
             }
-        }
-
-        public Rect pixelRect
-        {
-            get { return new Rect(0f, 0f, Screen.width, Screen.height); }
         }
 
         private Canvas ParentCanvas()
@@ -180,23 +158,6 @@ namespace UnityEngine
 
         public bool cull { get; set; }
 
-        public bool cullTransparentMesh { get; set; }
-
-        public bool hasMoved
-        {
-            get { return false; }
-        }
-
-        public int absoluteDepth
-        {
-            get { return -1; }
-        }
-
-        public int materialCount
-        {
-            get { return m_Material != null ? 1 : 0; }
-        }
-
         public void SetColor(Color color)
         {
             m_Color = color;
@@ -207,52 +168,14 @@ namespace UnityEngine
             return m_Color;
         }
 
-        public void SetAlpha(float alpha)
-        {
-            m_Color.a = alpha;
-        }
-
-        public float GetAlpha()
-        {
-            return m_Color.a;
-        }
-
         public void SetMaterial(Material material, int index)
         {
             m_Material = material;
         }
 
-        public void SetMaterial(Material material, Texture texture)
-        {
-            m_Material = material;
-            m_Texture = texture;
-        }
-
-        public Material GetMaterial()
-        {
-            return m_Material;
-        }
-
-        public Material GetMaterial(int index)
-        {
-            return m_Material;
-        }
-
         public void SetTexture(Texture texture)
         {
             m_Texture = texture;
-        }
-
-        /// <summary>Replaces the mesh with a triangle list, as Unity's (obsolete) SetVertices.</summary>
-        public void SetVertices(List<UIVertex> vertices)
-        {
-            m_Vertices.Clear();
-            m_Indices.Clear();
-            for (int i = 0; i < vertices.Count; i++)
-            {
-                m_Vertices.Add(vertices[i]);
-                m_Indices.Add(i);
-            }
         }
 
         /// <summary>Takes the mesh a VertexHelper holds.</summary>

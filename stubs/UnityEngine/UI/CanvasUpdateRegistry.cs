@@ -134,11 +134,6 @@ namespace UnityEngine.UI
             return count;
         }
 
-        public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element)
-        {
-            instance.InternalRegisterCanvasElementForLayoutRebuild(element);
-        }
-
         public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
         {
             return instance.InternalRegisterCanvasElementForLayoutRebuild(element);
@@ -157,11 +152,6 @@ namespace UnityEngine.UI
         public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element)
         {
             instance.InternalRegisterCanvasElementForGraphicRebuild(element);
-        }
-
-        public static bool TryRegisterCanvasElementForGraphicRebuild(ICanvasElement element)
-        {
-            return instance.InternalRegisterCanvasElementForGraphicRebuild(element);
         }
 
         private bool InternalRegisterCanvasElementForGraphicRebuild(ICanvasElement element)
@@ -192,11 +182,6 @@ namespace UnityEngine.UI
         public static bool IsRebuildingLayout()
         {
             return instance.m_PerformingLayoutUpdate;
-        }
-
-        public static bool IsRebuildingGraphics()
-        {
-            return instance.m_PerformingGraphicUpdate;
         }
     }
 }

@@ -54,12 +54,6 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
-        /// <summary>Depth among the drawn graphics; nothing is drawn, so always -1.</summary>
-        public int depth
-        {
-            get { return -1; }
-        }
-
         public RectTransform rectTransform
         {
             get
@@ -336,11 +330,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public Vector2 PixelAdjustPoint(Vector2 point)
-        {
-            return point;
-        }
-
         public Rect GetPixelAdjustedRect()
         {
             return rectTransform.rect;
@@ -370,12 +359,6 @@ namespace UnityEngine.UI
             }
             canvasRenderer.SetColor(result);
         }
-
-        /// <summary>Sets the CanvasRenderer's alpha. Nothing is animated: the target alpha is applied at once.</summary>
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
-        }
     }
 
     public interface IMaterialModifier
@@ -386,36 +369,13 @@ namespace UnityEngine.UI
     /// <summary>A Graphic that a Mask or RectMask2D can clip.</summary>
     public abstract class MaskableGraphic : Graphic, IMaterialModifier
     {
-        [SerializeField]
-        private bool m_Maskable = true;
 
         [System.NonSerialized]
         protected bool m_ShouldRecalculateStencil = true;
 
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set
-            {
-                if (value == m_Maskable)
-                {
-                    return;
-                }
-                m_Maskable = value;
-                m_ShouldRecalculateStencil = true;
-                SetMaterialDirty();
-            }
-        }
-
         public virtual Material GetModifiedMaterial(Material baseMaterial)
         {
             return baseMaterial;
-        }
-
-        public virtual void RecalculateMasking()
-        {
-            m_ShouldRecalculateStencil = true;
-            SetMaterialDirty();
         }
 
         protected override void OnEnable()

@@ -7,37 +7,12 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects
-        {
-            None = 0,
-            TwoD = 1,
-            ThreeD = 2,
-            All = 3
-        }
-
-        [SerializeField]
-        private bool m_IgnoreReversedGraphics = true;
-
-        [SerializeField]
-        private BlockingObjects m_BlockingObjects = BlockingObjects.None;
 
         [System.NonSerialized]
         private Canvas m_Canvas;
 
         protected GraphicRaycaster()
         {
-        }
-
-        public bool ignoreReversedGraphics
-        {
-            get { return m_IgnoreReversedGraphics; }
-            set { m_IgnoreReversedGraphics = value; }
-        }
-
-        public BlockingObjects blockingObjects
-        {
-            get { return m_BlockingObjects; }
-            set { m_BlockingObjects = value; }
         }
 
         private Canvas canvas

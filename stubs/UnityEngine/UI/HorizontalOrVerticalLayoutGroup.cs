@@ -42,30 +42,6 @@ namespace UnityEngine.UI
             set { SetProperty(ref m_ChildForceExpandHeight, value); }
         }
 
-        public bool childControlWidth
-        {
-            get { return m_ChildControlWidth; }
-            set { SetProperty(ref m_ChildControlWidth, value); }
-        }
-
-        public bool childControlHeight
-        {
-            get { return m_ChildControlHeight; }
-            set { SetProperty(ref m_ChildControlHeight, value); }
-        }
-
-        public bool childScaleWidth
-        {
-            get { return m_ChildScaleWidth; }
-            set { SetProperty(ref m_ChildScaleWidth, value); }
-        }
-
-        public bool childScaleHeight
-        {
-            get { return m_ChildScaleHeight; }
-            set { SetProperty(ref m_ChildScaleHeight, value); }
-        }
-
         /// <summary>
         /// Totals for one axis: along the stacking axis the children's sizes and spacing add up;
         /// across it the largest child counts. Padding is included.
@@ -241,34 +217,6 @@ namespace UnityEngine.UI
         public override void SetLayoutVertical()
         {
             SetChildrenAlongAxis(1, false);
-        }
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        protected VerticalLayoutGroup()
-        {
-        }
-
-        public override void CalculateLayoutInputHorizontal()
-        {
-            base.CalculateLayoutInputHorizontal();
-            CalcAlongAxis(0, true);
-        }
-
-        public override void CalculateLayoutInputVertical()
-        {
-            CalcAlongAxis(1, true);
-        }
-
-        public override void SetLayoutHorizontal()
-        {
-            SetChildrenAlongAxis(0, true);
-        }
-
-        public override void SetLayoutVertical()
-        {
-            SetChildrenAlongAxis(1, true);
         }
     }
 }

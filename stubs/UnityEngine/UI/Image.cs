@@ -22,42 +22,6 @@ namespace UnityEngine.UI
             Radial360 = 4
         }
 
-        public enum OriginHorizontal
-        {
-            Left = 0,
-            Right = 1
-        }
-
-        public enum OriginVertical
-        {
-            Bottom = 0,
-            Top = 1
-        }
-
-        public enum Origin90
-        {
-            BottomLeft = 0,
-            TopLeft = 1,
-            TopRight = 2,
-            BottomRight = 3
-        }
-
-        public enum Origin180
-        {
-            Bottom = 0,
-            Left = 1,
-            Top = 2,
-            Right = 3
-        }
-
-        public enum Origin360
-        {
-            Bottom = 0,
-            Right = 1,
-            Top = 2,
-            Left = 3
-        }
-
         [SerializeField]
         private Sprite m_Sprite;
 
@@ -71,24 +35,13 @@ namespace UnityEngine.UI
         private bool m_PreserveAspect;
 
         [SerializeField]
-        private bool m_FillCenter = true;
-
-        [SerializeField]
         private FillMethod m_FillMethod = FillMethod.Radial360;
 
         [SerializeField]
         private float m_FillAmount = 1f;
 
         [SerializeField]
-        private bool m_FillClockwise = true;
-
-        [SerializeField]
         private int m_FillOrigin;
-
-        [SerializeField]
-        private bool m_UseSpriteMesh;
-
-        private float m_AlphaHitTestMinimumThreshold;
 
         protected Image()
         {
@@ -156,35 +109,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool fillCenter
-        {
-            get { return m_FillCenter; }
-            set
-            {
-                if (m_FillCenter == value)
-                {
-                    return;
-                }
-                m_FillCenter = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public FillMethod fillMethod
-        {
-            get { return m_FillMethod; }
-            set
-            {
-                if (m_FillMethod == value)
-                {
-                    return;
-                }
-                m_FillMethod = value;
-                SetVerticesDirty();
-                m_FillOrigin = 0;
-            }
-        }
-
         /// <summary>Part of the image shown when the type is Filled, clamped to 0..1.</summary>
         public float fillAmount
         {
@@ -201,62 +125,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool fillClockwise
-        {
-            get { return m_FillClockwise; }
-            set
-            {
-                if (m_FillClockwise == value)
-                {
-                    return;
-                }
-                m_FillClockwise = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public int fillOrigin
-        {
-            get { return m_FillOrigin; }
-            set
-            {
-                if (m_FillOrigin == value)
-                {
-                    return;
-                }
-                m_FillOrigin = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public bool useSpriteMesh
-        {
-            get { return m_UseSpriteMesh; }
-            set
-            {
-                if (m_UseSpriteMesh == value)
-                {
-                    return;
-                }
-                m_UseSpriteMesh = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public float alphaHitTestMinimumThreshold
-        {
-            get { return m_AlphaHitTestMinimumThreshold; }
-            set { m_AlphaHitTestMinimumThreshold = value; }
-        }
-
         public override Texture mainTexture
         {
             get { return activeSprite != null ? activeSprite.texture : null; }
-        }
-
-        public bool hasBorder
-        {
-            get { return activeSprite != null && activeSprite.border.sqrMagnitude > 0f; }
         }
 
         /// <summary>Sprite pixels per canvas unit: the sprite's pixelsPerUnit over the canvas's reference.</summary>

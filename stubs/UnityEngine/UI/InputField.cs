@@ -54,9 +54,6 @@ namespace UnityEngine.UI
         private int m_CharacterLimit;
 
         [SerializeField]
-        private bool m_ReadOnly;
-
-        [SerializeField]
         private char m_AsteriskChar = '*';
 
         [SerializeField]
@@ -81,11 +78,6 @@ namespace UnityEngine.UI
             set { SetText(value, true); }
         }
 
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
-        }
-
         private void SetText(string value, bool sendCallback)
         {
             if (m_Text == value)
@@ -108,87 +100,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set
-            {
-                m_TextComponent = value;
-                UpdateLabel();
-            }
-        }
-
-        public Graphic placeholder
-        {
-            get { return m_Placeholder; }
-            set
-            {
-                m_Placeholder = value;
-                UpdateLabel();
-            }
-        }
-
-        public ContentType contentType
-        {
-            get { return m_ContentType; }
-            set
-            {
-                m_ContentType = value;
-                UpdateLabel();
-            }
-        }
-
-        public LineType lineType
-        {
-            get { return m_LineType; }
-            set { m_LineType = value; }
-        }
-
-        public bool multiLine
-        {
-            get { return m_LineType != LineType.SingleLine; }
-        }
-
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set
-            {
-                m_CharacterLimit = Math.Max(0, value);
-                if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit)
-                {
-                    text = m_Text.Substring(0, m_CharacterLimit);
-                }
-            }
-        }
-
-        public bool readOnly
-        {
-            get { return m_ReadOnly; }
-            set { m_ReadOnly = value; }
-        }
-
-        public char asteriskChar
-        {
-            get { return m_AsteriskChar; }
-            set { m_AsteriskChar = value; }
-        }
-
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
-
         public OnChangeEvent onValueChanged
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
-        }
-
-        public bool isFocused
-        {
-            get { return m_HasFocus; }
         }
 
         /// <summary>Starts editing (when active and interactable).</summary>

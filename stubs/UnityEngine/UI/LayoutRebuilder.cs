@@ -25,16 +25,6 @@ namespace UnityEngine.UI
             return m_ToRebuild == null;
         }
 
-        /// <summary>Runs the layout of the tree under layoutRoot now.</summary>
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-            if (layoutRoot == null)
-            {
-                return;
-            }
-            new LayoutRebuilder(layoutRoot).Rebuild(CanvasUpdate.Layout);
-        }
-
         /// <summary>
         /// Sizes are computed bottom-up (children first), then controllers set them top-down;
         /// the horizontal axis goes first since heights may depend on widths.

@@ -41,26 +41,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public RectTransform handleRect
-        {
-            get { return m_HandleRect; }
-            set
-            {
-                m_HandleRect = value;
-                UpdateVisuals();
-            }
-        }
-
-        public Direction direction
-        {
-            get { return m_Direction; }
-            set
-            {
-                m_Direction = value;
-                UpdateVisuals();
-            }
-        }
-
         /// <summary>The position, 0..1, snapped to the steps when there are more than one.</summary>
         public float value
         {
@@ -92,21 +72,6 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Size = clamped;
-                UpdateVisuals();
-            }
-        }
-
-        public int numberOfSteps
-        {
-            get { return m_NumberOfSteps; }
-            set
-            {
-                if (m_NumberOfSteps == value)
-                {
-                    return;
-                }
-                m_NumberOfSteps = value;
-                Set(m_Value);
                 UpdateVisuals();
             }
         }

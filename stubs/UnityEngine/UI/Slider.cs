@@ -56,49 +56,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public RectTransform fillRect
-        {
-            get { return m_FillRect; }
-            set
-            {
-                if (m_FillRect == value)
-                {
-                    return;
-                }
-                m_FillRect = value;
-                UpdateCachedReferences();
-                UpdateVisuals();
-            }
-        }
-
-        public RectTransform handleRect
-        {
-            get { return m_HandleRect; }
-            set
-            {
-                if (m_HandleRect == value)
-                {
-                    return;
-                }
-                m_HandleRect = value;
-                UpdateVisuals();
-            }
-        }
-
-        public Direction direction
-        {
-            get { return m_Direction; }
-            set
-            {
-                if (m_Direction == value)
-                {
-                    return;
-                }
-                m_Direction = value;
-                UpdateVisuals();
-            }
-        }
-
         public float minValue
         {
             get { return m_MinValue; }
@@ -161,11 +118,6 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         /// <summary>The value as a part of the min..max range (0 when the range is empty).</summary>
         public float normalizedValue
         {
@@ -178,12 +130,6 @@ namespace UnityEngine.UI
                 return Mathf.InverseLerp(minValue, maxValue, Value);
             }
             set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         protected override void OnEnable()

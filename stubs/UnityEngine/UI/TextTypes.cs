@@ -70,22 +70,10 @@ namespace UnityEngine
             set { m_Left = value; }
         }
 
-        public int right
-        {
-            get { return m_Right; }
-            set { m_Right = value; }
-        }
-
         public int top
         {
             get { return m_Top; }
             set { m_Top = value; }
-        }
-
-        public int bottom
-        {
-            get { return m_Bottom; }
-            set { m_Bottom = value; }
         }
 
         public int horizontal
@@ -96,16 +84,6 @@ namespace UnityEngine
         public int vertical
         {
             get { return m_Top + m_Bottom; }
-        }
-
-        public Rect Add(Rect rect)
-        {
-            return new Rect(rect.x - m_Left, rect.y - m_Bottom, rect.width + horizontal, rect.height + vertical);
-        }
-
-        public Rect Remove(Rect rect)
-        {
-            return new Rect(rect.x + m_Left, rect.y + m_Bottom, rect.width - horizontal, rect.height - vertical);
         }
 
         public override string ToString()

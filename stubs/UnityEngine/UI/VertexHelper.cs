@@ -41,11 +41,6 @@ namespace UnityEngine.UI
             get { return m_Positions.Count; }
         }
 
-        public int currentIndexCount
-        {
-            get { return m_Indices.Count; }
-        }
-
         public void PopulateUIVertex(ref UIVertex vertex, int i)
         {
             vertex.position = m_Positions[i];
@@ -73,23 +68,6 @@ namespace UnityEngine.UI
         public void Dispose()
         {
             Clear();
-        }
-
-        /// <summary>Writes the vertices and triangles into a mesh (positions, colours, uv0, uv1, normals).</summary>
-        public void FillMesh(Mesh mesh)
-        {
-            mesh.Clear();
-            if (m_Positions.Count >= 65000)
-            {
-                throw new ArgumentException("Mesh can not have more than 65000 vertices");
-            }
-            mesh.SetVertices(m_Positions);
-            mesh.SetColors(m_Colors);
-            mesh.SetUVs(0, m_Uv0S);
-            mesh.SetUVs(1, m_Uv1S);
-            mesh.SetNormals(m_Normals);
-            mesh.SetTriangles(m_Indices, 0);
-            mesh.RecalculateBounds();
         }
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0, Vector2 uv1, Vector2 uv2, Vector2 uv3, Vector3 normal, Vector4 tangent)
@@ -136,37 +114,6 @@ namespace UnityEngine.UI
             }
             AddTriangle(startIndex, startIndex + 1, startIndex + 2);
             AddTriangle(startIndex + 2, startIndex + 3, startIndex);
-        }
-
-        /// <summary>Appends the given vertices and indices (the indices are taken as they are).</summary>
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-        {
-            if (verts != null)
-            {
-                foreach (UIVertex v in verts)
-                {
-                    AddVert(v);
-                }
-            }
-            if (indices != null)
-            {
-                m_Indices.AddRange(indices);
-            }
-        }
-
-        /// <summary>Replaces the mesh with a triangle list: every three vertices make a triangle.</summary>
-        public void AddUIVertexTriangleStream(List<UIVertex> verts)
-        {
-            if (verts == null)
-            {
-                return;
-            }
-            Clear();
-            for (int i = 0; i < verts.Count; i++)
-            {
-                AddVert(verts[i]);
-                m_Indices.Add(i);
-            }
         }
 
         /// <summary>Fills the list with one vertex per index: the mesh as a plain triangle list.</summary>

@@ -231,7 +231,7 @@ namespace Mimenia.SDK.Items
 
             Item[] result = _clone ? new Item[_items.Length] : _items;
 
-            if (_items.Length == 0 || _boost <= 0f)
+            if (_items.Length == 0 || (_boost <= 0f && !_clone))
             {
                 return result;
             }
@@ -254,7 +254,7 @@ namespace Mimenia.SDK.Items
 
             List<Item> result = _clone ? new List<Item>() : _items;
 
-            if (_items.Count == 0 || _boost <= 0f)
+            if (_items.Count == 0 || (_boost <= 0f && !_clone))
             {
                 return result;
             }

@@ -56,9 +56,8 @@ namespace Mimenia.SDK.Items
             {
                 return true;
             }
-            Item i = obj as Item;
-            if (i != null)
-                return Data == i.Data;
+            if (obj is ItemFloat)
+                return Data == ((ItemFloat)obj).Data;
             return false;
         }
 

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Mimenia.SDK
+{
+    /// <summary>
+    /// The component manager of one database, made the first time the database asks for it.
+    /// </summary>
+    public class DBComponentManager : ScriptableObject
+    {
+        [SerializeField]
+        private Database owner;
+
+        public Database Owner
+        {
+            get { return owner; }
+        }
+
+        public static DBComponentManager Create(Database _owner)
+        {
+            DBComponentManager manager = CreateInstance<DBComponentManager>();
+            manager.owner = _owner;
+            return manager;
+        }
+    } // class DBComponentManager
+} // namespace Mimenia.SDK
