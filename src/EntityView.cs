@@ -4,7 +4,6 @@ using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Pathfinding;
 using UnityEngine;
-using UI.Bubbles;
 
 /// <summary>
 /// Базовое представление ентити

@@ -85,6 +85,38 @@ public static class Extensions
 		return Array.IndexOf(_array, _value);
 	}
 
+	public static void Execute(this Action _action)
+	{
+		if (_action != null) _action();
+	}
+
+	public static void Execute<T>(this Action<T> _action, T _arg)
+	{
+		if (_action != null) _action(_arg);
+	}
+
+	public static void Execute<T1, T2>(this Action<T1, T2> _action, T1 _arg1, T2 _arg2)
+	{
+		if (_action != null) _action(_arg1, _arg2);
+	}
+
+	private static readonly Dictionary<Icons, UnityEngine.Sprite> icons = new Dictionary<Icons, UnityEngine.Sprite>();
+
+	/// <summary>
+	/// The sprite of a game icon; the art is missing here, so each icon is a blank placeholder with the icon's name.
+	/// </summary>
+	public static UnityEngine.Sprite GetSprite(this Icons _icon)
+	{
+		UnityEngine.Sprite sprite;
+		if (!icons.TryGetValue(_icon, out sprite) || sprite == null)
+		{
+			sprite = UnityEngine.Sprite.Create(new UnityEngine.Texture2D(1, 1), new UnityEngine.Rect(0f, 0f, 1f, 1f), new UnityEngine.Vector2(0.5f, 0.5f));
+			sprite.name = _icon.ToString();
+			icons[_icon] = sprite;
+		}
+		return sprite;
+	}
+
 	/// <summary>
 	/// The value of a static field found with the given binding flags; default when there is no such field.
 	/// </summary>

@@ -46,10 +46,16 @@ namespace Mimenia.SDK
         public GameVersion VersionLoaded { get; private set; }
 
         private PlayerItems items;
+        private global::Mimenia.SDK.Entities.PlayerEntities entities;
 
         public PlayerItems Items
         {
             get { return items != null ? items : (items = GetComponent<PlayerItems>()); }
+        }
+
+        public global::Mimenia.SDK.Entities.PlayerEntities Entities
+        {
+            get { return entities != null ? entities : (entities = GetComponent<global::Mimenia.SDK.Entities.PlayerEntities>()); }
         }
 
         /// <summary>

@@ -15,7 +15,26 @@ namespace Mimenia.SDK.Entities
         iComponentSettings DuplicateSettings(iComponentSettings _settings, DatabaseEntry _entry);
 
         iComponentSettings GetDefaults(string _category);
+
+        /// <summary>
+        /// The data that an entity keeps for this component.
+        /// </summary>
+        iComponentData CreateData(EntityBase _entity);
     } // interface iComponent
+
+    /// <summary>
+    /// What one entity keeps for one of its components; saved under the component's short name.
+    /// </summary>
+    public interface iComponentData
+    {
+        EntityBase Entity { get; }
+
+        string Name { get; }
+
+        JsonObject Serialize();
+
+        void Deserialize(JsonObject _data);
+    } // interface iComponentData
 
     public interface iComponentSettings
     {
