@@ -1,4 +1,5 @@
 using Mimenia.SDK;
+using Mimenia.SDK.Entities;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -7,8 +8,9 @@ namespace Example
     /// <summary>
     /// Does the host's part of the first scene: creates the objects that the scene would hold, with their
     /// serialised fields, and activates them together. The example and the tests both build the game through it.
+    /// Each area of the game adds its objects in its own part of this class (GameScene.*.cs).
     /// </summary>
-    public static class GameScene
+    public static partial class GameScene
     {
         /// <summary>Starts the engine afresh and creates the scene's objects; the saved PlayerPrefs stay.</summary>
         public static GameObject Build()
@@ -24,19 +26,34 @@ namespace Example
 
             GameObject data = Child(root, "DataManager");
             DataManager manager = data.AddComponent<DataManager>();
-            GameData.Set(manager, "itemDatabase", GameData.LoadDatabase<ItemDatabase, ItemData>("items.json"));
+            GameData.Set(manager, "itemDatabase", GameData.LoadDatabase<ItemDatabase, ItemData>("items"));
             GameData.Set(manager, "experience", GameData.Fill(data.AddComponent<PlayerExperience>(), "levels.json"));
+            GameData.LoadDatabase<EntityDatabase, EntityData>("entities");
 
             GameObject player = Child(root, "Player");
             player.AddComponent<Player>();
             player.AddComponent<PlayerItems>();
             player.AddComponent<PlayerData>();
+            GameData.Fill(player.AddComponent<PlayerEntities>(), "map.json");
+
+            AddGui(root);
+            AddZones(root, player);
+            AddProduction(root, player);
+            AddObstacles(root, player);
 
             root.SetActive(true);
             return root;
         }
 
-        private static GameObject Child(GameObject _parent, string _name)
+        static partial void AddGui(GameObject _root);
+
+        static partial void AddZones(GameObject _root, GameObject _player);
+
+        static partial void AddProduction(GameObject _root, GameObject _player);
+
+        static partial void AddObstacles(GameObject _root, GameObject _player);
+
+        public static GameObject Child(GameObject _parent, string _name)
         {
             GameObject go = new GameObject(_name);
             go.transform.SetParent(_parent.transform);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Mimenia.SDK;
+using Mimenia.SDK.Entities;
 using Mimenia.SDK.Plugins;
 using UnityEngine;
 
@@ -21,7 +22,7 @@ namespace Example
             Print("Played");
 
             player.Save(true, false);
-            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerData.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k))));
+            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerData.NameShort, PlayerEntities.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k))));
             EngineLoop.Quit();
         }
 
@@ -29,7 +30,8 @@ namespace Example
         {
             Player player = Player.Current;
             Console.WriteLine(_what + ": level " + player.level + ", experience " + player.Items.Experience.Count + ", items: "
-                + string.Join(", ", ItemDatabase.instance.entries.Select(e => e.name + " " + player.Items.ItemCount(e.id))));
+                + string.Join(", ", ItemDatabase.instance.entries.Select(e => e.name + " " + player.Items.ItemCount(e.id)))
+                + "; map: " + string.Join(", ", player.Entities.GetEntities().Select(e => e.EntityData.name + " #" + e.ID + " at " + e.ViewObjectPosition)));
         }
     }
 }

@@ -5,7 +5,7 @@ using System.Reflection;
 /// <summary>
 /// Общие помощники: приведение значений, словари, массивы и отражение.
 /// </summary>
-public static class Extensions
+public static partial class Extensions
 {
 	/// <summary>
 	/// Converts a value to T: as it is when it already is a T, else through Convert (so a long read

@@ -205,7 +205,7 @@ namespace Mimenia.SDK.Entities
         {
             if (ViewGameObject == null) return;
             OnViewDisable();
-            Destroy(ViewGameObject);
+            UnityEngine.Object.Destroy(ViewGameObject);
             ViewGameObject = null;
         }
 
@@ -230,7 +230,7 @@ namespace Mimenia.SDK.Entities
             if (_removeViewObject) ViewObjectDestroy();
             Controller.Remove(this, _isClearing);
             if (OnEntityDestroy != null) OnEntityDestroy(this, _isClearing);
-            Destroy(gameObject);
+            UnityEngine.Object.Destroy(gameObject);
         }
 
         /// <summary>

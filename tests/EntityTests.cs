@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EntityTests
+    {
+        [Fact]
+        public void PlacedEntitiesAreKeptWithTheirViewsAndPositions()
+        {
+            Game.NewStart();
+            PlayerEntities map = Player.Current.Entities;
+            EntityData cottage = EntityDatabase.instance[1];
+            EntityBase premade = map.GetEntity(cottage);
+            Assert.True(premade.IsDefault);
+            Assert.Equal(new Vector3(4, 0, 4), premade.ViewObjectPosition);
+            Assert.NotNull(premade.ViewGameObject);
+
+            EntityBase built = EntityBase.Create(cottage, new Vector3(10, 0, 2));
+            premade.ViewObjectPosition = new Vector3(6, 0, 4);
+            Assert.Equal(2, cottage.Count());
+            Assert.Equal(EntityData.CanBuyResult.FailMaximum, (EntityData.CanBuyResult)cottage.Buyable());
+            Assert.Equal(100, (int)cottage.Price().Count);
+            Assert.Equal(50, (int)cottage.SellPrice().Count);
+            Assert.Equal(30, cottage.BuildTime());
+            Player.Current.Save(true, false);
+
+            Game.Restart();
+            map = Player.Current.Entities;
+            cottage = EntityDatabase.instance[1];
+            List<EntityBase> cottages = map.GetEntities(cottage);
+            Assert.Equal(2, cottages.Count);
+            Assert.Equal(new Vector3(6, 0, 4), map.GetEntities()[0].ViewObjectPosition);
+            EntityBase again = cottages.Find(e => !e.IsDefault);
+            Assert.Equal(new Vector3(10, 0, 2), again.ViewObjectPosition);
+            Assert.Equal(built.ID, again.ID);
+
+            var destroyed = new List<EntityBase>();
+            System.Action<EntityBase, bool> onDestroy = (_e, _clearing) => destroyed.Add(_e);
+            EntityBase.OnEntityDestroy += onDestroy;
+            try
+            {
+                map.GetEntities()[0].DestroySelf();
+            }
+            finally
+            {
+                EntityBase.OnEntityDestroy -= onDestroy;
+            }
+            Assert.Single(destroyed);
+            Assert.Single(map.GetEntities(cottage));
+            Player.Current.Save(true, false);
+            Game.Restart();
+            Assert.Single(Player.Current.Entities.GetEntities());
+            Assert.False(Player.Current.Entities.GetEntities()[0].IsDefault);
+        }
+    }
+}
