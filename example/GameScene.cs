@@ -37,6 +37,7 @@ namespace Example
             GameData.Fill(player.AddComponent<PlayerEntities>(), "map.json");
 
             AddGui(root);
+            AddPointers(root);
             AddZones(root, player);
             AddProduction(root, player);
             AddObstacles(root, player);
@@ -46,6 +47,8 @@ namespace Example
         }
 
         static partial void AddGui(GameObject _root);
+
+        static partial void AddPointers(GameObject _root);
 
         static partial void AddZones(GameObject _root, GameObject _player);
 

@@ -18,7 +18,10 @@ namespace Example
 
             player.Items.AddItem(ItemDatabase.instance.expId, 130, null, StatisticTag.Reward);
             player.Items.AddItem(4, 2, null, StatisticTag.Reward);
-            EngineLoop.Run(1f);
+            EntityProducer field = player.Entities.GetEntities<EntityProducer>().Find(e => e.EntityData.name == "Wheat field");
+            bool started = field.StartJob();
+            EngineLoop.Run(31f);
+            Console.WriteLine("Wheat field: started " + started + ", ready after 31 s " + field.IsReady() + ", collected " + field.TryCollect(null));
             Print("Played");
 
             player.Save(true, false);

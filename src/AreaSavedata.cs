@@ -1,6 +1,5 @@
 using Mimenia.SDK;
 using Mimenia.SDK.Items;
-using Mimenia.SDK.Items.Giver;
 using UnityEngine;
 
 /// <summary>

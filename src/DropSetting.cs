@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Mimenia.SDK.Items;
-using Area = Mimenia.SDK.Items.Item;
 using Random = UnityEngine.Random;
 
 [Serializable]
@@ -98,7 +97,7 @@ public class DropSetting
     /// k. With thresholds 3 and 5, a k of 0 to 3 picks the first item and 4 or 5 picks the second.
     /// An empty list returns null.
     /// </summary>
-    public Area GetRandomItem()
+    public Item GetRandomItem()
     {
         int k = Random.Range(0, ChanceSum + 1);
         for (int j = 0; j < Items.Length; j++)
@@ -111,9 +110,9 @@ public class DropSetting
         return null;
     }
 
-    public Area[] GetAllItems()
+    public Item[] GetAllItems()
     {
-        Area[] result = new Area[Items.Length];
+        Item[] result = new Item[Items.Length];
         for (int j = 0; j < Items.Length; j++)
         {
             result[j] = Items[j].Item;

@@ -49,6 +49,9 @@ public class EntityData : DatabaseEntry
 	[Tooltip("Класс поведения, например EntityHouse")]
 	public string Behaviour = "EntityDefault";
 
+	[Tooltip("Префаб сущности с настроенным поведением; без него объект получает класс Behaviour")]
+	public GameObject Prefab;
+
 	[Tooltip("Префаб вида")]
 	public GameObject View;
 

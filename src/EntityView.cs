@@ -142,7 +142,7 @@ public class EntityView : MonoBehaviour, IEntityView
             }
         }
 
-        editModeBubble = Bubbles.ShowIcon(BubbleNode, mapObjectSettings.EditModeIcon ?? Icons.coinIcon.GetSprite());
+        editModeBubble = Bubbles.ShowIcon(BubbleNode, mapObjectSettings.EditModeIcon ?? Icons.coinIcon.GetSprite(), null);
 
         // Добавляем фундамент
         List<GraphNode> nodes = mapObject.mapObject.Nodes;

@@ -3,9 +3,7 @@ using UnityEngine;
 using Mimenia.SDK;
 using Sirenix.OdinInspector;
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.City;
 using Mimenia.SDK.GUI;
-using Mimenia.SDK.Analytics;
 
 [HideEntities]
 public class EntityZoneHider : EntityBase {

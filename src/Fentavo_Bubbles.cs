@@ -266,7 +266,7 @@ public class Bubbles : MonoBehaviour {
 
         // Create new group
         var bubbleGroup = new GameObject("__unnamed").transform;
-        BubbleSetParent(bubbleGroup, _root);
+        BubbleSetParent(bubbleGroup, nodeRoot);
         // The newest group becomes child 0 of the node. DisableGroup, EnableGroup and
         // Hide(Transform) all treat child 0 as the visible group, so this order is what keeps only
         // the latest group shown.

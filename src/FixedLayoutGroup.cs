@@ -1,4 +1,3 @@
-using Mimenia.SDK.UI.Bindings;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -94,7 +94,7 @@ public class FloatingFrame : FloatingElement
                 break;
             case UISpace.ScreenSpace:
                 _pos = _elem.GetPosition(canvasRectT);
-                _size = _elem.Target.rect.size;
+                _size = ((RectTransform)_elem.Target).rect.size;
                 break;
             default:
                 _pos = _elem.GetPosition(canvasRectT);

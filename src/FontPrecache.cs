@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Mimenia.Linq;
 
 /// <summary>
 /// Кеширует все шрифты, которые используются в тексте. Сделан для того, чтобы сильно не лагало при показе текста

@@ -55,6 +55,6 @@ public class MapObject : MonoBehaviour, IMapObject
 
 	public void OnTap()
 	{
-		if (Data != null) Data.Select();
+		if (Data != null) Data.OnObjectSelect();
 	}
 }

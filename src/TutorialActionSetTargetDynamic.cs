@@ -5,7 +5,6 @@ using Mimenia.SDK.Common;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Tutorial;
 
-using Mimenia.SDK.Graphics;
 using Mimenia.SDK.Maths;
 using Mimenia.SDK.Options;
 using System.Collections.Generic;

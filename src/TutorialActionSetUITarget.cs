@@ -4,7 +4,6 @@ using Mimenia.SDK;
 using Mimenia.SDK.Common;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Tutorial;
-using Mimenia.SDK.Graphics;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;

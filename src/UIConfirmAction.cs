@@ -1,4 +1,5 @@
 using UnityEngine.UI;
+using Mimenia.SDK;
 using Mimenia.SDK.GUI;
 using UnityEngine.Events;
 

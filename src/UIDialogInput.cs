@@ -8,6 +8,8 @@ public class UIDialogInput : UIDialogPart {
 	[SerializeField]
 	Text backgroundText;
 
+	public override void Init ( UIDialog _owner, UIDialog.Data _data, ref System.Action _onClosed ) { }
+
 	public string InputData {
 		get {
 			return inputField.text;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Facebook.Unity;
 
+using Mimenia.SDK;
 using Mimenia.SDK.SocialPlatforms;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;

@@ -1,4 +1,3 @@
-using Mimenia.SDK.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 using Mimenia.SDK.Tools;

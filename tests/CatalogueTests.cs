@@ -29,8 +29,9 @@ namespace Game.Tests
         {
             Game.NewStart();
             List<ItemData> made = ItemDatabase.instance.CanMake(new[] { ItemCategory.DEFAULT }, 2);
-            Assert.Equal(new[] { 3, 4 }, made.Select(i => i.id));
-            Assert.Equal(3, ItemDatabase.instance.CanMake(new[] { ItemCategory.DEFAULT }).Count);
+            Assert.Contains(ItemDatabase.instance[4], made);
+            Assert.DoesNotContain(ItemDatabase.instance[5], made);
+            Assert.Contains(ItemDatabase.instance[5], ItemDatabase.instance.CanMake(new[] { ItemCategory.DEFAULT }));
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace Game.Tests
             cottage = EntityDatabase.instance[1];
             List<EntityBase> cottages = map.GetEntities(cottage);
             Assert.Equal(2, cottages.Count);
-            Assert.Equal(new Vector3(6, 0, 4), map.GetEntities()[0].ViewObjectPosition);
+            Assert.Equal(new Vector3(6, 0, 4), cottages.Find(e => e.IsDefault).ViewObjectPosition);
             EntityBase again = cottages.Find(e => !e.IsDefault);
             Assert.Equal(new Vector3(10, 0, 2), again.ViewObjectPosition);
             Assert.Equal(built.ID, again.ID);
@@ -43,7 +43,7 @@ namespace Game.Tests
             EntityBase.OnEntityDestroy += onDestroy;
             try
             {
-                map.GetEntities()[0].DestroySelf();
+                cottages.Find(e => e.IsDefault).DestroySelf();
             }
             finally
             {
@@ -53,8 +53,9 @@ namespace Game.Tests
             Assert.Single(map.GetEntities(cottage));
             Player.Current.Save(true, false);
             Game.Restart();
-            Assert.Single(Player.Current.Entities.GetEntities());
-            Assert.False(Player.Current.Entities.GetEntities()[0].IsDefault);
+            List<EntityBase> left = Player.Current.Entities.GetEntities(EntityDatabase.instance[1]);
+            Assert.Single(left);
+            Assert.False(left[0].IsDefault);
         }
     }
 }

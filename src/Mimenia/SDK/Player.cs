@@ -193,5 +193,13 @@ namespace Mimenia.SDK
             }
             if (OnSaved != null) OnSaved(this);
         }
+
+        // added for zones
+        private Population population;
+
+        public Population Population
+        {
+            get { return population ?? (population = new Population(this)); }
+        }
     } // class Player
 } // namespace Mimenia.SDK

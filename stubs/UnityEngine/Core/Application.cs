@@ -48,6 +48,7 @@ namespace UnityEngine
             get { return ApplicationInstallMode.Unknown; }
         }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability
         {
             get { return NetworkReachability.NotReachable; }
@@ -101,6 +102,8 @@ namespace UnityEngine
 
     public static class Screen
     {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
         public static bool fullScreen { get; set; }
     }
 

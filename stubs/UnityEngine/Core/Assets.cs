@@ -38,6 +38,12 @@ namespace UnityEngine
             s_Registered[path] = asset;
         }
 
+        public static T Load<T>(string path) where T : Object
+        {
+            Object asset;
+            return s_Registered.TryGetValue(path, out asset) ? asset as T : null;
+        }
+
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             return EngineLoop.AllObjects(typeof(T), true).Concat(s_Registered.Values.Where(a => a && typeof(T).IsInstanceOfType(a))).Distinct().Cast<T>().ToArray();

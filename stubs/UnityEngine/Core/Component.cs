@@ -39,6 +39,11 @@ namespace UnityEngine
             return m_GameObject.CompareTag(tag);
         }
 
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            m_GameObject.SendMessage(methodName, value, options);
+        }
+
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();

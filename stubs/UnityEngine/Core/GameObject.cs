@@ -70,6 +70,19 @@ namespace UnityEngine
             get { return SceneManager.SceneOf(this); }
         }
 
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            foreach (Component c in m_Components.ToArray())
+            {
+                if (c is MonoBehaviour && c.IsAlive) received |= EngineLoop.CallMessage(c, methodName, value);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
         public bool CompareTag(string tag)
         {
             return m_Tag == tag;
@@ -118,7 +131,7 @@ namespace UnityEngine
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && typeof(Component).IsAssignableFrom(t) && GetComponent(t) == null) AddComponent(t);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);

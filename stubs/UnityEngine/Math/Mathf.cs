@@ -13,6 +13,11 @@ namespace UnityEngine
         /// <summary>The smallest positive float (denormal), as on desktop platforms.</summary>
         public static readonly float Epsilon = float.Epsilon;
 
+        public static float Tan(float f)
+        {
+            return (float)Math.Tan(f);
+        }
+
         public static float Sin(float f)
         {
             return (float)Math.Sin(f);
@@ -197,6 +202,14 @@ namespace UnityEngine
                 value = max;
             }
             return value;
+        }
+
+        /// <summary>Interpolates with smoothing at both ends; t is clamped to 0..1.</summary>
+        public static float SmoothStep(float from, float to, float t)
+        {
+            t = Clamp01(t);
+            t = -2f * t * t * t + 3f * t * t;
+            return to * t + from * (1f - t);
         }
 
         public static float Clamp01(float value)

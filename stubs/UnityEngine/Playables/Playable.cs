@@ -218,6 +218,12 @@ namespace UnityEngine.Playables
             return inputIndex >= 0 && inputIndex < node.Weights.Count ? node.Weights[inputIndex] : 0f;
         }
 
+        public static void SetInputWeight<U>(this U playable, int inputIndex, float weight) where U : struct, IPlayable
+        {
+            PlayableNode node = NodeOf(playable);
+            if (inputIndex >= 0 && inputIndex < node.Weights.Count) node.Weights[inputIndex] = weight;
+        }
+
         public static double GetTime<U>(this U playable) where U : struct, IPlayable
         {
             return NodeOf(playable).Time;

@@ -23,6 +23,21 @@ namespace UnityEngine.Playables
             m_Data = data;
         }
 
+        public static PlayableGraph Create()
+        {
+            return new PlayableGraph(new GraphData());
+        }
+
+        /// <summary>Feeds the source into the destination's input port (weight 0 until set).</summary>
+        public bool Connect<U, V>(U source, int sourceOutputPort, V destination, int destinationInputPort) where U : struct, IPlayable where V : struct, IPlayable
+        {
+            PlayableNode input = source.GetHandle().m_Node;
+            PlayableNode node = destination.GetHandle().m_Node;
+            if (input == null || node == null || destinationInputPort < 0 || destinationInputPort >= node.Inputs.Count) return false;
+            node.Inputs[destinationInputPort] = input;
+            return true;
+        }
+
         internal PlayableNode CreateNode(IPlayableBehaviour behaviour, int inputCount)
         {
             if (!IsValid()) throw new InvalidOperationException("This PlayableGraph is not valid.");

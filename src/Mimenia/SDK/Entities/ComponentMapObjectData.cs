@@ -13,6 +13,7 @@ namespace Mimenia.SDK.Entities
         public GameObject Foundation;
         public bool Clickable = true;
         public bool Draggable = true;
+        public Vector3 WorldSize;
     } // class ComponentMapObjectSettings
 
     /// <summary>
@@ -85,7 +86,7 @@ namespace Mimenia.SDK.Entities
         /// A tap: the first handlers may take it; when none does, the entity is selected, and a tap of a
         /// selected entity is its second select.
         /// </summary>
-        public void Select()
+        public void OnObjectSelect()
         {
             if (!IsClickable) return;
             if (IsSelected)

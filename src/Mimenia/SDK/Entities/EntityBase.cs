@@ -54,6 +54,7 @@ namespace Mimenia.SDK.Entities
         /// The entity and whether it went as part of clearing the whole map.
         /// </summary>
         public static event Action<EntityBase, bool> OnEntityDestroy;
+        public static event Action<EntityView, bool> OnEntityVisibility;
         public event Action<EntityBase, EntityState> OnStateChangedEvent;
 
         public int ID { get; private set; }
@@ -105,11 +106,11 @@ namespace Mimenia.SDK.Entities
         public static EntityBase Create(EntityData _data, Vector3 _position, JsonObject _saved = null, PlayerEntities entities = null, EntityDefaults _defaults = null)
         {
             if (entities == null) entities = Player.Active.Entities;
-            GameObject go = new GameObject(_data.name);
+            GameObject go = _data.Prefab != null ? Instantiate(_data.Prefab) : new GameObject(_data.name);
             go.SetActive(false);
             go.transform.SetParent(entities.transform, false);
             go.transform.position = _position;
-            EntityBase entity = (EntityBase)go.AddComponent(_data.GetBehaviour());
+            EntityBase entity = _data.Prefab != null ? go.GetComponent<EntityBase>() : (EntityBase)go.AddComponent(_data.GetBehaviour());
             entity.EntityData = _data;
             entity.Player = entities.Player;
             entity.Controller = entities;
@@ -199,12 +200,16 @@ namespace Mimenia.SDK.Entities
                 part.Init(this, EntityData);
             }
             OnViewEnable();
+            EntityView entityView = view.GetComponent<EntityView>();
+            if (entityView != null && OnEntityVisibility != null) OnEntityVisibility(entityView, true);
         }
 
         public void ViewObjectDestroy()
         {
             if (ViewGameObject == null) return;
             OnViewDisable();
+            EntityView entityView = ViewGameObject.GetComponent<EntityView>();
+            if (entityView != null && OnEntityVisibility != null) OnEntityVisibility(entityView, false);
             UnityEngine.Object.Destroy(ViewGameObject);
             ViewGameObject = null;
         }

@@ -2,7 +2,6 @@ using Mimenia.SDK.Items;
 using UnityEngine;
 using UnityEngine.Events;
 using System;
-using Mimenia.SDK.Orders;
 using JetBrains.Annotations;
 
 namespace Mimenia.SDK.Entities

@@ -1,5 +1,3 @@
-using Mimenia.SDK.Entities.Toys;
-using Mimenia.SDK.Packs;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -38,7 +38,7 @@ namespace Mimenia.SDK.Tools
 
         private class Timer
         {
-            public float At;
+            public double At;
             public Action Action;
         }
 
@@ -96,7 +96,7 @@ namespace Mimenia.SDK.Tools
         /// <summary>
         /// Calls _action once the clock reaches _time; a new subscription of the same key replaces the old one.
         /// </summary>
-        public static void Subscribe(object _key, float _time, Action _action)
+        public static void Subscribe(object _key, double _time, Action _action)
         {
             Run();
             timers[_key] = new Timer { At = _time, Action = _action };

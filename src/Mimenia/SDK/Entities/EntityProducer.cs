@@ -1,0 +1,71 @@
+using Mimenia.SDK.Plugins;
+using UnityEngine;
+
+namespace Mimenia.SDK.Entities
+{
+    /// <summary>
+    /// Производство: запускает рецепты своей очереди работ (ComponentJobQueue), забирая их ингредиенты у игрока,
+    /// и отдаёт игроку готовый продукт.
+    /// </summary>
+    public class EntityProducer : EntityBase
+    {
+        public ComponentJobQueueData jobs { get; private set; }
+
+        protected override void Init()
+        {
+            base.Init();
+            jobs = GetData<ComponentJobQueueData>();
+        }
+
+        /// <summary>
+        /// The drop has room, the queue a free slot, and the player holds the recipe's ingredients.
+        /// </summary>
+        public bool CanStart(ItemCraftData _recipe)
+        {
+            return !DropIsFull() && jobs.GetJobs().Count <= jobs.GetQueueSlots() && Player.Items.CanRemoveItems(_recipe.Components);
+        }
+
+        /// <summary>
+        /// Takes the recipe's ingredients and queues it; without a recipe, the entity's first one.
+        /// </summary>
+        public bool StartJob(ItemCraftData _recipe = null)
+        {
+            if (_recipe == null) _recipe = jobs.Settings.RecipeList[0];
+            if (!CanStart(_recipe)) return false;
+            Player.Items.RemoveItems(_recipe.Components, ViewGameObject, StatisticTag.RECIPE);
+            jobs.AddJob(_recipe);
+            return true;
+        }
+
+        public bool IsWorking()
+        {
+            return jobs.GotJob();
+        }
+
+        public bool IsReady()
+        {
+            return jobs.GotDrop();
+        }
+
+        public virtual bool IsIdle()
+        {
+            return !jobs.GotJob();
+        }
+
+        /// <summary>
+        /// The drop holds as many products as the queue holds jobs.
+        /// </summary>
+        public virtual bool DropIsFull()
+        {
+            return jobs.GetDrop().Length > jobs.GetQueueSlots();
+        }
+
+        /// <summary>
+        /// Gives the drops to the player and saves.
+        /// </summary>
+        public bool TryCollect(GameObject _object)
+        {
+            return jobs.ClaimDropAll(true, _object);
+        }
+    } // class EntityProducer
+} // namespace Mimenia.SDK.Entities

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// One piece of a zone border.
+/// </summary>
+public class ZoneBorderElement : MonoBehaviour
+{
+}
