@@ -41,6 +41,12 @@ namespace Example
             AddZones(root, player);
             AddProduction(root, player);
             AddObstacles(root, player);
+            AddTutorials(root, player);
+            AddQuests(root, player);
+            AddRoads(root, player);
+            AddMoney(root, player);
+            AddSocial(root, player);
+            AddClickers(root, player);
 
             root.SetActive(true);
             return root;
@@ -55,6 +61,18 @@ namespace Example
         static partial void AddProduction(GameObject _root, GameObject _player);
 
         static partial void AddObstacles(GameObject _root, GameObject _player);
+
+        static partial void AddTutorials(GameObject _root, GameObject _player);
+
+        static partial void AddQuests(GameObject _root, GameObject _player);
+
+        static partial void AddRoads(GameObject _root, GameObject _player);
+
+        static partial void AddMoney(GameObject _root, GameObject _player);
+
+        static partial void AddSocial(GameObject _root, GameObject _player);
+
+        static partial void AddClickers(GameObject _root, GameObject _player);
 
         public static GameObject Child(GameObject _parent, string _name)
         {

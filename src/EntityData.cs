@@ -9,7 +9,7 @@ using UnityEngine;
 /// Запись базы сущностей: что строится на карте, за сколько и с каким видом.
 /// </summary>
 [Serializable]
-public class EntityData : DatabaseEntry
+public partial class EntityData : DatabaseEntry
 {
 	public enum CanBuyResult
 	{

@@ -7,7 +7,7 @@ using UnityEngine;
 /// Запись каталога предметов: валюта, опыт или товар.
 /// </summary>
 [Serializable]
-public class ItemData : DatabaseEntry
+public partial class ItemData : DatabaseEntry
 {
 	public ItemCategory Category;
 

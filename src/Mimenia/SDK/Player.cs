@@ -11,7 +11,7 @@ namespace Mimenia.SDK
     /// Игрок: уровень, идентификатор и все сохраняемые компоненты (PlayerStored) на его объекте.
     /// Current - игрок этого устройства, Active - игрок, чьи данные сейчас показаны.
     /// </summary>
-    public class Player : MonoBehaviour
+    public partial class Player : MonoBehaviour
     {
         /// <summary>
         /// The key of the player's own values (level, id and the version that saved them).

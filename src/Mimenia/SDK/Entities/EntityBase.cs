@@ -9,7 +9,7 @@ namespace Mimenia.SDK.Entities
     /// Сущность карты (здание, поле, животное, препятствие): компонент на своём объекте, с объектом вида,
     /// построенным из префаба EntityData, и данными компонентов своей категории.
     /// </summary>
-    public class EntityBase : MonoBehaviour
+    public partial class EntityBase : MonoBehaviour
     {
         /// <summary>
         /// Plays the states of the view's Animator.
