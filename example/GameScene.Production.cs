@@ -14,11 +14,13 @@ namespace Example
         static partial void AddProduction(GameObject _root, GameObject _player)
         {
             GameObject picture = new GameObject("Picture view");
+            picture.AddComponent<EntityView>();
             GameData.Set(picture.AddComponent<HouseView>(), "TargetImage", Child(picture, "Image").AddComponent<SpriteRenderer>());
             EngineLoop.MakePrefab(picture);
             foreach (int id in new[] { 10, 12, 13, 14 }) EntityDatabase.instance[id].View = picture;
 
             GameObject field = new GameObject("Field view");
+            field.AddComponent<EntityView>();
             EntityFarmView farm = field.AddComponent<EntityFarmView>();
             farm.Anim = Child(field, "Crop").AddComponent<Animator>();
             farm.Animators = new[] { new EntityFarmView.JobAnimator { Item = 3, Controller = new RuntimeAnimatorController { name = "Wheat" } } };

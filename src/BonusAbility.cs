@@ -1,5 +1,4 @@
-using Mimenia.SDK.Abilities;
-using Mimenia.SDK.VIP;
+using static Mimenia.SDK.VIP;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.Helpers;
 using PathologicalGames;
 using UnityEngine;
 

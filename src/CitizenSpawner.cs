@@ -2,7 +2,6 @@ using Mimenia.SDK.Entities;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Mimenia.SDK.Helpers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Player = Mimenia.SDK.Player;

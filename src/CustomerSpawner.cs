@@ -171,6 +171,8 @@ public class CustomerSpawner : MonoBehaviour
     /// </summary>
     private void RestoreNPC()
     {
+        // Unity null check: a destroyed spawner (its scene gone) still hears Player.OnLoaded.
+        if (this == null) return;
         foreach (UnitPathInfo pathInfo in Pathes)
         {
             var entities = Player.Active.Entities.GetEntities(pathInfo.Unit);

@@ -19,5 +19,12 @@ public class DataManager : MonoBehaviour
 	{
 		items = itemDatabase;
 		levelData = experience;
+		tasks = taskDatabase;
 	}
+
+	// added for quests
+	public static TaskDatabase tasks;
+
+	[SerializeField]
+	private TaskDatabase taskDatabase;
 }

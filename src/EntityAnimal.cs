@@ -27,4 +27,13 @@ public class EntityAnimal : EntityProducer
 		if (Yard != null) Yard.Units.Remove(this);
 		base.Destroy(_isClearing, _removeViewObject);
 	}
+
+	// added for roads
+	/// <summary>
+	/// The unit that walks the animal's view about its yard; null without one.
+	/// </summary>
+	public Unit unit
+	{
+		get { return GetViewComponentInChildren<Unit>(); }
+	}
 }

@@ -21,5 +21,17 @@ public class EntityClearable : EntityCollectable
 	{
 		GetData<ComponentMapObjectData>().IsClickableReset(this);
 		OnClearEnd.Execute(Lives <= 0);
+		// added for panels: a clearing that wore every part away collects the obstacle
+		if (Lives <= 0)
+			CollectLivesChange();
+	}
+
+	// added for panels
+	/// <summary>
+	/// Every part is worn away (ClearableObjectView): the obstacle has lost its life, and goes when the clearing ends.
+	/// </summary>
+	public void Cleared()
+	{
+		Lives = 0;
 	}
 }

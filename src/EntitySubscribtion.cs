@@ -1,5 +1,4 @@
 using Mimenia.SDK;
-using Mimenia.SDK.MIMENIA_AVIA;
 using Mimenia.SDK.GUI;
 using UnityEngine;
 

@@ -106,6 +106,7 @@ public class EntityView : MonoBehaviour, IEntityView
     /// </summary>
     public virtual void Init(EntityBase _base, EntityData _data)
     {
+        Entity = _base;
     }
 
     /// <summary>

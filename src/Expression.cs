@@ -301,4 +301,13 @@ public class Expression
             return 0d;
         }
     }
+
+    // added for money
+    /// <summary>
+    /// A formula is given.
+    /// </summary>
+    public bool IsDefined()
+    {
+        return !string.IsNullOrEmpty(formula);
+    }
 }

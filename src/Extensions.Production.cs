@@ -17,7 +17,7 @@ public static partial class Extensions
 	/// <summary>
 	/// A new list of the items.
 	/// </summary>
-	public static List<T> ToList<T>(this IEnumerable<T> _items)
+	public static List<T> ToList<T>(this IList<T> _items)
 	{
 		return new List<T>(_items);
 	}

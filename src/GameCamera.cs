@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 /// объекты карты перетаскиванием. Окна и обучение ограничивают её через Allow/Disallow.
 /// </summary>
 [RequireComponent(typeof(Camera))]
-public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+public partial class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
 {
 	/// <summary>
 	/// What an owner of Allow still lets the player do.
@@ -27,7 +27,7 @@ public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	{
 		public Restrictions Allowed;
 		public List<EntityBase> Targets;
-		public GameObject[] UITargets;
+		public IList<GameObject> UITargets;
 	}
 
 	public static GameCamera Instance { get; private set; }
@@ -80,7 +80,7 @@ public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	/// While an owner is registered, the camera stays still and only its targets and UI targets may be used;
 	/// a later call of the same owner replaces its permission.
 	/// </summary>
-	public static void Allow(object _owner, Restrictions _allowed, List<EntityBase> _targets, params GameObject[] _uiTargets)
+	public static void Allow(object _owner, Restrictions _allowed, List<EntityBase> _targets, params IList<GameObject> _uiTargets)
 	{
 		permissions[_owner] = new Permission { Allowed = _allowed, Targets = _targets, UITargets = _uiTargets };
 	}
@@ -101,7 +101,7 @@ public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 			if (permission.Allowed == Restrictions.Everything)
 				continue;
 			bool target = (entity != null && permission.Targets != null && permission.Targets.Contains(entity))
-				|| (_object != null && permission.UITargets != null && Array.IndexOf(permission.UITargets, _object) >= 0);
+				|| (_object != null && permission.UITargets != null && permission.UITargets.Contains(_object));
 			if (!target)
 				return false;
 		}
@@ -196,7 +196,7 @@ public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 		Vector3 point = Ground(Camera.ScreenPointToRay(_eventData.position));
 		if (dragged == null)
 		{
-			if (IsAllowed(null))
+			if (!TryObjectDrag() && IsAllowed(null))
 				transform.position += Ground(Camera.ScreenPointToRay(_eventData.position - _eventData.delta)) - point;
 			return;
 		}
@@ -211,8 +211,9 @@ public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	{
 		MapObject map = dragged;
 		dragged = null;
-		if (map != null)
+		if (map != null || objectDragged)
 			OnDragEnd.Execute(map);
+		objectDragged = false;
 	}
 
 	/// <summary>
@@ -224,5 +225,16 @@ public class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 			return;
 		zoom = Mathf.Clamp01(zoom - _eventData.scrollDelta.y * 0.1f);
 		Camera.orthographicSize = Mathf.Lerp(nearSize, farSize, zoom);
+	}
+
+	/// <summary>
+	/// Moves the camera and its size toward the target camera by the weight (0 - stays, 1 - takes the target's); _rotate turns it toward the target's view too.
+	/// </summary>
+	public void SyncCamera(Camera _target, float _weight, bool _rotate)
+	{
+		transform.position = Vector3.Lerp(transform.position, _target.transform.position, _weight);
+		Camera.orthographicSize = Mathf.Lerp(Camera.orthographicSize, _target.orthographicSize, _weight);
+		if (_rotate)
+			transform.rotation = Quaternion.LookRotation(Vector3.Lerp(transform.forward, _target.transform.forward, _weight));
 	}
 }

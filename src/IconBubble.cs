@@ -13,7 +13,7 @@ public class IconBubble : BubbleButton
 	[SerializeField]
 	private Image iconGui;
 
-	public void Set(Sprite _icon, Action _onConfirm)
+	public void Set(Sprite _icon, Action _onConfirm = null)
 	{
 		if (icon != null)
 		{

@@ -83,4 +83,17 @@ public class ItemPrefab : GUIItem
 		else
 			Init(_item.Data, ((int)_item.Count).ToString(), _isActive);
 	}
+
+	// added for money
+	/// <summary>
+	/// An icon and a label with no entry, e.g. a VIP ability.
+	/// </summary>
+	public void Init(Sprite _icon, string _text)
+	{
+		Init(_icon, null, _text);
+	}
+
+	protected virtual void OnEnable()
+	{
+	}
 }

@@ -10,7 +10,7 @@ using UnityEngine;
 /// Предметы игрока: количества, добавление и списание, события об изменениях и эффекты появления
 /// предметов, которые можно отложить (EffectDelayBegin / EffectDelayEnd / EffectDelayExecute).
 /// </summary>
-public class PlayerItems : PlayerStored
+public partial class PlayerItems : PlayerStored
 {
 	public new const string NameShort = "itm";
 	public new const string NameFull = "Items";

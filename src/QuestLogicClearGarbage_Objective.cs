@@ -4,7 +4,6 @@ using Mimenia.SDK.Entities;
 using Pathfinding.Serialization.JsonFx;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Mimenia.SDK.Activities;
 using System.Linq;
 
 [Serializable]

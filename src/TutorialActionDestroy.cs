@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Mimenia.SDK.Tutorial;
-using Mimenia.SDK.ClickerObjects;
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.Message;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -7,7 +7,6 @@ using Mimenia.SDK.Entities;
 using Mimenia.SDK.Plugins;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
-using Mimenia.SDK.Message;
 using Object = UnityEngine.Object;
 using Random = System.Random;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Mimenia.SDK;
-using Mimenia.SDK.Player;
-using Mimenia.SDK.Common;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Tutorial;
 

@@ -1,12 +1,8 @@
 using System;
 using Mimenia.SDK;
-using Mimenia.SDK.Landscape;
-using Mimenia.SDK.Common;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Tutorial;
 
-using Mimenia.SDK.Maths;
-using Mimenia.SDK.Options;
 using System.Collections.Generic;
 using System.Linq;
 

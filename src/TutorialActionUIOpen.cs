@@ -1,6 +1,7 @@
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Tutorial;
 using System;
+using System.Linq;
 using UnityEngine;
 
 public class TutorialActionUIOpen : TutorialAction

@@ -176,7 +176,7 @@ public class UIFeedAnimalInterface : UIFeedBase
                         }
                         else if (Player.Current.Items.RemoveItems(recipe.Components,
                             entity.ViewGameObject,
-                            Plugins.StatisticTag.RECIPE))
+                            Mimenia.SDK.Plugins.StatisticTag.RECIPE))
                         {
                             this.AddJob(recipe, entity);
                         }

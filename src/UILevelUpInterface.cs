@@ -43,7 +43,7 @@ public class UILevelUpInterface : WindowBase {
 		_currentLevel;
 
 	/// <summary>
-	/// Subscribes to the static level-up event here and never unsubscribes in the code shown.
+	/// Subscribes to the static level-up event here; OnDestroy unsubscribes.
 	/// </summary>
 	protected override void Awake ()
 	{
@@ -57,6 +57,11 @@ public class UILevelUpInterface : WindowBase {
 		takeButton.onClick.AddListener (Close);
 
 		PlayerExperience.LevelUpEvent += OpenLevelUpWindow;
+	}
+
+	void OnDestroy ()
+	{
+		PlayerExperience.LevelUpEvent -= OpenLevelUpWindow;
 	}
 
 	void OpenLevelUpWindow (int _lvl)

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Mimenia.SDK;
 using Mimenia.SDK.GUI;
-using Mimenia.SDK.GUI.Components;
-using Mimenia.SDK.StateMachine;
 
 
 public class WebGLGateway : MonoBehaviour

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using UnityEngine;
@@ -31,7 +32,7 @@ namespace Game.Tests
             Game.Restart();
             map = Player.Current.Entities;
             cottage = EntityDatabase.instance[1];
-            List<EntityBase> cottages = map.GetEntities(cottage);
+            List<EntityBase> cottages = map.GetEntities(cottage).ToList();
             Assert.Equal(2, cottages.Count);
             Assert.Equal(new Vector3(6, 0, 4), cottages.Find(e => e.IsDefault).ViewObjectPosition);
             EntityBase again = cottages.Find(e => !e.IsDefault);
@@ -53,7 +54,7 @@ namespace Game.Tests
             Assert.Single(map.GetEntities(cottage));
             Player.Current.Save(true, false);
             Game.Restart();
-            List<EntityBase> left = Player.Current.Entities.GetEntities(EntityDatabase.instance[1]);
+            var left = Player.Current.Entities.GetEntities(EntityDatabase.instance[1]);
             Assert.Single(left);
             Assert.False(left[0].IsDefault);
         }

@@ -304,6 +304,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TimelineCameraTrack_SyncsTheGameCameraByWeight()
+        {
+            GameObject scene = Game.NewStart();
+            GameCamera game = GameCamera.Instance;
+            game.transform.position = Vector3.zero;
+            game.Camera.orthographicSize = 4f;
+            Camera target = new GameObject("Shot").AddComponent<Camera>();
+            target.transform.position = new Vector3(10f, 0f, 0f);
+            target.orthographicSize = 8f;
+
+            PlayableGraph graph = PlayableGraph.Create();
+            TimelineCameraTrack track = ScriptableObject.CreateInstance<TimelineCameraTrack>();
+            Playable mixer = track.CreateTrackMixer(graph, scene, 1);
+            TimelineCameraAsset clip = ScriptableObject.CreateInstance<TimelineCameraAsset>();
+            clip.TargetCamera.defaultValue = target;
+            graph.Connect(clip.CreatePlayable(graph, scene), 0, mixer, 0);
+            mixer.SetInputWeight(0, 0.5f);
+
+            // At time 0 the camera stays; then it moves halfway by the clip's weight.
+            graph.Evaluate(0f);
+            Assert.Equal(4f, game.Camera.orthographicSize);
+            graph.Evaluate(0.1f);
+            Assert.Equal(5f, game.transform.position.x, 4);
+            Assert.Equal(6f, game.Camera.orthographicSize, 4);
+        }
+
+        [Fact]
         public void Sounds_AskTheAudioOnlyWhenAllowed_AndScenesLoadOnce()
         {
             GameObject scene = Game.NewStart();

@@ -43,6 +43,17 @@ namespace Facebook.Unity
         }
 
         /// <summary>
+        /// Answers at once: logged in only when a test has logged the stand-in in, cancelled otherwise.
+        /// </summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> _permissions = null, FacebookDelegate<ILoginResult> _callback = null)
+        {
+            if (_callback != null)
+            {
+                _callback(new LoginResult(IsLoggedIn ? null : "cancelled: the Facebook stand-in has no account"));
+            }
+        }
+
+        /// <summary>
         /// For tests only: logs the stand-in in as this user, as if the player had signed in.
         /// </summary>
         public static void LogInForTest(string _userId, IEnumerable<string> _permissions = null)

@@ -15,6 +15,14 @@ namespace Facebook.Unity
 
     public interface IGraphResult : IResult
     {
+        /// <summary>
+        /// A picture asked for; there is none without a Graph server.
+        /// </summary>
+        UnityEngine.Texture2D Texture { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
     }
 
     public class AccessToken
@@ -62,6 +70,18 @@ namespace Facebook.Unity
     class GraphResult : ResultBase, IGraphResult
     {
         public GraphResult(string _error) : base(_error)
+        {
+        }
+
+        public UnityEngine.Texture2D Texture
+        {
+            get { return null; }
+        }
+    }
+
+    class LoginResult : ResultBase, ILoginResult
+    {
+        public LoginResult(string _error) : base(_error)
         {
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Firebase's FirebaseApp: the dependency check answers Available and the default app is a plain object.
+// Stand-in for Firebase's FirebaseApp: the dependency check answers Available (a test may set another answer) and the default app is a plain object.
 using System.Threading.Tasks;
 
 namespace Firebase
@@ -42,11 +42,16 @@ namespace Firebase
         }
 
         /// <summary>
-        /// Already completed with Available: nothing is missing on this machine.
+        /// For tests only: what the dependency check answers; Available, as nothing is missing on this machine.
+        /// </summary>
+        public static DependencyStatus DependencyStatusForTest = DependencyStatus.Available;
+
+        /// <summary>
+        /// Already completed with DependencyStatusForTest.
         /// </summary>
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
-            return Task.FromResult(DependencyStatus.Available);
+            return Task.FromResult(DependencyStatusForTest);
         }
     }
 }

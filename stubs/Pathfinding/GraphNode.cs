@@ -26,6 +26,11 @@ namespace Pathfinding
         /// </summary>
         public uint Tag { get; set; }
 
+        public int NodeIndex
+        {
+            get { return nodeIndex; }
+        }
+
         public bool Walkable { get; set; }
     }
 

@@ -74,8 +74,8 @@ namespace Pathfinding
         }
 
         /// <summary>
-        /// Nodes whose position lies inside the bounds (height included), in a list claimed from
-        /// ListPool.
+        /// Nodes whose position lies inside the bounds (height included), column by column, in a list
+        /// claimed from ListPool.
         /// </summary>
         public List<GraphNode> GetNodesInArea(Bounds _bounds)
         {
@@ -92,9 +92,10 @@ namespace Pathfinding
             int minZ = Mathf.Clamp((int)Math.Floor((min.z - center.z) / nodeSize + depth * 0.5f), 0, depth - 1);
             int maxZ = Mathf.Clamp((int)Math.Floor((max.z - center.z) / nodeSize + depth * 0.5f), 0, depth - 1);
 
-            for (int z = minZ; z <= maxZ; z++)
+            // Column by column, as A* walks a region: x outer, z inner.
+            for (int x = minX; x <= maxX; x++)
             {
-                for (int x = minX; x <= maxX; x++)
+                for (int z = minZ; z <= maxZ; z++)
                 {
                     GridNode node = nodes[z * width + x];
                     if (_bounds.Contains((Vector3)node.position))

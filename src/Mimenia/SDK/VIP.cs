@@ -144,7 +144,12 @@ namespace Mimenia.SDK
                 for (var i = 0; i < Bonuses.Count; i += 1)
                 {
                     var b = Bonuses[i];
-                    if (b.IsActive)
+                    // The booster is off: its bonuses stop.
+                    if (_level <= 0)
+                    {
+                        b.Deactivate();
+                    }
+                    else if (b.IsActive)
                     {
                         b.SetLevel(_level);
                     }

@@ -49,9 +49,17 @@ namespace UnityEngine
         }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability
+        /// <summary>
+        /// No network: NotReachable unless a test says otherwise.
+        /// </summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+
+        /// <summary>
+        /// Nothing opens a page here: the address is logged.
+        /// </summary>
+        public static void OpenURL(string _url)
         {
-            get { return NetworkReachability.NotReachable; }
+            Debug.Log("Open URL: " + _url);
         }
 
         public static string[] GetBuildTags()

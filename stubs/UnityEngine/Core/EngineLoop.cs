@@ -30,6 +30,47 @@ namespace UnityEngine
             public float Due;
         }
 
+        /// <summary>
+        /// As in Unity, an await that began on the main thread goes on there: the continuation is queued and run in the frame loop.
+        /// </summary>
+        private sealed class MainThreadContext : System.Threading.SynchronizationContext
+        {
+            private readonly Queue<KeyValuePair<System.Threading.SendOrPostCallback, object>> m_Posted = new Queue<KeyValuePair<System.Threading.SendOrPostCallback, object>>();
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state)
+            {
+                lock (m_Posted) m_Posted.Enqueue(new KeyValuePair<System.Threading.SendOrPostCallback, object>(d, state));
+            }
+
+            public override System.Threading.SynchronizationContext CreateCopy()
+            {
+                return this;
+            }
+
+            internal void Run(bool _discard)
+            {
+                while (true)
+                {
+                    KeyValuePair<System.Threading.SendOrPostCallback, object> next;
+                    lock (m_Posted)
+                    {
+                        if (m_Posted.Count == 0) return;
+                        next = m_Posted.Dequeue();
+                    }
+                    if (_discard) continue;
+                    try
+                    {
+                        next.Key(next.Value);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
+        private static readonly MainThreadContext s_Context = new MainThreadContext();
         private static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         private static readonly List<Object> s_Assets = new List<Object>();
         private static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
@@ -251,7 +292,8 @@ namespace UnityEngine
                     if (c is Behaviour b && c.IsAlive && g.activeInHierarchy)
                     {
                         Awake(b);
-                        Enable(b);
+                        // An Awake that switched the object off leaves it without OnEnable, as in the engine.
+                        if (g.activeInHierarchy) Enable(b);
                     }
                 }
             }
@@ -294,6 +336,7 @@ namespace UnityEngine
         public static void RunFrame(float seconds)
         {
             Time.Advance(seconds);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(s_Context);
             foreach (Behaviour b in ActiveBehaviours())
             {
                 if (!b.m_Started && b.isActiveAndEnabled)
@@ -306,6 +349,7 @@ namespace UnityEngine
             {
                 if (b.m_Started && b.isActiveAndEnabled) Send(b, "Update");
             }
+            s_Context.Run(false);
             RunInvokes();
             RunCoroutines(false);
             foreach (Behaviour b in ActiveBehaviours())
@@ -456,9 +500,16 @@ namespace UnityEngine
                 if (go.IsAlive && go.transform.parent == null) go.DestroyNow();
             }
             s_GameObjects.Clear();
-            foreach (Object a in s_Assets.ToArray()) a.m_Destroyed = true;
+            // Assets unload with the world: a ScriptableObject gets OnDisable, as on unloading in Unity.
+            foreach (Object a in s_Assets.ToArray())
+            {
+                if (a is ScriptableObject) CallMessage(a, "OnDisable");
+                a.m_Destroyed = true;
+            }
             s_Assets.Clear();
             s_Destroys.Clear();
+            s_Context.Run(true);
+            Random.InitState(0);
             SceneManagement.SceneManager.Reset();
             Time.ResetClock();
         }

@@ -10,6 +10,11 @@ namespace UnityEngine
 
         private static System.Random generator = new System.Random();
 
+        public static void InitState(int seed)
+        {
+            generator = new System.Random(seed);
+        }
+
         /// <summary>0..1, both inclusive.</summary>
         public static float value
         {

@@ -13,6 +13,7 @@ namespace UnityEngine.Playables
         internal readonly List<float> Weights = new List<float>();
         internal double Time;
         internal bool Valid = true;
+        internal bool Playing;
         internal IPlayableBehaviour Behaviour;
     }
 

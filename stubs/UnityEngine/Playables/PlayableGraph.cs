@@ -61,6 +61,43 @@ namespace UnityEngine.Playables
             return m_Data != null ? m_Data.Resolver : null;
         }
 
+        /// <summary>One frame of deltaTime seconds from the playables that feed no other (the graph's outputs): moves their time on, calls OnBehaviourPlay the first time and PrepareFrame from the outputs down, then ProcessFrame from the inputs up, each with its weight multiplied down from the output.</summary>
+        public void Evaluate(float deltaTime = 0f)
+        {
+            Start();
+            List<PlayableNode> nodes = m_Data.Nodes;
+            var order = new List<(PlayableNode Node, FrameData Info)>();
+            foreach (PlayableNode root in nodes.Where(n => !nodes.Any(o => o.Inputs.Contains(n))).ToArray())
+            {
+                Prepare(root, 1f, deltaTime, order);
+            }
+            for (int i = order.Count - 1; i >= 0; i--)
+            {
+                order[i].Node.Behaviour?.ProcessFrame(new Playable(order[i].Node), order[i].Info, null);
+            }
+        }
+
+        private static void Prepare(PlayableNode node, float weight, float deltaTime, List<(PlayableNode, FrameData)> order)
+        {
+            if (node == null) return;
+            node.Time += deltaTime;
+            FrameData info = new FrameData { m_EffectiveWeight = weight };
+            if (node.Behaviour != null)
+            {
+                if (!node.Playing)
+                {
+                    node.Playing = true;
+                    node.Behaviour.OnBehaviourPlay(new Playable(node), info);
+                }
+                node.Behaviour.PrepareFrame(new Playable(node), info);
+            }
+            order.Add((node, info));
+            for (int i = 0; i < node.Inputs.Count; i++)
+            {
+                Prepare(node.Inputs[i], weight * node.Weights[i], deltaTime, order);
+            }
+        }
+
         private void Start()
         {
             if (m_Data.Started) return;

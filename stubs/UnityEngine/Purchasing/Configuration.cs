@@ -30,4 +30,29 @@ namespace UnityEngine.Purchasing
             return instance;
         }
     }
+
+    public class ConfigurationBuilder
+    {
+        readonly HashSet<ProductDefinition> productSet = new HashSet<ProductDefinition>();
+
+        ConfigurationBuilder()
+        {
+        }
+
+        public HashSet<ProductDefinition> products
+        {
+            get { return productSet; }
+        }
+
+        public static ConfigurationBuilder Instance(IPurchasingModule _first, params IPurchasingModule[] _rest)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public ConfigurationBuilder AddProduct(string _id, ProductType _type)
+        {
+            productSet.Add(new ProductDefinition(_id, _type));
+            return this;
+        }
+    }
 }

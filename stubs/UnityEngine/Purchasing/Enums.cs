@@ -33,4 +33,29 @@ namespace UnityEngine.Purchasing
         False,
         Unsupported,
     }
+
+    public enum PurchaseProcessingResult
+    {
+        Complete,
+        Pending,
+    }
+
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable,
+        ExistingPurchasePending,
+        ProductUnavailable,
+        SignatureInvalid,
+        UserCancelled,
+        PaymentDeclined,
+        DuplicateTransaction,
+        Unknown,
+    }
+
+    public enum InitializationFailureReason
+    {
+        PurchasingUnavailable,
+        NoProductsAvailable,
+        AppNotKnown,
+    }
 }

@@ -17,6 +17,10 @@ namespace Mimenia.SDK.Entities
         public static event Action<ComponentJobQueueData, EntityJob> OnGlobalProduceBegin;
         public static event Action<ComponentJobQueueData> OnGlobalDropsClaimed;
 
+        /// <summary>
+        /// A job joined the queue.
+        /// </summary>
+        public event Action<ComponentJobQueueData, EntityJob> OnProduceEnqueue;
         public event Action<ComponentJobQueueData, EntityJob> OnProduceBegin;
         /// <summary>
         /// Every second of the running job.
@@ -74,8 +78,17 @@ namespace Mimenia.SDK.Entities
             if (jobs.Count > GetQueueSlots()) return null;
             EntityJob job = new EntityJob(_recipe);
             jobs.Add(job);
+            OnProduceEnqueue.Execute(this, job);
             Run();
             return job;
+        }
+
+        /// <summary>
+        /// Queues the entity's recipe of the item, or without one a job of one such item.
+        /// </summary>
+        public EntityJob AddJob(ItemData _item)
+        {
+            return AddJob(Settings.GetRecipe(_item) ?? new ItemCraftData(new Item(_item, 1)));
         }
 
         /// <summary>

@@ -181,6 +181,7 @@ namespace Mimenia.SDK.Entities
         public Vector3 ViewObjectWorldPosition
         {
             get { return ViewObjectTransform.position; }
+            set { ViewObjectTransform.position = value; }
         }
 
         protected virtual GameObject ViewObjectInstantiate(EntityData _entity)

@@ -1,7 +1,4 @@
 using com.ootii.Cameras;
-using Mimenia.SDK.AI.Behavior.Actions;
-using Mimenia.SDK.Behavior;
-using Mimenia.SDK.Data;
 using LazyStreamers;
 using UnityEngine;
 
@@ -74,7 +71,7 @@ namespace Mimenia.SDK.Entities
         protected override void OnViewEnable()
         {
         }
-        public override Mimenia.SDK.JsonObject Serialize()
+        public override JsonObject Serialize()
         {
             return null;
         }

@@ -37,6 +37,15 @@ namespace Mimenia.SDK.Entities
             return true;
         }
 
+        /// <summary>
+        /// Starts the entity's recipe of the item; false when it has none.
+        /// </summary>
+        public bool StartJob(ItemData _item)
+        {
+            ItemCraftData recipe = jobs.Settings.GetRecipe(_item);
+            return recipe != null && StartJob(recipe);
+        }
+
         public bool IsWorking()
         {
             return jobs.GotJob();

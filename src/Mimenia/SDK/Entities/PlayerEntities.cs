@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Mimenia.SDK.Saves.DataObjects;
 using UnityEngine;
 
@@ -76,9 +77,9 @@ namespace Mimenia.SDK.Entities
             return GetEntities<T>().FindAll(e => e.EntityData.Category == _category);
         }
 
-        public List<EntityBase> GetEntities(EntityData _data)
+        public ReadOnlyCollection<EntityBase> GetEntities(EntityData _data)
         {
-            return entities.FindAll(e => e.EntityData == _data);
+            return entities.FindAll(e => e.EntityData == _data).AsReadOnly();
         }
 
         public List<EntityBase> GetEntities(EntityCategory _category)

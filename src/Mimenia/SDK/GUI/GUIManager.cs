@@ -9,7 +9,7 @@ namespace Mimenia.SDK.GUI
     /// Корень интерфейса: находит окна среди своих детей, открывает и закрывает их, держит очередь
     /// вызовов, ждущих закрытия окон, и состояние скрытого интерфейса.
     /// </summary>
-    public class GUIManager : MonoBehaviour
+    public partial class GUIManager : MonoBehaviour
     {
         public enum SpriteMode
         {
@@ -175,6 +175,15 @@ namespace Mimenia.SDK.GUI
             OnWindowClosed.Execute(_window);
             if (Instance != null)
                 Instance.CallNext();
+        }
+
+        // added for money
+        /// <summary>
+        /// Opens the window once no other window is open.
+        /// </summary>
+        public void OpenWindowQueued<T>() where T : WindowBase
+        {
+            CallInQueue(() => OpenWindow<T>(), false, false, false);
         }
     }
 }

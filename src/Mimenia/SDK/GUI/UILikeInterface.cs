@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.SocialPlatforms;
-using Mimenia.SDK.SocialPlatforms.Classmates;
-using Mimenia.SDK.Utils;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Serialization;
@@ -63,6 +61,7 @@ namespace Mimenia.SDK.GUI{
 
         private void Init()
         {
+            currentFriend = null;
             foreach (var friend in SocialManager.friends)
             {
                 if (friend.id == Player.Active.UserId)
@@ -71,8 +70,7 @@ namespace Mimenia.SDK.GUI{
                 }
             }
             
-            // currentFriend is never reset, so a friend found on an earlier Init keeps the window
-            // open even if no id matches now.
+            // currentFriend is reset above, so the window closes when no id matches now.
             if(currentFriend == null){
                 Close();
                 return;

@@ -26,6 +26,16 @@ namespace Mimenia.SDK.GUI
         public bool IsOpened { get; private set; }
 
         /// <summary>
+        /// True while the window is closing (during OnClose and the close events).
+        /// </summary>
+        public bool isClosing { get; private set; }
+
+        /// <summary>
+        /// The window is still filling its content.
+        /// </summary>
+        protected bool isLoading;
+
+        /// <summary>
         /// Raised after this window has closed.
         /// </summary>
         public event Action OnThisClosed;
@@ -84,10 +94,12 @@ namespace Mimenia.SDK.GUI
                 return;
 
             IsOpened = false;
+            isClosing = true;
             OnClose();
             gameObject.SetActive(false);
             OnThisClosed.Execute();
             GUIManager.WindowClosed(this);
+            isClosing = false;
         }
 
         /// <summary>
@@ -104,6 +116,20 @@ namespace Mimenia.SDK.GUI
 
         public virtual void OnClose()
         {
+        }
+
+        // added for money
+        protected const string SHOW_TRIGGER = "Show";
+        protected const string HIDE_TRIGGER = "Hide";
+
+        public static bool Open<TWindow>() where TWindow : WindowBase
+        {
+            return GetElement<TWindow>().Open();
+        }
+
+        public static bool Open<TWindow>(EntityBase _entity) where TWindow : WindowBase
+        {
+            return GetElement<TWindow>().Open(_entity);
         }
     }
 }

@@ -1,5 +1,4 @@
 using Mimenia.SDK.Items;
-using Mimenia.SDK.FireBase;
 using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Tools;
 using System;

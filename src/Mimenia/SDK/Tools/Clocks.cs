@@ -32,7 +32,19 @@ namespace Mimenia.SDK.Tools
                         pair.Value.Action();
                     }
                 }
-                if (onTick != null) onTick();
+                if (onTick == null) return;
+                // Each listener hears the tick even when another one fails.
+                foreach (Action listener in onTick.GetInvocationList())
+                {
+                    try
+                    {
+                        listener();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
             }
         }
 
@@ -58,14 +70,14 @@ namespace Mimenia.SDK.Tools
                 float real = Time.realtimeSinceStartup;
                 if (start < 0d)
                 {
-                    start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - real;
+                    start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 }
                 else if (real < lastReal)
                 {
-                    start += lastReal;
+                    start += Math.Ceiling(lastReal);
                 }
                 lastReal = real;
-                return (int)(start + real);
+                return (int)(start + Math.Floor(real));
             }
         }
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Mimenia.SDK;
-using Mimenia.SDK.Collections;
-using Mimenia.SDK.Customize;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Tools;
-using Mimenia.SDK.VIP;
+using static Mimenia.SDK.VIP;
 using Mimenia.SDK.VIPBonus;
 using Sirenix.OdinInspector;
 using UnityEngine;

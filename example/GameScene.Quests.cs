@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.Quests;
+using Mimenia.SDK.Saves.DataObjects;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class GameScene
+    {
+        /// <summary>
+        /// The quests of src/Data/quests.json (each with its holder prefab: a QuestActionsOrder and one QuestActions per
+        /// stage holding its steps), the task generators of tasks.json, the player's quests and orders, the quest window,
+        /// and the order board, the circus and a citizen on the map.
+        /// </summary>
+        static partial void AddQuests(GameObject _root, GameObject _player)
+        {
+            GameData.Set(_root.GetComponentInChildren<DataManager>(true), "taskDatabase", GameData.LoadDatabase<TaskDatabase, TaskData>("tasks"));
+            QuestDatabase quests = GameData.LoadDatabase<QuestDatabase, QuestData>("quests");
+            using (JsonDocument doc = JsonDocument.Parse(GameData.Read("quests.json")))
+            {
+                foreach (JsonElement entry in doc.RootElement.GetProperty("entries").EnumerateArray())
+                {
+                    QuestData quest = quests[entry.GetProperty("id").GetInt32()];
+                    List<QuestData> required = new List<QuestData>();
+                    if (entry.TryGetProperty("required", out JsonElement ids))
+                    {
+                        foreach (JsonElement id in ids.EnumerateArray()) required.Add(quests[id.GetInt32()]);
+                    }
+                    quest.RequiredQuests = required.ToArray();
+                    GameObject holder = new GameObject(quest.name);
+                    QuestActionsOrder order = holder.AddComponent<QuestActionsOrder>();
+                    foreach (JsonElement stage in entry.GetProperty("stages").EnumerateArray())
+                    {
+                        QuestActions act = Child(holder, "Stage").AddComponent<QuestActions>();
+                        foreach (JsonElement step in stage.EnumerateArray()) act.Stages.Add(Step(act.gameObject, step));
+                        order.Acts.Add(act);
+                    }
+                    GameData.Set(quest, "holder", EngineLoop.MakePrefab(holder));
+                    GameData.Set(quest, "order", quest.Holder.GetComponent<QuestActionsOrder>());
+                }
+            }
+            _player.AddComponent<Tasks>();
+            _player.AddComponent<PlayerQuests>();
+
+            QuestsInterface window = Ui<QuestsInterface>(_root.GetComponentInChildren<Canvas>(true).gameObject, "QuestsInterface");
+            GameData.Set(window, "title", Ui<Text>(window.gameObject, "Title"));
+            GameData.Set(window, "description", Ui<Text>(window.gameObject, "Description"));
+            GameData.Set(window, "closeButton", Ui<Button>(window.gameObject, "Close"));
+            QuestLine line = Prefab<QuestLine>("Objective");
+            foreach (string field in new[] { "itemImage", "okImage" }) GameData.Set(line, field, Ui<Image>(line.gameObject, field));
+            foreach (string field in new[] { "itemProgress", "itemDescription" }) GameData.Set(line, field, Ui<Text>(line.gameObject, field));
+            GameData.Set(line, "infoButton", Ui<Button>(line.gameObject, "Info"));
+            GameData.Set(line, "divider", Ui<RectTransform>(line.gameObject, "Divider").gameObject);
+            GUIList list = Ui<GUIList>(window.gameObject, "Objectives");
+            GameData.Set(list, "prefab", EngineLoop.MakePrefab(line.gameObject).GetComponent<QuestLine>());
+            GameData.Set(window, "objectives", list);
+
+            GameObject circus = new GameObject("Circus view");
+            EntityCircusBox box = Child(circus, "Box").AddComponent<EntityCircusBox>();
+            GameData.Set(box, "icon", box.gameObject.AddComponent<SpriteRenderer>());
+            GameData.Set(box, "done", Child(box.gameObject, "Done"));
+            EntityDatabase.instance[40].View = EngineLoop.MakePrefab(circus);
+
+            GameObject board = new GameObject("Board view");
+            EntityBoardView boardView = board.AddComponent<EntityBoardView>();
+            boardView.tasks = new BoardTaskView[2];
+            for (int i = 0; i < boardView.tasks.Length; i++)
+            {
+                boardView.tasks[i] = Child(board, "Order " + i).AddComponent<BoardTaskView>();
+                GameData.Set(boardView.tasks[i], "tick", Child(boardView.tasks[i].gameObject, "Tick").AddComponent<SpriteRenderer>());
+            }
+            EntityDatabase.instance[41].View = EngineLoop.MakePrefab(board);
+
+            PlayerEntities entities = _player.GetComponent<PlayerEntities>();
+            entities.Defaults.Add(new EntityDefaults { ID = 40, Data = 40, Position = new Vector3(8, 0, 0) });
+            entities.Defaults.Add(new EntityDefaults { ID = 41, Data = 41, Position = new Vector3(0, 0, 8) });
+            entities.Defaults.Add(new EntityDefaults { ID = 42, Data = 42, Position = new Vector3(2, 0, 2) });
+        }
+
+        /// <summary>A quest step of the named class, its fields from the JSON; a number given for an EntityData field is that entity's id.</summary>
+        private static QuestLogic Step(GameObject _stage, JsonElement _step)
+        {
+            QuestLogic step = (QuestLogic)_stage.AddComponent(typeof(QuestLogic).Assembly.GetType(_step.GetProperty("type").GetString()));
+            Dictionary<string, object> plain = new Dictionary<string, object>();
+            foreach (JsonProperty property in _step.EnumerateObject())
+            {
+                FieldInfo field = step.GetType().GetField(property.Name);
+                if (field != null && field.FieldType == typeof(EntityData)) field.SetValue(step, EntityDatabase.instance[property.Value.GetInt32()]);
+                else if (field != null) plain[property.Name] = property.Value;
+            }
+            JsonUtility.FromJsonOverwrite(JsonSerializer.Serialize(plain), step);
+            return step;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.SocialPlatforms;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class GameScene
+    {
+        /// <summary>
+        /// The start-up services (SocialManager, CrashlyticsInit, the browser bridge) and under the GUI canvas the
+        /// friend's header, the settings window, the pause window and the level-up window.
+        /// </summary>
+        static partial void AddSocial(GameObject _root, GameObject _player)
+        {
+            Child(_root, "SocialManager").AddComponent<SocialManager>();
+            Child(_root, "Firebase").AddComponent<CrashlyticsInit>();
+            Child(_root, "WebGLGateway").AddComponent<WebGLGateway>();
+            GameObject windows = _root.GetComponentInChildren<Canvas>(true).gameObject;
+
+            UILikeInterface like = Ui<UILikeInterface>(windows, "UILikeInterface");
+            GameData.Set(like, "name", Ui<Text>(like.gameObject, "Name"));
+            GameData.Set(like, "level", Ui<Text>(like.gameObject, "Level"));
+            GameData.Set(like, "image", Ui<RawImage>(like.gameObject, "Photo"));
+            GameData.Set(like, "noImage", Ui<Image>(like.gameObject, "NoPhoto"));
+
+            UISettingsInterface settings = Ui<UISettingsInterface>(windows, "UISettingsInterface");
+            GameData.Set(settings, "fbButton", Ui<Button>(settings.gameObject, "Facebook login"));
+
+            QuitWindow quit = Ui<QuitWindow>(windows, "QuitWindow");
+            GameData.Set(quit, "message", Ui<Text>(quit.gameObject, "Message"));
+
+            GameObject cellObject = new GameObject("Item cell", typeof(RectTransform));
+            cellObject.SetActive(false);
+            ItemPrefab cell = cellObject.AddComponent<ItemPrefab>();
+            GameData.Set(cell, "Icon", Ui<Image>(cellObject, "Icon"));
+            GameData.Set(cell, "CountText", Ui<Text>(cellObject, "Count"));
+            EngineLoop.MakePrefab(cellObject).SetActive(true);
+
+            UILevelUpInterface levelUp = Ui<UILevelUpInterface>(windows, "UILevelUpInterface");
+            GameData.Set(levelUp, "takeButton", Ui<Button>(levelUp.gameObject, "Take"));
+            GameData.Set(levelUp, "fbButton", Ui<Button>(levelUp.gameObject, "Facebook login"));
+            CheckBoxButton share = Ui<CheckBoxButton>(Ui<RectTransform>(levelUp.gameObject, "Share").gameObject, "CheckBox");
+            GameData.Set(share, "checkImage", Ui<Image>(share.gameObject, "Check"));
+            GameData.Set(levelUp, "checkBoxButton", share);
+            GameData.Set(levelUp, "levelText", Ui<Text>(levelUp.gameObject, "Level"));
+            GameData.Set(levelUp, "levelMessageText", Ui<Text>(levelUp.gameObject, "Message"));
+            foreach (string list in new[] { "rewardItems", "newItemPanel" })
+            {
+                GUIList items = Ui<GUIList>(levelUp.gameObject, list);
+                GameData.Set(items, "prefab", cell);
+                GameData.Set(levelUp, list, items);
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Житель города, приходящий с заказом.
+/// </summary>
+public class EntityCitizen : EntityNPC
+{
+} // class EntityCitizen

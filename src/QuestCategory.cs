@@ -1,0 +1,8 @@
+/// <summary>
+/// Линия квестов: основная и побочная.
+/// </summary>
+public enum QuestCategory
+{
+    Main,
+    Side
+}

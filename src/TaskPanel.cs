@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Mimenia.SDK.Entities;
+using UnityEngine;
+
+/// <summary>
+/// Очередь работ фабрики: клетка (TaskItem) на каждое место очереди, с продуктом работы или пустая.
+/// </summary>
+public class TaskPanel : MonoBehaviour
+{
+	[SerializeField]
+	private GUIList slots;
+
+	private ComponentJobQueueData jobs;
+
+	public void Init(ComponentJobQueueData _jobs)
+	{
+		jobs = _jobs;
+		Refresh();
+	}
+
+	public void Refresh()
+	{
+		List<EntityJob> queue = jobs.GetJobs();
+		slots.Clear();
+		for (int i = 0; i <= jobs.GetQueueSlots(); i++)
+			slots.GetItem<TaskItem>().Init(i < queue.Count ? queue[i].AsItem.icon : null);
+	}
+
+	public void Open()
+	{
+		gameObject.SetActive(true);
+	}
+
+	public void Close()
+	{
+		gameObject.SetActive(false);
+	}
+}

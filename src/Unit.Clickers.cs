@@ -1,0 +1,48 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Ходячий персонаж карты с видом (appearance): бродит по коробке, пока его не остановят.
+/// </summary>
+public partial class Unit : MonoBehaviour
+{
+	public float Speed = 1f;
+	public Transform appearanceNode;
+	[System.NonSerialized]
+	public UnitAppearance appearance;
+
+	private Coroutine walking;
+
+	/// <summary>
+	/// Walks from one random point to another inside the box of _size (x, z) around _center; without a center,
+	/// inside the zone it stands in.
+	/// </summary>
+	public void MoveAroundGlobal(Vector3? _center, Vector2 _size = default(Vector2))
+	{
+		Bounds box = _center.HasValue ? new Bounds(_center.Value, new Vector3(_size.x, 0f, _size.y)) : AreaManager.FindArea(transform.position).ZoneBorder;
+		StopWalking();
+		walking = StartCoroutine(Wander(box));
+	}
+
+	IEnumerator Wander(Bounds _box)
+	{
+		while (true)
+		{
+			Vector3 target = _box.GetRandomPoint(false).SetY(transform.position.y);
+			while (transform.position != target)
+			{
+				Vector3 way = target - transform.position;
+				float step = Speed * Time.deltaTime;
+				transform.position = way.magnitude <= step ? target : transform.position + way.normalized * step;
+				yield return null;
+			}
+			yield return null;
+		}
+	}
+
+	public void StopWalking()
+	{
+		if (walking != null) StopCoroutine(walking);
+		walking = null;
+	}
+}

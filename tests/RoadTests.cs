@@ -1,0 +1,244 @@
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.Road;
+using Mimenia.SDK.Tools;
+using Path = Mimenia.SDK.Road.Path;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RoadTests
+    {
+        private static int Coins
+        {
+            get { return Player.Current.Items.ItemCount(1); }
+        }
+
+        private static RoadPoint Cell(RoadBase _road, float _x, float _y)
+        {
+            return _road.Points[new Vector2(_x, _y)];
+        }
+
+        [Fact]
+        public void RoadCellsAddedInEditModeArePaidOnConfirmRevertedOnCancelAndKeptAfterRestart()
+        {
+            Game.NewStart();
+            TheRoad road = TheRoad.Instance;
+            UIRoadEditInterface edit = UIRoadEditInterface.Instance;
+            int coins = Coins;
+
+            road.AddPoint(new Vector3(15f, 0f, 0f));
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(road.EditMode);
+            Assert.Single(road.UnconfirmedPoints);
+            Assert.Equal("10", edit.PaymentText.text);
+            Assert.Equal(RoadPointType.LineLR, Cell(road, 12, 0).Type);
+            Assert.Equal(RoadPointType.Left, Cell(road, 15, 0).Type);
+            edit.ConfirmButton.onClick.Invoke();
+            Assert.False(road.EditMode);
+            Assert.Equal(coins - 10, Coins);
+            Assert.Equal(10, road.Points.Count);
+
+            road.AddPoint(new Vector3(0f, 0f, 6f));
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(2, road.UnconfirmedPoints.Count);
+            Assert.Equal(RoadPointType.LineLR | RoadPointType.Top, Cell(road, 0, 0).Type);
+            Assert.Equal(1u, Cell(road, 0, 6).GetPointNodes()[4].Tag);
+            edit.CancelButton.onClick.Invoke();
+            Assert.Equal(10, road.Points.Count);
+            Assert.Equal(RoadPointType.LineLR, Cell(road, 0, 0).Type);
+            Assert.Equal(coins - 10, Coins);
+
+            Assert.Single(road.EndPoints.FindAll(_p => _p.Point == new Vector2(15f, 0f)));
+            Assert.Equal(new Vector3(12f, 0f, 0f), TheRoad.GetNearestRoadPoint(new Vector3(11f, 0f, 2f)));
+            Player.Current.Save(true, false);
+            Game.Restart();
+            Assert.Equal(10, TheRoad.Instance.Points.Count);
+            Assert.Equal(1u, Cell(TheRoad.Instance, 15, 0).GetPointNodes()[4].Tag);
+            TheRoad.Instance.CurrentPoint = Cell(TheRoad.Instance, 15, 0);
+            TheRoad.Instance.StartCoroutine(TheRoad.Instance.Delete());
+            EngineLoop.RunFrame(0.1f);
+            Assert.Empty(TheRoad.Instance.Points);
+            TheRoad.Instance.DeleteAll();
+            Assert.Equal(9, TheRoad.Instance.Points.Count);
+        }
+
+        [Fact]
+        public void RoadOverAFootpathTakesItsCellsAndMakesACrossingCancelPutsThemBack()
+        {
+            Game.NewStart();
+            TheRoad road = TheRoad.Instance;
+            Path path = Path.Instance;
+
+            road.AddPoint(new Vector3(9f, 0f, 3f));
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(path.HavePoint(new Vector2(9f, 3f)));
+            Assert.False(path.HavePoint(new Vector2(9f, 2f)));
+            Assert.True(Cell(path, 9, 4).IsCross);
+            Assert.Equal(RoadPointType.CrossTB, Cell(road, 9, 3).Type);
+
+            UIRoadEditInterface.Instance.CancelButton.onClick.Invoke();
+            Assert.Equal(4, path.Points.Count);
+            Assert.Equal(3u, Cell(path, 9, 3).GetPointNodes()[0].Tag);
+            Assert.Equal(0u, road.Points.Count == 9 ? 0u : 1u);
+        }
+
+        [Fact]
+        public void ShortOfCoinsTheRestIsPaidInGemsAfterTheQuestion()
+        {
+            Game.NewStart();
+            PlayerItems items = Player.Current.Items;
+            items.RemoveItem(1, Coins, null, Mimenia.SDK.Plugins.StatisticTag.NONE);
+            items.AddItem(1, 5, null, Mimenia.SDK.Plugins.StatisticTag.NONE);
+            items.AddItem(2, 10, null, Mimenia.SDK.Plugins.StatisticTag.NONE);
+            int gems = items.ItemCount(2);
+            bool paid = false;
+
+            Assert.False(RoadBuilder.TakeMoney(2, () => paid = true, () => { }));
+            Assert.True(UIConfirmAction.Instance.IsOpened);
+            UIConfirmAction.Instance.ConfirmButton.onClick.Invoke();
+            Assert.True(paid);
+            Assert.Equal(0, Coins);
+            Assert.Equal(gems - 1, items.ItemCount(2));
+        }
+
+        [Fact]
+        public void LockedCellJoinsOnlyFromItsOwnSides()
+        {
+            Game.NewStart();
+            Path path = Path.Instance;
+            path.Init(new[] { new RoadPoint(new Vector2(0f, 10f), path) { Type = RoadPointType.Top, Locked = true }, new RoadPoint(new Vector2(1f, 10f), path), new RoadPoint(new Vector2(0f, 11f), path) });
+            path.ReBuild(true);
+            Assert.Equal(RoadPointType.Top, Cell(path, 0, 10).Type);
+            Assert.Equal(RoadPointType.None, Cell(path, 1, 10).Type);
+            Assert.Equal(RoadPointType.Bottom, Cell(path, 0, 11).Type);
+        }
+
+        [Fact]
+        public void CarsDriveFromTheRoadToTheTargetAndLeaveByOutPointUpToTheLevelCap()
+        {
+            Game.NewStart();
+            CarSpawner spawner = CarSpawner.Instance;
+            EngineLoop.Run(1.5f, 0.1f);
+            Assert.Equal(spawner.CurrentCount, spawner.Existing.Count);
+            Unit first = spawner.Existing[0];
+            Assert.True(first.IsMoving);
+            bool stopped = false;
+            first.OnStop += _unit => stopped = true;
+            float lane = 0f;
+            for (int i = 0; i < 150 && !stopped; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                lane = Mathf.Max(lane, Mathf.Abs(first.transform.position.z));
+            }
+            Assert.True(stopped);
+            Assert.True(lane > 0.1f);
+            Assert.False(spawner.Existing.Contains(first));
+            Assert.False(first.gameObject.activeSelf);
+            Assert.True(spawner.CommonCount <= spawner.CurrentCount);
+        }
+
+        [Fact]
+        public void CustomerGetsItsPathAndTheOrderPoolKeepsTwoAskersAndIsSaved()
+        {
+            Game.NewStart();
+            EngineLoop.RunFrame(0.1f);
+            EntityCustomer customer = Player.Current.Entities.GetEntity<EntityCustomer>();
+            Assert.NotNull(customer.WalkPath);
+            Assert.True(customer.GetViewComponentInChildren<Unit>().IsMoving);
+            Assert.Equal(3, CustomerSpawner.QuestPoolSize);
+            Assert.Equal(3, CustomerSpawner.CurrentQuestPool);
+
+            EntityBase[] askers = Player.Current.Entities.GetEntities().ToArray();
+            CustomerSpawner.TakePosition(askers[0]);
+            CustomerSpawner.TakePosition(askers[1]);
+            Assert.False(CustomerSpawner.CanTakePosition(askers[2]));
+            Assert.Equal(1, CustomerSpawner.CurrentQuestPool);
+            CustomerSpawner.FreePosition(askers[0], true);
+            Assert.Equal(2, CustomerSpawner.CurrentQuestPool);
+            Assert.Equal(-1, CustomerSpawner.QuestPoolUpdateTime);
+            CustomerSpawner.FreePosition(askers[1]);
+            Assert.True(CustomerSpawner.QuestPoolUpdateTime > 0);
+
+            Player.Current.Save(true, false);
+            Game.Restart();
+            Assert.Equal(2, CustomerSpawner.CurrentQuestPool);
+            Assert.Single(Player.Current.Entities.GetEntities(EntityDatabase.instance[60]));
+        }
+
+        [Fact]
+        public void CameraFollowsATargetAndTheOrientationPartsFollowATurnOfTheScreen()
+        {
+            Game.NewStart();
+            GameCamera camera = GameCamera.Instance;
+            GameObject target = new GameObject("Target");
+            target.transform.position = new Vector3(5f, 0f, 7f);
+            camera.Follow(target.transform);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(new Vector3(5f, 0f, 7f), GameCamera.PointCamera());
+            camera.StopFollow();
+
+            GameObject ui = new GameObject("Panel");
+            ui.SetActive(false);
+            RotateInPortrait rotate = ui.AddComponent<RotateInPortrait>();
+            rotate.portraitRotation = 90f;
+            GameObject hidden = new GameObject("Landscape only");
+            OrientationModifier modifier = ui.AddComponent<OrientationModifier>();
+            modifier.landscapeSettings = new[] { new OrientationSettings { Object = hidden, actionType = OrientationModifierType.On } };
+            modifier.portraitSettings = new[] { new OrientationSettings { Object = hidden, actionType = OrientationModifierType.Off } };
+            ui.SetActive(true);
+            CameraForPortrait portrait = camera.gameObject.AddComponent<CameraForPortrait>();
+            Example.GameData.Set(portrait, "minZoomForPortrait", 6f);
+            Example.GameData.Set(portrait, "maxZoomForPortrait", 20f);
+            try
+            {
+                Screen.width = 720;
+                Screen.height = 1280;
+                GUIManager.Instance.SendMessage("OnRectTransformDimensionsChange");
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(13f, camera.Camera.orthographicSize, 3);
+                Assert.Equal(Quaternion.Euler(0f, 0f, 90f), ui.transform.localRotation);
+                Assert.False(hidden.activeSelf);
+            }
+            finally
+            {
+                Screen.width = 1280;
+                Screen.height = 720;
+            }
+        }
+
+        [Fact]
+        public void YardUnitWalksItsPathAndATapPausesIt()
+        {
+            Game.NewStart();
+            EntityBase.Create(EntityDatabase.instance[13], new Vector3(10f, 0f, 10f));
+            EntityAnimal cow = (EntityAnimal)EntityBase.Create(EntityDatabase.instance[14], new Vector3(10f, 0f, 10f));
+            EntityView view = cow.ViewGameObject.AddComponent<EntityView>();
+            view.Entity = cow;
+            GameObject walkArea = new GameObject("Walk area");
+            UnitPathMono mono = walkArea.AddComponent<UnitPathMono>();
+            mono.Path.Root = walkArea.transform;
+            new GameObject("Spot").AddComponent<UnitPathPosition>().transform.SetParent(walkArea.transform);
+            walkArea.transform.position = new Vector3(14f, 0f, 14f);
+            mono.Path.Init();
+            GameObject animal = new GameObject("Animal");
+            animal.SetActive(false);
+            animal.transform.SetParent(view.transform, false);
+            YardUnit unit = animal.AddComponent<YardUnit>();
+            unit.AutomaticWalkTarget = walkArea;
+            unit.appearance = new GameObject("Look").AddComponent<UnitAppearance>();
+            unit.appearance.ScalingNode = unit.appearance.transform;
+            animal.SetActive(true);
+            EngineLoop.Run(1f, 0.1f);
+            Assert.True(unit.IsMoving);
+            unit.OnTap();
+            Vector3 at = animal.transform.position;
+            EngineLoop.Run(1.5f, 0.1f);
+            Assert.Equal(at, animal.transform.position);
+            EngineLoop.Run(1f, 0.1f);
+            Assert.NotEqual(at, animal.transform.position);
+        }
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using System.Linq;
+using Example;
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.Items;
+using Mimenia.SDK.Plugins;
+using Mimenia.SDK.Tutorial;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TutorialTests
+    {
+        static UITutorialInterface Window
+        {
+            get { return GUIManager.Instance.GetWindow<UITutorialInterface>(); }
+        }
+
+        static EntityProducer Field
+        {
+            get { return Player.Current.Entities.GetEntities<EntityProducer>().First(e => e.EntityData.id == 11); }
+        }
+
+        /// <summary>A new start with the intro stopped, and an empty tutorial beside it.</summary>
+        static Tutorial NewTutorial()
+        {
+            GameObject scene = Game.NewStart();
+            scene.GetComponentInChildren<Tutorial>().Stop();
+            return GameScene.Child(scene, "Test tutorial").AddComponent<Tutorial>();
+        }
+
+        static T Stage<T>(Tutorial _tutorial, Action<T> _set = null) where T : TutorialStage
+        {
+            T stage = GameScene.Stage<T>(_tutorial);
+            if (_set != null) _set(stage);
+            return stage;
+        }
+
+        /// <summary>The first stage of the test tutorials: the wheat field becomes the target.</summary>
+        static void TargetField(Tutorial _tutorial)
+        {
+            Stage<TutorialActionExecute>(_tutorial, s => s.Action = () => _tutorial.Targets.Add(Field));
+        }
+
+        [Fact]
+        public void NewPlayerPlaysTheIntroOnceThroughItsStages()
+        {
+            GameObject scene = Game.NewStart();
+            Tutorial intro = scene.GetComponentInChildren<Tutorial>();
+            EngineLoop.RunFrame(0.1f);
+            int coins = Player.Current.Items.ItemCount(1);
+            Assert.True(Tutorials.IsPlaying(intro));
+            Assert.IsType<TutorialStageDialog>(intro.currentStage);
+            Assert.Equal(Field, intro.Targets.Single());
+
+            Window.NextButton.onClick.Invoke();
+            Assert.IsType<TutorialActionWait>(intro.currentStage);
+            EngineLoop.Run(1.1f);
+            Assert.IsType<TutorialStageClickEntity>(intro.currentStage);
+            Assert.Equal("Tap the field.", Window.Text.text);
+            Field.GetData<ComponentMapObjectData>().mapObject.OnTap();
+
+            Assert.False(Tutorials.IsPlaying(intro));
+            Assert.False(Window.IsOpened);
+            Assert.Equal(coins + 10, Player.Current.Items.ItemCount(1));
+            Assert.Equal(1, Tutorials.PlayCount(intro));
+            Player.Current.Save(true, false);
+            scene = Game.Restart();
+            Assert.Equal(1, Tutorials.PlayCount(scene.GetComponentInChildren<Tutorial>()));
+            Assert.False(scene.GetComponentInChildren<Tutorial>().IsPlaying);
+        }
+
+        [Fact]
+        public void FlowStagesWaitJumpAndWeakTutorialsLetTheGameSave()
+        {
+            Tutorial tutorial = NewTutorial();
+            Stage<TutorialConditionAnyclick>(tutorial);
+            Stage<TutorialActionConditionsEnd>(tutorial);
+            TutorialActionWait wait = Stage<TutorialActionWait>(tutorial, s => s.Seconds = 1f);
+            Stage<TutorialActionGoTo>(tutorial, s => s.Target = wait);
+            Tutorials tutorials = Player.Current.GetComponent<Tutorials>();
+            int ended = -1;
+            Action<Tutorial, int> onEnd = (t, n) => ended = n;
+            Tutorials.OnEnd += onEnd;
+
+            tutorial.Begin();
+            Assert.True(tutorial.IsWeak);
+            Assert.True(tutorials.CanSave());
+            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.False(tutorial.IsWeak);
+            Assert.False(tutorials.CanSave());
+            EngineLoop.Run(0.9f);
+            Assert.False(wait.IsComplete);
+            EngineLoop.Run(0.3f);
+            Assert.Same(wait, tutorial.currentStage);
+            Assert.False(wait.IsComplete);
+
+            tutorial.Stop();
+            Tutorials.OnEnd -= onEnd;
+            Assert.Equal(0, ended);
+            Assert.True(tutorials.CanSave());
+        }
+
+        [Fact]
+        public void DialogShowsOverTheSpeakerOrInTheWindowAndCloses()
+        {
+            Tutorial tutorial = NewTutorial();
+            TargetField(tutorial);
+            Stage<TutorialStageDialog>(tutorial, s => s.Text = "tutorial_intro");
+            Stage<TutorialStageDialog>(tutorial, s => { s.Text = "tutorial_tap"; s.Position = UITutorialInterface.TutorialPosition.TopRight; s.HideNextButton = true; });
+            TutorialActionPause pause = Stage<TutorialActionPause>(tutorial);
+            Stage<TutorialStageDialogClose>(tutorial);
+            Stage<TutorialActionPause>(tutorial);
+
+            tutorial.Begin();
+            BubbleDialog bubble = Field.BubbleNode.GetComponentInChildren<BubbleDialog>();
+            Assert.Equal("Welcome to the farm! This is your wheat field.", bubble.Text.text);
+            bubble.NextButton.onClick.Invoke();
+            Assert.Null(Field.BubbleNode.GetComponentInChildren<BubbleDialog>());
+            Assert.Same(pause, tutorial.currentStage);
+            Assert.True(Window.IsOpened);
+            Assert.False(Window.NextButton.gameObject.activeSelf);
+            pause.Complete();
+            Assert.False(Window.IsOpened);
+        }
+
+        [Fact]
+        public void ConditionsCompleteOnTheirEvents()
+        {
+            Tutorial tutorial = NewTutorial();
+            TargetField(tutorial);
+            TutorialStageClickEntity click = Stage<TutorialStageClickEntity>(tutorial);
+            var items = Stage<TutorialConditionsOnItemCollected>(tutorial, s => { s.ItemData = ItemDatabase.instance[3]; s.Count = 50; });
+            var saved = Stage<TutorialConditionEvent>(tutorial, s => { GameData.Set(s.TargetType = new TypeSerialized(), "typeName", "Mimenia.SDK.Player"); s.EventName = "OnSaved"; });
+            var destroyed = Stage<TutorialConditionEntityDestroyed>(tutorial);
+            Stage<TutorialActionPause>(tutorial);
+
+            tutorial.Begin();
+            Field.GetData<ComponentMapObjectData>().mapObject.OnTap();
+            Field.GetData<ComponentMapObjectData>().mapObject.OnTap();
+            Assert.True(click.IsComplete);
+            Assert.Same(items, tutorial.currentStage);
+            Player.Current.Items.AddItem(3, 50, null, StatisticTag.Reward);
+            Assert.Same(saved, tutorial.currentStage);
+            Player.Current.Save(false, false);
+            Assert.Same(destroyed, tutorial.currentStage);
+            Player.Current.Entities.GetEntities<EntityProducer>().First(e => e.EntityData.id != 11).Destroy();
+            Assert.Same(destroyed, tutorial.currentStage);
+            Field.Destroy();
+            Assert.True(destroyed.IsComplete);
+        }
+
+        [Fact]
+        public void ActionsWorkOnTheGameAndAreUndoneWhenTheTutorialStops()
+        {
+            Tutorial tutorial = NewTutorial();
+            TargetField(tutorial);
+            Stage<TutorialActionGiveItem>(tutorial, s => { s.AddMode = false; s.Items = new[] { new Item(1, 100000) }; });
+            Stage<TutorialActionMainUI>(tutorial);
+            Stage<TutorialActionCameraZoom>(tutorial, s => s.Zoom = GameCamera.ZoomLevel.Close);
+            Stage<TutorialActionCameraMoveAt>(tutorial, s => { s.TransformCamera = false; s.CameraTransformPosition = new Vector3(5f, 0f, 5f); s.Duration = 0.5f; });
+            Stage<TutorialActionClearTarget>(tutorial);
+            Stage<TutorialActionPause>(tutorial);
+
+            tutorial.Begin();
+            EngineLoop.Run(0.7f);
+            Assert.Equal(0, Player.Current.Items.ItemCount(1));
+            Assert.True(GUIManager.IsUIHidden);
+            Assert.Equal(0.1f, GameCamera.Instance.zoom, 3);
+            Assert.True((GameCamera.PointCamera() - new Vector3(5f, 0f, 5f)).magnitude < 0.01f);
+            Assert.Empty(tutorial.Targets);
+            tutorial.Stop();
+            Assert.False(GUIManager.IsUIHidden);
+        }
+
+        [Fact]
+        public void JobCollectPointsAtTheFieldUntilItsDropIsClaimed()
+        {
+            Tutorial tutorial = NewTutorial();
+            TargetField(tutorial);
+            var collect = Stage<TutorialPrefabJobCollect>(tutorial);
+            TutorialActionPause pause = Stage<TutorialActionPause>(tutorial);
+            Player.Current.Items.AddItem(4, 2, null, StatisticTag.Reward);
+            Field.StartJob();
+
+            tutorial.Begin();
+            Assert.Same(collect, tutorial.currentStage);
+            Assert.True(FloatingGUI.DoesExists(tutorial));
+            EngineLoop.Run(31f);
+            Assert.Same(collect, tutorial.currentStage);
+            Field.TryCollect(null);
+            Assert.Same(pause, tutorial.currentStage);
+            Assert.False(FloatingGUI.DoesExists(tutorial));
+            Assert.Empty(collect.Stages);
+        }
+    }
+}
