@@ -44,6 +44,7 @@ namespace Example
             button.ItemCount = Ui<Text>(button.ItemPanel, "Count");
             GameData.Set(dialog, "buttonPart", EngineLoop.MakePrefab(button.gameObject).GetComponent<UIDialogButton>());
             AddPanels(_root, windows);
+            AddShop(_root, windows, dialog);
         }
 
         /// <summary>

@@ -3,10 +3,15 @@ using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Plugins;
+using Mimenia.SDK.Quests;
+using Mimenia.SDK.Tutorial;
 using UnityEngine;
 
 namespace Example
 {
+    /// <summary>
+    /// The start: builds the scene, plays the game for a while as a player would, and prints what happened.
+    /// </summary>
     public static class Program
     {
         public static void Main(string[] _args)
@@ -14,27 +19,74 @@ namespace Example
             GameScene.Build();
             EngineLoop.RunFrame(0.1f);
             Player player = Player.Current;
-            Print(player.Loaded && player.level == 1 && player.Items.Experience.Count == 0 ? "Started" : "Loaded");
+            bool isNew = player.level == 1 && player.Items.Experience.Count == 0;
+            Print(isNew ? "Started" : "Loaded");
+
+            EntityProducer field = player.Entities.GetEntities<EntityProducer>().Find(e => e.EntityData.name == "Wheat field");
+            PlayTutorial(field);
 
             player.Items.AddItem(ItemDatabase.instance.expId, 130, null, StatisticTag.Reward);
             player.Items.AddItem(4, 2, null, StatisticTag.Reward);
-            EntityProducer field = player.Entities.GetEntities<EntityProducer>().Find(e => e.EntityData.name == "Wheat field");
             bool started = field.StartJob();
             EngineLoop.Run(31f);
             Console.WriteLine("Wheat field: started " + started + ", ready after 31 s " + field.IsReady() + ", collected " + field.TryCollect(null));
+
+            PlayQuest(player);
+            EngineLoop.Run(20f);
+            CarSpawner cars = UnityEngine.Object.FindObjectOfType<CarSpawner>();
+            Console.WriteLine("Traffic: " + (cars != null ? cars.CommonCount : 0) + " cars on the road, " + CustomerSpawner.ActivePool.Count + " customers walking");
             Print("Played");
 
             player.Save(true, false);
-            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerData.NameShort, PlayerEntities.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k))));
+            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerEntities.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k).Length + " chars")));
             EngineLoop.Quit();
+        }
+
+        /// <summary>The intro tutorial of a new player: its dialog is read on, and the field it points at is tapped.</summary>
+        private static void PlayTutorial(EntityProducer _field)
+        {
+            GameObject holder = GameObject.Find("Tutorial Intro");
+            Tutorial intro = holder != null ? holder.GetComponent<Tutorial>() : null;
+            if (intro == null) return;
+            EngineLoop.RunFrame(0.1f);
+            if (intro.IsPlaying)
+            {
+                Mimenia.SDK.GUI.GUIManager.Instance.GetWindow<UITutorialInterface>().NextButton.onClick.Invoke();
+                EngineLoop.Run(1.1f);
+                _field.GetData<ComponentMapObjectData>().mapObject.OnTap();
+                EngineLoop.Run(1f);
+            }
+            Console.WriteLine("Tutorial: " + intro.name + " played " + Tutorials.PlayCount(intro) + " time(s), playing now " + intro.IsPlaying);
+        }
+
+        /// <summary>The first quest: the pending one is begun, and its objectives are played.</summary>
+        private static void PlayQuest(Player _player)
+        {
+            _player.Quests.QuestPendingBegin();
+            EntityBoard board = _player.Entities.GetEntity<EntityBoard>();
+            bool repaired = board != null && (board.IsRepaired || board.Repair());
+            EngineLoop.Run(1f);
+            EntityCircus circus = _player.Entities.GetEntity<EntityCircus>();
+            int done = 0;
+            if (circus != null)
+            {
+                foreach (QuestInfo task in circus.Tasks.ToArray())
+                {
+                    if (task != null && circus.CompleteTask(task)) done++;
+                }
+            }
+            EngineLoop.Run(1f);
+            Console.WriteLine("Quests: board repaired " + repaired + ", circus tasks done " + done
+                + ", complete: " + string.Join(", ", QuestDatabase.Instance.entries.OfType<QuestData>().Where(q => _player.Quests.IsComplete(q)).Select(q => q.name))
+                + ", running: " + string.Join(", ", _player.Quests.AllQuests.SelectMany(l => l.GetCurrents()).Select(o => o.OwnerQuest.name)));
         }
 
         private static void Print(string _what)
         {
             Player player = Player.Current;
             Console.WriteLine(_what + ": level " + player.level + ", experience " + player.Items.Experience.Count + ", items: "
-                + string.Join(", ", ItemDatabase.instance.entries.Select(e => e.name + " " + player.Items.ItemCount(e.id)))
-                + "; map: " + string.Join(", ", player.Entities.GetEntities().Select(e => e.EntityData.name + " #" + e.ID + " at " + e.ViewObjectPosition)));
+                + string.Join(", ", ItemDatabase.instance.entries.Where(e => player.Items.ItemCount(e.id) != 0).Select(e => e.name + " " + player.Items.ItemCount(e.id)))
+                + "; map: " + string.Join(", ", player.Entities.GetEntities().Select(e => e.EntityData.name + " at " + e.ViewObjectPosition)));
         }
     }
 }

@@ -12,7 +12,7 @@ using UnityEngine;
 /// кликеров-сущностей на карте (groups). Тап по кликеру платит награду его записи; каждая группа даёт не больше
 /// Limit кликеров за период Period, отсчитанный от первого использования. Использования хранятся у игрока.
 /// </summary>
-public class ClickerManager : PlayerStored
+public partial class ClickerManager : PlayerStored
 {
 	public const string NameShort = "clk";
 	public const string NameFull = "Clickers";

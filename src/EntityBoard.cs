@@ -12,12 +12,20 @@ using Mimenia.SDK.Tools;
 /// генератора (Task). Место сданного или отклоненного заказа ждет RejectTime секунд, потом в нем
 /// появляется следующий заказ.
 /// </summary>
-public class EntityBoard : EntityBase, EntityDatabase.IUnlockable
+public partial class EntityBoard : EntityBase, EntityDatabase.IUnlockable
 {
     public event Action<EntityDatabase.IUnlockable> OnRepaired;
     public event Action<EntityBoard> OnGenerateTasks;
     public event Action<EntityBoard, QuestInfo> OnQuestComplete;
     public event Action<EntityBoard, QuestInfo> OnQuestRejected;
+    /// <summary>
+    /// New orders came onto the board.
+    /// </summary>
+    public event Action OnAvailable;
+    /// <summary>
+    /// An order was handed in and its reward paid.
+    /// </summary>
+    public event Action<bool> OnCollectReward;
 
     [Id(typeof(TaskDatabase))]
     public int Task;
@@ -31,6 +39,22 @@ public class EntityBoard : EntityBase, EntityDatabase.IUnlockable
     public List<QuestInfo> Tasks = new List<QuestInfo>();
 
     public bool IsRepaired { get; private set; }
+
+    /// <summary>
+    /// An order on the board can be played now.
+    /// </summary>
+    public bool IsAvailable
+    {
+        get { return IsRepaired && Tasks.Exists(_task => _task.State == QuestState.Active); }
+    }
+
+    /// <summary>
+    /// An order is ready to hand in for its reward.
+    /// </summary>
+    public bool GotRewards
+    {
+        get { return Tasks.Exists(_task => _task.State == QuestState.Active && _task.Ready); }
+    }
 
     public List<Item> GetPrice()
     {
@@ -65,6 +89,7 @@ public class EntityBoard : EntityBase, EntityDatabase.IUnlockable
         if (_quest.time > Clocks.time || !Player.Tasks.QuestComplete(_quest, true)) return false;
         _quest.time = Clocks.time + RejectTime;
         OnQuestComplete.Execute(this, _quest);
+        OnCollectReward.Execute(true);
         return true;
     }
 
@@ -109,7 +134,9 @@ public class EntityBoard : EntityBase, EntityDatabase.IUnlockable
             Player.Tasks.QuestBegin(quest);
             changed = true;
         }
-        if (changed) OnGenerateTasks.Execute(this);
+        if (!changed) return;
+        OnGenerateTasks.Execute(this);
+        OnAvailable.Execute();
     }
 
     public override JsonObject Serialize()

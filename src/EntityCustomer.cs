@@ -9,7 +9,11 @@ public class EntityCustomer : EntityBase
 	public UnlockableValue ShowRequired = new UnlockableValue();
 
 	public UnitPath QuestPoint { get; private set; }
-	public UnitPath WalkPath { get; private set; }
+	protected UnitPath walkPath;
+	public UnitPath WalkPath
+	{
+		get { return walkPath; }
+	}
 
 	protected override void Init()
 	{
@@ -19,7 +23,7 @@ public class EntityCustomer : EntityBase
 	public void SetPath(UnitPath _questPoint, UnitPath _walkPath)
 	{
 		QuestPoint = _questPoint;
-		WalkPath = _walkPath;
+		walkPath = _walkPath;
 		Walk();
 	}
 
@@ -36,5 +40,13 @@ public class EntityCustomer : EntityBase
 		Unit unit = GetViewComponentInChildren<Unit>();
 		UnitPath path = CustomerSpawner.IsActive(this) ? QuestPoint : WalkPath;
 		if (unit != null && path != null && !path.IsEmtpy()) unit.MoveAround(path);
+	}
+
+	/// <summary>
+	/// The view cheers.
+	/// </summary>
+	protected void PlayHappy()
+	{
+		anims.SwitchToState("Happy");
 	}
 }

@@ -28,4 +28,12 @@ public static partial class Extensions
 		}
 		return array;
 	}
+
+	/// <summary>
+	/// The vector with every axis made positive.
+	/// </summary>
+	public static UnityEngine.Vector3 Abs(UnityEngine.Vector3 _vector)
+	{
+		return new UnityEngine.Vector3(UnityEngine.Mathf.Abs(_vector.x), UnityEngine.Mathf.Abs(_vector.y), UnityEngine.Mathf.Abs(_vector.z));
+	}
 }

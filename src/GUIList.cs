@@ -5,7 +5,7 @@ using UnityEngine;
 /// Список элементов из одного шаблона: элементы создаются по мере надобности и после Clear
 /// используются снова.
 /// </summary>
-public class GUIList : MonoBehaviour
+public partial class GUIList : MonoBehaviour
 {
 	[SerializeField]
 	private GUIItem prefab;

@@ -20,6 +20,7 @@ public partial class GameCamera : MonoBehaviour, IBeginDragHandler, IDragHandler
 	{
 		None = 0,
 		UI = 1,
+		NoHealthFeedback = 2,
 		Everything = ~0
 	}
 

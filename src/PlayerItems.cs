@@ -18,7 +18,7 @@ public partial class PlayerItems : PlayerStored
 	/// <summary>
 	/// The effect of one arrival of items: what came, how many, from which object and how it is shown.
 	/// </summary>
-	public class OnItemUpdateStack
+	public partial class OnItemUpdateStack
 	{
 		public int Id;
 		public int Count;
@@ -41,7 +41,7 @@ public partial class PlayerItems : PlayerStored
 	/// <summary>
 	/// Effects kept back between EffectDelayBegin and EffectDelayEnd.
 	/// </summary>
-	public class EffectStack
+	public partial class EffectStack
 	{
 		public List<OnItemUpdateStack> Stack = new List<OnItemUpdateStack>();
 	}

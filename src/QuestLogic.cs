@@ -101,6 +101,22 @@ public abstract class QuestLogic : TutorialStage
         Complete();
     }
 
+    /// <summary>
+    /// Shows the nearest of the entities.
+    /// </summary>
+    protected void ShowObject<T>(System.Collections.Generic.Dictionary<EntityBase, T> _entities)
+    {
+        ShowObject(GameCamera.Instance.FindNearest(_entities.Keys));
+    }
+
+    /// <summary>
+    /// The hint of an item: where it comes from.
+    /// </summary>
+    protected string GetItemHint(ItemData _item)
+    {
+        return Language.Get(_item.name + "_info");
+    }
+
     protected void ShowObject(EntityBase _entity, bool _zoomIn = true)
     {
         if (_entity != null)

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Надпись с количеством ресурса: изменение "пульсирует" надпись (раздувает и возвращает цвет).
 /// </summary>
-public class ResourceIndicator : MonoBehaviour
+public partial class ResourceIndicator : MonoBehaviour
 {
 	public Text label;
 

@@ -6,6 +6,7 @@ using Mimenia.SDK;
 using static PlayerItems;
 using Mimenia.SDK.Quests;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Items;
 
 /// <summary>
 /// A train whose carts, one per open request of an EntityExportParts owner, trail the engine on its

@@ -53,7 +53,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
     /// The panel shows only for the current player, when the camera does not restrict health
     /// feedback and no blocking window is open.
     /// </summary>
-    bool CanShow => Player.Active.IsCurrent() && (GameCamera.GetRestrictions() & Restrictions.NoHealthFeedback) <= 0 && !GUIManager.Instance.AnyWindowsOpened(false, false, true);
+    bool CanShow => Player.Active.IsCurrent() && (GameCamera.GetRestrictions() & GameCamera.Restrictions.NoHealthFeedback) <= 0 && !GUIManager.Instance.AnyWindowsOpened(false, false, true);
 
     public void OnPointerClick(PointerEventData eventData)
     {

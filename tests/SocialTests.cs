@@ -161,6 +161,11 @@ namespace Game.Tests
 
             Assert.Equal("", Mimenia.SDK.SocialPlatforms.SocialPlatformsParameters.GetAchievementIdByKey(""));
             Assert.Null(Mimenia.SDK.SocialPlatforms.SocialPlatformsParameters.GetAchievementIdByKey("unknown"));
+
+            string info = Mimenia.SDK.Config.CurrentBundle.fullInfo;
+            Assert.Contains("device: stand-in", info);
+            Assert.Contains("bundle: com.example.game v.1.0.0", info);
+            Assert.Contains("FBID: n/c IAP: amo: ", info);
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace Mimenia.SDK
         public static event Action<Player, bool> OnBeforeLoad;
         public static event Action<Player, bool> OnLoaded;
         public static event Action<Player, bool> OnAfterLoaded;
-        public static event Action<Player, bool> OnActiveChanged;
+        public static event Action<Player> OnActiveChanged;
         public static event Action<Player> OnSaved;
         public static event Action<Player> OnLevelUp;
         /// <summary>
@@ -120,7 +120,7 @@ namespace Mimenia.SDK
             }
             Active = this;
             foreach (PlayerStored stored in GetComponents<PlayerStored>()) stored.OnActivated();
-            if (OnActiveChanged != null) OnActiveChanged(this, !Loaded);
+            if (OnActiveChanged != null) OnActiveChanged(this);
         }
 
         /// <summary>

@@ -233,6 +233,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The first active object of the name, as Unity finds it.</summary>
+        public static GameObject Find(string name)
+        {
+            return EngineLoop.GameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;

@@ -159,6 +159,11 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return FindObjectsOfType<T>().FirstOrDefault();
+        }
+
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();

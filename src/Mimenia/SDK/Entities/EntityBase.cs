@@ -103,14 +103,14 @@ namespace Mimenia.SDK.Entities
         /// Creates an entity of the data's behaviour at a position, for the given entities (the active
         /// player's when none), restored from saved data when given.
         /// </summary>
-        public static EntityBase Create(EntityData _data, Vector3 _position, JsonObject _saved = null, PlayerEntities entities = null, EntityDefaults _defaults = null)
+        public static EntityBase Create(EntityData _data, Vector3 _position, JsonObject _saved = null, PlayerEntities entities = null, EntityDefaults _defaults = null, Type _behaviour = null)
         {
             if (entities == null) entities = Player.Active.Entities;
             GameObject go = _data.Prefab != null ? Instantiate(_data.Prefab) : new GameObject(_data.name);
             go.SetActive(false);
             go.transform.SetParent(entities.transform, false);
             go.transform.position = _position;
-            EntityBase entity = _data.Prefab != null ? go.GetComponent<EntityBase>() : (EntityBase)go.AddComponent(_data.GetBehaviour());
+            EntityBase entity = _data.Prefab != null ? go.GetComponent<EntityBase>() : (EntityBase)go.AddComponent(_behaviour ?? _data.GetBehaviour());
             entity.EntityData = _data;
             entity.Player = entities.Player;
             entity.Controller = entities;

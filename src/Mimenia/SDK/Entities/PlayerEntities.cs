@@ -19,6 +19,7 @@ namespace Mimenia.SDK.Entities
 
         private readonly List<EntityBase> entities = new List<EntityBase>();
         private readonly List<int> removedDefaults = new List<int>();
+        private readonly JsonArray storage = new JsonArray();
         private int lastId;
 
         internal int NextId()
@@ -36,6 +37,16 @@ namespace Mimenia.SDK.Entities
         {
             entities.Remove(_entity);
             if (_entity.IsDefault && !_isClearing) removedDefaults.Add(_entity.ID);
+        }
+
+        /// <summary>
+        /// Takes an entity off the map into the player's storage, where it is kept with the save.
+        /// </summary>
+        public void AddEntityInStorage(EntityBase _entity, bool _removeView)
+        {
+            JsonObject saved = _entity.Serialize();
+            if (saved != null) storage.Add(saved);
+            _entity.Destroy(false, _removeView);
         }
 
         public T GetEntity<T>() where T : EntityBase
@@ -103,7 +114,7 @@ namespace Mimenia.SDK.Entities
                 JsonObject saved = entity.Serialize();
                 if (saved != null) list.Add(saved);
             }
-            return new JsonObject { { "e", list }, { "r", new JsonArray(removedDefaults.ConvertAll(i => (object)i)) }, { "n", lastId } };
+            return new JsonObject { { "e", list }, { "r", new JsonArray(removedDefaults.ConvertAll(i => (object)i)) }, { "n", lastId }, { "st", storage } };
         }
 
         /// <summary>
@@ -121,6 +132,8 @@ namespace Mimenia.SDK.Entities
                 removedDefaults.Add(id.Cast<int>());
             }
             lastId = JSONHelper.Get(_data, "n", 0);
+            storage.Clear();
+            storage.AddRange(JSONHelper.Get(_data, "st", new JsonArray()));
             Dictionary<int, JsonObject> saved = new Dictionary<int, JsonObject>();
             foreach (object item in JSONHelper.Get(_data, "e", new JsonArray()))
             {

@@ -16,6 +16,10 @@ namespace Mimenia.SDK.Items
         Normal,
         Hidden,
         Drop,
+        /// <summary>Flies to the item's counter indicator.</summary>
+        COUNTER_INDICATOR,
+        /// <summary>A text with the item's sprite.</summary>
+        TEXT_SPRITE,
     } // enum DisplayType
 
     /// <summary>

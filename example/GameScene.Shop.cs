@@ -1,0 +1,67 @@
+using Mimenia.SDK.GUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class GameScene
+    {
+        /// <summary>
+        /// The dialog's item and progress parts (item cells that can buy what is lacking), the shop hint, the bank and
+        /// the other windows after which the interstitial ad is shown, and the ad itself (from level 2, every 10 minutes).
+        /// </summary>
+        static void AddShop(GameObject _root, GameObject _windows, UIDialog _dialog)
+        {
+            BuyItemPrefab cell = Asset<BuyItemPrefab>("Buy cell", true);
+            GameData.Set(cell, "Icon", Ui<Image>(cell.gameObject, "Icon"));
+            GameData.Set(cell, "CountText", Ui<Text>(cell.gameObject, "Count"));
+            GameData.Set(cell, "Mark", Child(cell.gameObject, "Mark"));
+            Button buy = Ui<Button>(cell.gameObject, "Buy");
+            GameData.Set(cell, "BuyItemButton", buy);
+            GameData.Set(cell, "Price", Ui<Text>(buy.gameObject, "Price"));
+            GameData.Set(cell, "ForItems", Child(buy.gameObject, "For items"));
+            GameData.Set(cell, "ForCurrency", Child(buy.gameObject, "For currency"));
+            MakeAsset(cell);
+
+            UIDialogItems items = Prefab<UIDialogItems>("Items part");
+            items.Message = Ui<Text>(items.gameObject, "Message");
+            items.Items = CellList(items.gameObject, cell);
+            GameData.Set(_dialog, "itemsPart", EngineLoop.MakePrefab(items.gameObject).GetComponent<UIDialogItems>());
+
+            UIDialogProgressbar progress = Prefab<UIDialogProgressbar>("Progress part");
+            progress.Icon = Ui<Image>(progress.gameObject, "Icon");
+            UIValueSlider slider = Ui<UIValueSlider>(progress.gameObject, "Slider");
+            slider.Slider = Ui<FillSlider>(slider.gameObject, "Fill");
+            GameData.Set(slider.Slider, "fillImage", Ui<Image>(slider.Slider.gameObject, "Image"));
+            GameData.Set(slider.Slider, "fillBorders", new Vector2(0f, 1f));
+            slider.Count = Ui<Text>(slider.gameObject, "Count");
+            GameData.Set(progress, "slider", slider);
+            progress.FillText = Ui<Text>(progress.gameObject, "Fill text");
+            progress.SpeedUpButton = Ui<Button>(progress.gameObject, "Speed up");
+            progress.SpeedUpPrice = Ui<Text>(progress.SpeedUpButton.gameObject, "Price");
+            GameData.Set(_dialog, "progressPart", EngineLoop.MakePrefab(progress.gameObject).GetComponent<UIDialogProgressbar>());
+
+            ShopHint hint = Ui<ShopHint>(_windows, "ShopHint");
+            GameData.Set(hint, "descriptionItems", CellList(hint.gameObject, Cell<ItemPrefab>(null, "Hint cell")));
+            GameData.Set(hint, "hintName", Ui<Text>(hint.gameObject, "Name"));
+            GameData.Set(hint, "hintDescription", Ui<Text>(hint.gameObject, "Description"));
+            GameData.Set(hint, "showRelated", Ui<Button>(hint.gameObject, "Show related"));
+            GameData.Set(hint, "animator", hint.gameObject.AddComponent<Animator>());
+            GameData.Set(hint, "productionList", "hint_production");
+            GameData.Set(hint, "animalLink", "hint_animal");
+            GameData.Set(hint, "yardLink", "hint_yard");
+            hint.gameObject.SetActive(false);
+
+            Ui<UIBank>(_windows, "UIBank");
+            Ui<UIOrdersInterface>(_windows, "UIOrdersInterface");
+            Ui<UISuperFriendly>(_windows, "UISuperFriendly");
+            UINewFestivalInterface festival = Ui<UINewFestivalInterface>(_windows, "UINewFestivalInterface");
+            GameData.Set(festival, "text", Ui<Text>(festival.gameObject, "Text"));
+            GameData.Set(festival, "image", Ui<Image>(festival.gameObject, "Image"));
+
+            InterstitialAdMimenia ad = Child(_root, "Interstitial ad").AddComponent<InterstitialAdMimenia>();
+            GameData.Set(ad, "minLevel", 2);
+            GameData.Set(ad, "cooldownTimeExp", new Expression("600"));
+        }
+    }
+}

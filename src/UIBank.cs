@@ -1,0 +1,8 @@
+using Mimenia.SDK.GUI;
+
+/// <summary>
+/// Банк: окно покупки валюты.
+/// </summary>
+public class UIBank : WindowBase
+{
+}
