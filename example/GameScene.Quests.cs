@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Fences;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Quests;
 using Mimenia.SDK.Saves.DataObjects;
@@ -33,6 +34,7 @@ namespace Example
                         foreach (JsonElement id in ids.EnumerateArray()) required.Add(quests[id.GetInt32()]);
                     }
                     quest.RequiredQuests = required.ToArray();
+                    if (quest.UsePending) quest.GiverPrefab = EngineLoop.MakePrefab(new GameObject(quest.name + " giver"));
                     GameObject holder = new GameObject(quest.name);
                     QuestActionsOrder order = holder.AddComponent<QuestActionsOrder>();
                     foreach (JsonElement stage in entry.GetProperty("stages").EnumerateArray())
@@ -76,6 +78,26 @@ namespace Example
                 GameData.Set(boardView.tasks[i], "tick", Child(boardView.tasks[i].gameObject, "Tick").AddComponent<SpriteRenderer>());
             }
             EntityDatabase.instance[41].View = EngineLoop.MakePrefab(board);
+
+            Child(_root, "HouseFenceBuilder").AddComponent<HouseFenceBuilder>();
+            GameObject canvas = _root.GetComponentInChildren<Canvas>(true).gameObject;
+            UiActiveQuestButton button = InactivePrefab<UiActiveQuestButton>("Active quest");
+            GameData.Set(button, "image", Ui<Image>(button.gameObject, "Icon"));
+            GameData.Set(button, "button", button.gameObject.AddComponent<Button>());
+            foreach (string field in new[] { "indicatorDone", "indicatorUpdate" })
+            {
+                ResourceIndicator indicator = Ui<ResourceIndicator>(button.gameObject, field);
+                indicator.label = Ui<Text>(indicator.gameObject, "Label");
+                GameData.Set(button, field, indicator);
+            }
+            foreach (string field in new[] { "indicatorNew", "shineAnimation" }) GameData.Set(button, field, Ui<RectTransform>(button.gameObject, field).gameObject);
+            button.anim = button.gameObject.AddComponent<Animation>();
+            UIActiveQuest bar = Ui<UIActiveQuest>(canvas, "UIActiveQuest");
+            GUIList buttons = Ui<GUIList>(bar.gameObject, "Quests");
+            GameData.Set(buttons, "prefab", EngineLoop.MakePrefab(button.gameObject).GetComponent<UiActiveQuestButton>());
+            GameData.Set(bar, "questGuiList", buttons);
+            UIQuestNotification notification = Ui<UIQuestNotification>(canvas, "UIQuestNotification");
+            notification.Panel = Ui<RectTransform>(notification.gameObject, "Panel");
 
             PlayerEntities entities = _player.GetComponent<PlayerEntities>();
             entities.Defaults.Add(new EntityDefaults { ID = 40, Data = 40, Position = new Vector3(8, 0, 0) });

@@ -71,6 +71,55 @@ namespace Example
             Child(walk.Path.Root.gameObject, "Square").AddComponent<UnitPathPosition>().transform.position = new Vector3(6, 0, -3);
             Child(walk.Path.Root.gameObject, "Park").AddComponent<UnitPathPosition>().transform.position = new Vector3(-6, 0, -3);
             GameData.Set(spawner, "Pathes", new List<CustomerSpawner.UnitPathInfo> { walk });
+            AddShipAndTrain(_player);
+        }
+
+        /// <summary>
+        /// The port (its DeskShipController with three boxes, and the ship that sails 10 units out) and the export
+        /// station (its Train: engine, follow point and the carriage prefab), both premade on the map.
+        /// </summary>
+        static void AddShipAndTrain(GameObject _player)
+        {
+            GameObject port = new GameObject("Port view");
+            port.SetActive(false);
+            PortBox[] boxes = new PortBox[3];
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                boxes[i] = Child(port, "Box " + i).AddComponent<PortBox>();
+                boxes[i].MyAnimator = boxes[i].gameObject.AddComponent<Animator>();
+            }
+            GameData.Set(port.AddComponent<DeskShipController>(), "_portBox", boxes);
+            Vehicle ship = Child(port, "Ship").AddComponent<Vehicle>();
+            ship.Way = new[] { Child(port, "Pier").transform, Child(port, "Sea").transform };
+            ship.Way[1].localPosition = new Vector3(0f, 0f, -10f);
+            EntityDatabase.instance[65].View = ViewPrefab(port);
+
+            GameObject carriage = new GameObject("Carriage");
+            Carriage part = carriage.AddComponent<Carriage>();
+            part.Animators = new[] { Child(carriage, "Wagon").AddComponent<Animator>() };
+            part.PresentAnimator = Child(carriage, "Present").AddComponent<Animator>();
+            GameObject station = new GameObject("Export station view");
+            station.SetActive(false);
+            Train train = Child(station, "Train").AddComponent<Train>();
+            train.Way = new[] { Child(station, "Platform").transform, Child(station, "Away").transform };
+            train.Way[1].localPosition = new Vector3(10f, 0f, 0f);
+            train.CarriageParent = station.transform;
+            train.CarriageFollowPoint = Child(train.gameObject, "Coupling").transform;
+            train.defaultCarriage = EngineLoop.MakePrefab(carriage).GetComponent<Carriage>();
+            GameData.Set(train, "anim", Child(train.gameObject, "Engine").AddComponent<Animator>());
+            GameData.Set(train, "animatorSpeedPerUnit", 1f);
+            EntityDatabase.instance[66].View = ViewPrefab(station);
+
+            List<EntityDefaults> defaults = _player.GetComponent<PlayerEntities>().Defaults;
+            defaults.Add(new EntityDefaults { ID = 65, Data = 65, Position = new Vector3(-8, 0, -10) });
+            defaults.Add(new EntityDefaults { ID = 66, Data = 66, Position = new Vector3(12, 0, -10) });
+        }
+
+        /// <summary>A view built inactive (so its parts wake with their fields set) made a prefab.</summary>
+        static GameObject ViewPrefab(GameObject _view)
+        {
+            EngineLoop.MakePrefab(_view).SetActive(true);
+            return _view;
         }
     }
 }

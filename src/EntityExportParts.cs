@@ -54,7 +54,9 @@ public class EntityExportParts : EntityBase
     protected override void OnViewEnable()
     {
         Train.OnReturnEvent += OnReturn;
+        // A train that is away in the save leaves the stand again; one at the stand shows its carriages.
         if (NextArriveTime > 0) Train.Send();
+        else ((global::Train)Train).InitCarriages(false);
     }
 
     protected override void OnViewDisable()

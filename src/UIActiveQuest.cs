@@ -33,6 +33,14 @@ public class UIActiveQuest : MonoBehaviour
 		CBQuestManager.OnQuestStage += CBQuestManager_OnQuestStage;
 	}
 
+	// The handlers of a destroyed bar must not stay on the static events.
+	void OnDestroy()
+	{
+		Player.OnBeforeLoad -= PlayerOnOnBeforeLoad; Player.OnAfterLoaded -= Player_OnAfterLoaded; Player.OnActiveChanged -= PlayerOnOnAfterLoaded;
+		GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened; GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
+		CBQuestManager.OnQuestPending -= CBQuestManager_OnQuestPending; CBQuestManager.OnQuestBegin -= CbQuestManagerOnOnQuestBegin; CBQuestManager.OnQuestComplete -= CBQuestManager_OnQuestComplete; CBQuestManager.OnQuestStage -= CBQuestManager_OnQuestStage;
+	}
+
 	private void PlayerOnOnBeforeLoad(Player _player, bool _b)
 	{
 		// New-quest marks belong to one player and are dropped before another load.

@@ -40,6 +40,13 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         GUIManager.OnWindowClosed += GUIManager_OnWindowClosed;
     }
 
+    // The handlers of a destroyed prompt must not stay on the static events.
+    private void OnDestroy()
+    {
+        CBQuestManager.OnQuestPending -= OnQuestPending; Player.OnBeforeLoad -= HideAll; TutorialBase.OnGlobalStartEvent -= TutorialBaseOnOnGlobalStartEvent;
+        GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened; GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
+    }
+
     public void HideAll()
     {
         StopAllCoroutines();

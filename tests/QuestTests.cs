@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Mimenia.SDK;
+using Example;
+using Facebook.Unity;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Fences;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Quests;
 using UnityEngine;
@@ -140,6 +143,106 @@ namespace Game.Tests
             Assert.True(board.Complete(board.Tasks[0]));
             Assert.Equal(2, player.Items.ItemCount(3));
             Assert.True(player.Tasks.IsCompleted((PremadeQuest)board.Tasks[0]));
+        }
+
+        [Fact]
+        public void EachObjectiveCountsItsDeedAndTheQuestPays()
+        {
+            Game.NewStart();
+            Player player = Player.Current;
+            var done = new List<string>();
+            System.Action<QuestActionsOrder> complete = o => done.Add(o.OwnerQuest.name);
+            CBQuestManager.OnQuestComplete += complete;
+            try
+            {
+                for (int id = 2; id <= 6; id++) player.Quests.Begin(QuestDatabase.Instance[id]);
+                List<QuestActionsOrder> side = player.Quests.AllQuests[1].GetCurrents();
+                Assert.Equal(5, side.Count);
+                int coins = player.Items.ItemCount(1), gems = player.Items.ItemCount(2);
+
+                // Build -1: one cottage more than at the start; a construction does not count till it is built.
+                EntityBuilder builder = EntityBuilder.CreateStatic(EntityDatabase.instance[1], new Vector3(4, 0, 4), true);
+                Assert.Equal(0, side[0].Active.GetObjectives()[0].MaxProgress - side[0].Active.GetObjectives()[0].Progress - 1);
+                builder.BuildTimerComplete();
+                Assert.Equal(new[] { "Builder" }, done);
+
+                ClickerManager.ClickerGroup group = ClickerManager.Instance.temps[0];
+                ClickerManager.Instance.DoClick(ClickerManager.Instance.temps[1], ClickerManager.Instance.temps[1].Clickers[0], null);
+                ClickerManager.Instance.DoClick(group, group.Clickers[0], null);
+                Assert.Equal(1, side[0].Active.GetObjectives()[0].Progress);
+                ClickerManager.Instance.DoClick(group, group.Clickers[0], null);
+
+                player.Tasks.QuestComplete(new QuestInfo { Type = QuestType.Boat }, false);
+                player.Tasks.QuestComplete(new QuestInfo { Type = QuestType.Citizen }, false);
+
+                HouseFenceBuilder.Instance.Build(player.Entities.GetEntities(EntityDatabase.instance[1])[0], EntityDatabase.instance[43]);
+
+                FB.LogInForTest("42");
+                Mimenia.SDK.SocialPlatforms.SocialManager.FacebookLogin(null);
+                Assert.Equal(new[] { "Builder", "Clicks", "Neighbours", "Fences", "Friends" }, done);
+                Assert.Empty(side);
+                Assert.Equal(coins + 40 + 20 + 30 + 10 + 5 + 5, player.Items.ItemCount(1));
+                Assert.Equal(gems + 1 + 2, player.Items.ItemCount(2));
+                Assert.True(player.Quests.IsComplete(QuestDatabase.Instance[5]));
+            }
+            finally
+            {
+                CBQuestManager.OnQuestComplete -= complete;
+                FB.LogOut();
+            }
+        }
+
+        [Fact]
+        public void QuestBarAndPrompt()
+        {
+            Game.NewStart();
+            Player player = Player.Current;
+            // The pending board quest: its giver shows a second later and a tap begins it.
+            Transform panel = UIQuestNotification.Instance.Panel;
+            EngineLoop.Run(1.1f, 0.1f);
+            Assert.Equal("Board", UIQuestNotification.Instance.Quest.name);
+            Assert.Equal("Board giver", panel.GetChild(0).name);
+            UIQuestNotification.Instance.OnPointerClick(null);
+            Assert.False(panel.gameObject.activeSelf);
+            Assert.Equal("Board", player.Quests.AllQuests[0].GetCurrents()[0].OwnerQuest.name);
+
+            player.Quests.Begin(QuestDatabase.Instance[3]);
+            EngineLoop.Run(5f, 0.5f);
+            player.Quests.Begin(QuestDatabase.Instance[2]);
+            UiActiveQuestButton[] buttons = UIActiveQuest.instance.GetComponentsInChildren<UiActiveQuestButton>();
+            Assert.Equal(3, buttons.Length);
+            GameObject Mark(UiActiveQuestButton _button, string _name) => _button.transform.Find(_name).gameObject;
+            Assert.True(Mark(buttons[1], "indicatorNew").activeSelf);
+            ClickerManager.ClickerGroup group = ClickerManager.Instance.temps[0];
+            ClickerManager.Instance.DoClick(group, group.Clickers[0], null);
+            Assert.True(Mark(buttons[1], "indicatorUpdate").activeSelf);
+            Assert.False(Mark(buttons[1], "indicatorNew").activeSelf);
+
+            buttons[1].GetComponent<Button>().onClick.Invoke();
+            QuestsInterface window = GUIManager.Instance.GetWindow<QuestsInterface>();
+            Assert.True(window.IsOpened);
+            Assert.False(UIActiveQuest.instance.transform.GetChild(0).gameObject.activeSelf);
+            window.Close();
+            Assert.True(UIActiveQuest.instance.transform.GetChild(0).gameObject.activeSelf);
+
+            // The last click finishes the quest: its button goes after its hide animation.
+            ClickerManager.Instance.DoClick(group, group.Clickers[0], null);
+            EngineLoop.Run(3.5f, 0.5f);
+            Assert.Equal(2, UIActiveQuest.instance.GetComponentsInChildren<UiActiveQuestButton>().Length);
+
+            // An order's timer counts down to its next order.
+            EntityBoard board = player.Entities.GetEntity<EntityBoard>();
+            UIOrdersInterface.questManager = board;
+            UIQuestProgressBar bar = GameScene.Ui<UIQuestProgressBar>(UIActiveQuest.instance.gameObject, "Progress");
+            Text time = GameScene.Ui<Text>(bar.gameObject, "Time");
+            Slider slider = GameScene.Ui<Slider>(bar.gameObject, "Slider");
+            foreach (var field in new (string, object)[] { ("timeText", time), ("priceText", GameScene.Ui<Text>(bar.gameObject, "Price")), ("slider", slider), ("speedUpButton", GameScene.Ui<Button>(bar.gameObject, "SpeedUp")) })
+                Example.GameData.Set(bar, field.Item1, field.Item2);
+            QuestInfo order = new QuestInfo { time = Mimenia.SDK.Tools.Clocks.time + 300 };
+            bar.Init(order, 0);
+            Assert.Equal(0.5f, slider.Value, 2);
+            EngineLoop.Run(60.5f, 0.5f);
+            Assert.Equal(Mimenia.SDK.Tools.Clocks.SecToTime(240), time.text);
         }
     }
 }

@@ -240,5 +240,47 @@ namespace Game.Tests
             EngineLoop.Run(1f, 0.1f);
             Assert.NotEqual(at, animal.transform.position);
         }
+    
+        [Fact]
+        public void ShipComesBackWhenDueAndTheLevelAllowsBoxesMirrorRequestsAndTheTrainCarriesTheRewards()
+        {
+            Game.NewStart();
+            PlayerItems items = Player.Current.Items;
+            items.AddItem(3, 10, null, Mimenia.SDK.Plugins.StatisticTag.NONE);
+            items.AddItem(4, 10, null, Mimenia.SDK.Plugins.StatisticTag.NONE);
+            EntityPort port = Player.Current.Entities.GetEntity<EntityPort>();
+            DeskShipController desk = port.ViewGameObject.GetComponent<DeskShipController>();
+            PortBox[] boxes = port.ViewGameObject.GetComponentsInChildren<PortBox>(true);
+            Assert.Same(boxes[1], desk.GetBox(port.Requests[1]));
+            Assert.False(boxes[2].gameObject.activeSelf);
+            boxes[0].OnTap();
+            Assert.True(port.Requests[0].BaseQuest.IsComplete);
+            Assert.Equal(-1, port.NextArriveTime);
+            boxes[1].OnTap();
+            Assert.True(port.NextArriveTime > 0);
+            Assert.False(boxes[0].gameObject.activeSelf);
+            port.Level = 99;
+            EngineLoop.Run(12f, 0.1f);
+            Assert.False(port.Ship.Available);
+            port.Level = 1;
+            int coins = Coins;
+            EngineLoop.Run(6f, 0.1f);
+            Assert.True(port.Ship.Available);
+            Assert.Equal(coins + 40, Coins);
+            Assert.False(port.Requests[0].BaseQuest.IsComplete);
+            Assert.True(boxes[0].gameObject.activeSelf);
+
+            EntityExportParts station = Player.Current.Entities.GetEntity<EntityExportParts>();
+            Train train = station.ViewGameObject.GetComponentInChildren<Train>();
+            EngineLoop.Run(1f, 0.1f);
+            Assert.Equal(station.Requests.Length, System.Array.FindAll(train.Carriages, _c => _c.gameObject.activeSelf).Length);
+            foreach (Carriage carriage in train.Carriages) carriage.OnTap();
+            Assert.True(station.NextArriveTime > 0);
+            coins = Coins;
+            EngineLoop.Run(17f, 0.1f);
+            Assert.True(train.Available);
+            Assert.Equal(coins + 50, Coins);
+            Assert.Equal(2, System.Array.FindAll(train.Carriages, _c => _c.gameObject.activeSelf).Length);
+        }
     }
 }

@@ -6,6 +6,7 @@ using Firebase;
 using Mimenia.SDK;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
+using Mimenia.SDK.Quests;
 using Mimenia.SDK.SocialPlatforms;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,8 +56,24 @@ namespace Game.Tests
                 var settings = GUIManager.Instance.OpenWindow<UISettingsInterface>();
                 var settingsLogin = Part<Button>(settings, "Facebook login");
                 Assert.True(settingsLogin.gameObject.activeSelf);
+                // A quest whose objective is the Facebook login completes on it.
+                GameObject holder = new GameObject("FB quest");
+                QuestActions act = new GameObject("Stage").AddComponent<QuestActions>();
+                act.transform.SetParent(holder.transform);
+                act.Stages.Add(act.gameObject.AddComponent<QuestLogicFBConnect>());
+                holder.AddComponent<QuestActionsOrder>().Acts.Add(act);
+                var quest = ScriptableObject.CreateInstance<QuestData>();
+                quest.id = 99;
+                quest.Reward = new[] { new Item(2, 3) };
+                Example.GameData.Set(quest, "holder", EngineLoop.MakePrefab(holder));
+                Player.Current.Quests.Begin(quest);
+                int gems = Player.Current.Items.ItemCount(2);
+                Assert.False(Player.Current.Quests.IsComplete(quest));
+
                 FB.LogInForTest("42");
                 settingsLogin.onClick.Invoke();
+                Assert.True(Player.Current.Quests.IsComplete(quest));
+                Assert.Equal(gems + 3, Player.Current.Items.ItemCount(2));
                 Assert.Equal(new[] { false, true }, answers);
                 Assert.Equal("42", SocialManager.id);
                 Assert.False(settingsLogin.gameObject.activeSelf);

@@ -197,5 +197,53 @@ namespace Game.Tests
             Assert.False(FloatingGUI.DoesExists(tutorial));
             Assert.Empty(collect.Stages);
         }
+
+        [Fact]
+        public void CollectEntityLoopsItsHintUntilTheTargetIsCollectedAndThePointersFollowTheirTargets()
+        {
+            Tutorial tutorial = NewTutorial();
+            EntityGarbage garbage = Player.Current.Entities.GetEntities<EntityGarbage>().First();
+            Stage<TutorialActionExecute>(tutorial, s => s.Action = () => tutorial.Targets.Add(garbage));
+            var collect = Stage<TutorialPrefabCollectEntity>(tutorial, s => { s.TextTap = "tutorial_tap"; s.TextSwap = "tutorial_intro"; s.DragItem = ItemDatabase.instance[30]; });
+            TutorialActionPause pause = Stage<TutorialActionPause>(tutorial);
+            Player.Current.Items.AddItem(30, 2, null, StatisticTag.Reward);
+            RectTransform canvas = (RectTransform)GUIManager.Canvas.transform;
+            Func<Transform, Vector2> at = _t => new FloatingElement.TargetElement(_t, Vector3.zero, null).GetPosition(canvas);
+
+            tutorial.Begin();
+            EngineLoop.RunFrame(0.1f);
+            Transform arrow = GUIManager.Canvas.GetComponentsInChildren<TutorialArrow>().Single().transform;
+            Assert.Same(garbage.ViewObjectTransform, FloatingGUI.GetTarget(tutorial));
+            Vector3 over = arrow.localPosition;
+            garbage.ViewObjectPosition += new Vector3(2, 0, 0);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(arrow.localPosition.x > over.x);
+
+            // A tap takes a life and the hint starts again; the last life collects the target.
+            garbage.GetComponent<MapObject>().OnTap();
+            EngineLoop.Run(1f);
+            Assert.Same(collect, tutorial.currentStage);
+            Assert.IsType<TutorialStageClickEntity>(collect.currentStage);
+            garbage.GetComponent<MapObject>().OnTap();
+            EngineLoop.Run(1f);
+            Assert.Same(pause, tutorial.currentStage);
+            Assert.Empty(collect.Stages);
+            Assert.False(FloatingGUI.DoesExists(tutorial));
+
+            // The hand fades in over the first target, then sweeps to the next.
+            Transform cottage = Player.Current.Entities.GetEntity(EntityDatabase.instance[1]).ViewObjectTransform;
+            object owner = new object();
+            FloatingGUI.HandBegin(owner, cottage);
+            FloatingGUI.HandAppend(owner, Field.ViewObjectTransform);
+            Transform hand = GUIManager.Canvas.GetComponentsInChildren<TutorialHand>().Single().transform;
+            EngineLoop.Run(0.5f);
+            Assert.True(Vector3.Distance(hand.localPosition, at(cottage)) < 0.01f);
+            EngineLoop.Run(0.7f);
+            Vector2 between = hand.localPosition;
+            EngineLoop.Run(1f);
+            Assert.True(Vector3.Distance(hand.localPosition, at(Field.ViewObjectTransform)) < 0.01f);
+            Assert.True(Vector2.Dot(between - at(cottage), at(Field.ViewObjectTransform) - between) > 0f);
+            FloatingGUI.Hide(owner);
+        }
     }
 }
