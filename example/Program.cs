@@ -32,9 +32,13 @@ namespace Example
             Console.WriteLine("Wheat field: started " + started + ", ready after 31 s " + field.IsReady() + ", collected " + field.TryCollect(null));
 
             PlayQuest(player);
-            EngineLoop.Run(20f);
             CarSpawner cars = UnityEngine.Object.FindObjectOfType<CarSpawner>();
-            Console.WriteLine("Traffic: " + (cars != null ? cars.CommonCount : 0) + " cars on the road, " + CustomerSpawner.ActivePool.Count + " customers walking");
+            PrintTraffic(cars, player);
+            for (int i = 0; i < 6; i++)
+            {
+                EngineLoop.Run(10f);
+                PrintTraffic(cars, player);
+            }
             Print("Played");
 
             player.Save(true, false);
@@ -79,6 +83,14 @@ namespace Example
             Console.WriteLine("Quests: board repaired " + repaired + ", circus tasks done " + done
                 + ", complete: " + string.Join(", ", QuestDatabase.Instance.entries.OfType<QuestData>().Where(q => _player.Quests.IsComplete(q)).Select(q => q.name))
                 + ", running: " + string.Join(", ", _player.Quests.AllQuests.SelectMany(l => l.GetCurrents()).Select(o => o.OwnerQuest.name)));
+        }
+
+        /// <summary>Where the cars and the walking citizens are now.</summary>
+        private static void PrintTraffic(CarSpawner _cars, Player _player)
+        {
+            var cars = _cars != null && _cars.Existing != null ? _cars.Existing.Select(u => "car at " + u.transform.position) : Enumerable.Empty<string>();
+            var walkers = _player.Entities.GetEntities().Select(e => e.GetViewComponentInChildren<Unit>()).Where(u => u != null && u.IsMoving).Select(u => u.name + " at " + u.transform.position);
+            Console.WriteLine("Traffic at " + Time.time.ToString("0") + " s: " + string.Join("; ", cars.Concat(walkers)));
         }
 
         private static void Print(string _what)
