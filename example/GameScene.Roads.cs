@@ -15,7 +15,8 @@ namespace Example
         /// <summary>
         /// The A* grid over the map (61 × 61 cells of 1, centred on the origin), the road and the footpaths of
         /// src/Data/roads.json with their flags and the edit window, the background that takes map clicks, a bus stop
-        /// (the cars' target), the car spawner with its car, and the customer spawner with the customer's paths.
+        /// (the cars' target), the car spawner with its car, the customer spawner with the customer's paths, and the citizen
+        /// spawner with two kinds (the second from level 5).
         /// </summary>
         static partial void AddRoads(GameObject _root, GameObject _player)
         {
@@ -71,6 +72,11 @@ namespace Example
             Child(walk.Path.Root.gameObject, "Square").AddComponent<UnitPathPosition>().transform.position = new Vector3(6, 0, -3);
             Child(walk.Path.Root.gameObject, "Park").AddComponent<UnitPathPosition>().transform.position = new Vector3(-6, 0, -3);
             GameData.Set(spawner, "Pathes", new List<CustomerSpawner.UnitPathInfo> { walk });
+            Child(_root, "Citizens").AddComponent<CitizenSpawner>().mobs = new[]
+            {
+                new CitizenSpawner.MobKind { Entity = EntityDatabase.instance[62], NeededQuests = new QuestData[0], HomePoint = new Vector3(-10, 0, -6) },
+                new CitizenSpawner.MobKind { Entity = EntityDatabase.instance[63], Level = 5, NeededQuests = new QuestData[0], HomePoint = new Vector3(-10, 0, -8) },
+            };
             AddShipAndTrain(_player);
         }
 

@@ -42,7 +42,7 @@ public class CitizenSpawner : MonoBehaviour
     
     public static CitizenSpawner Instance;
 
-    private List<EntityBase> existing;
+    private List<EntityBase> existing = new List<EntityBase>();
 
     [Tooltip("Сколько максимум моб попросит предметов прежде чем уйдет")]
     public int MaxTaskAsked = 1;

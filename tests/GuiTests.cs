@@ -96,6 +96,17 @@ namespace Game.Tests
             timer.Count = GameScene.Ui<Text>(timer.gameObject, "Count");
             ScaleSlider scale = GameScene.Ui<ScaleSlider>(box, "Scale");
             scale.fillRect = GameScene.Ui<RectTransform>(scale.gameObject, "Fill");
+            FillSlider fill = GameScene.Ui<FillSlider>(box, "Fill");
+            Image fillImage = GameScene.Ui<Image>(fill.gameObject, "FillImage");
+            GameData.Set(fill, "fillImage", fillImage);
+            GameData.Set(fill, "fillBorders", new Vector2(0.1f, 0.9f));
+            PartedSlider parted = GameScene.Ui<PartedSlider>(box, "Parted");
+            LayoutElement full = GameScene.Ui<LayoutElement>(parted.gameObject, "Full"), empty = GameScene.Ui<LayoutElement>(parted.gameObject, "Empty");
+            GameData.Set(parted, "fillPart", full);
+            GameData.Set(parted, "emptyPart", empty);
+            SizeSlider size = GameScene.Ui<SizeSlider>(box, "Size");
+            size.Image = GameScene.Ui<RectTransform>(size.gameObject, "Bar");
+            size.Image.sizeDelta = new Vector2(200f, 20f);
             ShowHidePanel panel = GameScene.Ui<ShowHidePanel>(box, "Shade");
             panel.Image = panel.gameObject.AddComponent<Image>();
             panel.Alpha = panel.gameObject.AddComponent<FloatLinearTweener>();
@@ -127,6 +138,15 @@ namespace Game.Tests
             Assert.Equal("15s", timer.Count.text);
             scale.Value = 0.25f;
             Assert.Equal(0.25f, scale.fillRect.localScale.x);
+            fill.Value = 0.75f;
+            Assert.Equal(0.7f, fillImage.fillAmount, 3);
+            parted.Value = 0.25f;
+            Assert.Equal(2500f, full.flexibleWidth);
+            Assert.Equal(7500f, empty.flexibleWidth);
+            size.Value = 0.5f;
+            Assert.Equal(100f, size.Image.sizeDelta.x);
+            size.Value = 0f;
+            Assert.Equal(20f, size.Image.sizeDelta.x);
 
             var hidden = 0;
             panel.OnHidden += () => hidden++;

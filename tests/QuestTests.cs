@@ -105,6 +105,14 @@ namespace Game.Tests
             var saved = new QuestLogicDoJob_Objective();
             saved.Deserialize(job.Serialize());
             Assert.Equal(3, saved.Count);
+
+            // The money tree drops coins at every click (chance 1): the size is ceil(1 × Koef); with no tree, nothing drops.
+            var drop = new QuestLogicGetDrop_Objective { Koef = 2.5f };
+            drop.Generate(ItemDatabase.instance[1]);
+            Assert.Equal(3, (int)drop.Target.Count);
+            Player.Current.Entities.GetEntity(EntityDatabase.instance[80]).Destroy(true);
+            drop.Generate(ItemDatabase.instance[1]);
+            Assert.Equal(0, (int)drop.Target.Count);
         }
 
         [Fact]

@@ -169,6 +169,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CitizenSpawnerPutsEachUnlockedKindAtItsHomePointAfterASecondAndOnlyOnce()
+        {
+            Game.NewStart();
+            EngineLoop.Run(0.8f, 0.1f);
+            Assert.Empty(Player.Current.Entities.GetEntities(EntityDatabase.instance[62]));
+            EngineLoop.Run(5f, 0.1f);
+            Assert.Equal(new Vector3(-10f, 0f, -6f), Assert.Single(Player.Current.Entities.GetEntities(EntityDatabase.instance[62])).ViewObjectPosition);
+            Assert.Empty(Player.Current.Entities.GetEntities(EntityDatabase.instance[63]));
+
+            Player.Current.Save(true, false);
+            Game.Restart();
+            EngineLoop.Run(6f, 0.1f);
+            Assert.Single(Player.Current.Entities.GetEntities(EntityDatabase.instance[62]));
+        }
+
+        [Fact]
         public void CameraFollowsATargetAndTheOrientationPartsFollowATurnOfTheScreen()
         {
             Game.NewStart();
@@ -281,6 +297,37 @@ namespace Game.Tests
             Assert.True(train.Available);
             Assert.Equal(coins + 50, Coins);
             Assert.Equal(2, System.Array.FindAll(train.Carriages, _c => _c.gameObject.activeSelf).Length);
+        }
+
+        [Fact]
+        public void FreeAreaMovesTheEntitiesInsideToStorageAndDeletesTheRoadsAndFootpathsThere()
+        {
+            GameObject scene = Game.NewStart();
+            Player.Current.Save(true, false);
+            VCFreeArea area = Example.GameScene.Child(scene, "Free area").AddComponent<VCFreeArea>();
+            area.TargetVersion = new GameVersion(1, 1);
+            area.Collider = area.gameObject.AddComponent<BoxCollider>();
+            area.Collider.center = new Vector3(-1.5f, 0f, 4f);
+            area.Collider.size = new Vector3(22f, 2f, 10f);
+            area.EntitiesToIgnore = new ushort[] { 40 };
+            area.PathToIgnore.Add(new Vector3(9f, 0f, 5f));
+            // The data of a newer version arrives: the player loads again.
+            Application.version = "1.2.0";
+            try
+            {
+                Player.Current.Load();
+            }
+            finally
+            {
+                Application.version = "1.0.0";
+            }
+            PlayerEntities entities = Player.Current.Entities;
+            Assert.Empty(entities.GetEntities(EntityDatabase.instance[10]));
+            Assert.Empty(entities.GetEntities(EntityCategory.Garbage));
+            Assert.Single(entities.GetEntities(EntityDatabase.instance[40]));
+            Assert.Contains((JsonArray)entities.Serialize()["st"], _e => ((JsonObject)_e).Get("eId", -1) == 10);
+            Assert.Single(TheRoad.Instance.Points);
+            Assert.Single(Path.Instance.Points);
         }
     }
 }
