@@ -105,7 +105,7 @@ namespace Example
             entities.Defaults.Add(new EntityDefaults { ID = 42, Data = 42, Position = new Vector3(2, 0, 2) });
         }
 
-        /// <summary>A quest step of the named class, its fields from the JSON; a number given for an EntityData field is that entity's id.</summary>
+        /// <summary>A quest step of the named class, its fields from the JSON; a number given for an EntityData field is that entity's id, a list of numbers for an EntityData[] field their entities.</summary>
         private static QuestLogic Step(GameObject _stage, JsonElement _step)
         {
             QuestLogic step = (QuestLogic)_stage.AddComponent(typeof(QuestLogic).Assembly.GetType(_step.GetProperty("type").GetString()));
@@ -114,6 +114,7 @@ namespace Example
             {
                 FieldInfo field = step.GetType().GetField(property.Name);
                 if (field != null && field.FieldType == typeof(EntityData)) field.SetValue(step, EntityDatabase.instance[property.Value.GetInt32()]);
+                else if (field != null && field.FieldType == typeof(EntityData[])) field.SetValue(step, Array.ConvertAll(JsonSerializer.Deserialize<int[]>(property.Value.GetRawText()), _id => EntityDatabase.instance[_id]));
                 else if (field != null) plain[property.Name] = property.Value;
             }
             JsonUtility.FromJsonOverwrite(JsonSerializer.Serialize(plain), step);

@@ -16,6 +16,7 @@ namespace Example
             Child(_root, "SocialManager").AddComponent<SocialManager>();
             Child(_root, "Firebase").AddComponent<CrashlyticsInit>();
             Child(_root, "WebGLGateway").AddComponent<WebGLGateway>();
+            Child(_root, "FriendReward").AddComponent<FriendReward>().Reward = new[] { new Mimenia.SDK.Items.Item(1, 10) };
             GameObject windows = _root.GetComponentInChildren<Canvas>(true).gameObject;
 
             UILikeInterface like = Ui<UILikeInterface>(windows, "UILikeInterface");

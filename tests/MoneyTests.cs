@@ -171,6 +171,23 @@ namespace Game.Tests
             GUIManager.Instance.CloseAllWindows(true);
             map.OnTap();
             Assert.True(Window<UIDailyBonus>().IsOpened);
+
+            // When the renewal payment fails, the booster goes off at the end of its period and the window shows "over".
+            GUIManager.Instance.CloseAllWindows(true);
+            StandInStore.SetRenewalFailedForTest(Sku("subscription"));
+            try
+            {
+                EngineLoop.RunFrame(StandInStore.SubscriptionPeriod + 1f);
+                EngineLoop.Run(1f, 0.25f);
+                Assert.False(VIP.BoosterIsUnlocked(VIP.BoosterType.Subscribtion));
+                Assert.True(subscribe.IsOpened);
+                Assert.True(VIP.Instance.UnsufficientFunds);
+                Assert.Equal("over", modes.transform.GetChild(modes.Mode).name);
+            }
+            finally
+            {
+                StandInStore.ClearPurchasesForTest();
+            }
         }
 
         private static UnityEngine.UI.Button Button(Component _window, string _name)

@@ -116,6 +116,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FeedQueueSpawnsItsGuestsOneAfterAnother()
+        {
+            Game.NewStart();
+            Player player = Player.Current;
+            EntityData baker = EntityDatabase.instance[62], fisher = EntityDatabase.instance[63];
+            int gems = player.Items.ItemCount(2);
+            QuestActionsOrder order = player.Quests.Begin(QuestDatabase.Instance[7]);
+            // Only the first guest comes, with an order; the next waits till it is fed.
+            EntityCitizen first = (EntityCitizen)Assert.Single(player.Entities.GetEntities(baker));
+            Assert.True(first.IsWaitingForQuest);
+            Assert.Empty(player.Entities.GetEntities(fisher));
+
+            first.GetComponent<MapObject>().OnTap();
+            Assert.Empty(player.Entities.GetEntities(baker));
+            EntityCitizen second = (EntityCitizen)Assert.Single(player.Entities.GetEntities(fisher));
+            Assert.Equal(new Vector3(6, 0, -4), second.ViewObjectPosition);
+            Assert.Equal(1, order.Active.GetObjectives()[0].Progress);
+
+            second.GetComponent<MapObject>().OnTap();
+            Assert.Empty(player.Entities.GetEntities(fisher));
+            Assert.True(player.Quests.IsComplete(QuestDatabase.Instance[7]));
+            Assert.Equal(gems + 3, player.Items.ItemCount(2));
+        }
+
+        [Fact]
         public void QuestWindowShowsObjectives()
         {
             Game.NewStart();

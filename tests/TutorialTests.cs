@@ -6,6 +6,7 @@ using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Plugins;
+using Mimenia.SDK.Quests;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -152,6 +153,81 @@ namespace Game.Tests
             Assert.Same(destroyed, tutorial.currentStage);
             Field.Destroy();
             Assert.True(destroyed.IsComplete);
+        }
+
+        [Fact]
+        public void LevelQuestWindowTaskBuildAndStateConditionsCompleteOnTheirEvents()
+        {
+            Tutorial tutorial = NewTutorial();
+            Player player = Player.Current;
+            UISystemInfo info = GUIManager.Instance.GetWindow<UISystemInfo>();
+            TargetField(tutorial);
+            var level = Stage<TutorialConditionOnLevel>(tutorial, s => s.Level = player.level + 1);
+            var quest = Stage<TutorialConditionQuestComplete>(tutorial, s => s.Quest = QuestDatabase.Instance[0]);
+            var opened = Stage<TutorialConditionWindowOpened>(tutorial, s => s.Target = info);
+            var none = Stage<TutorialConditionNoWindows>(tutorial);
+            var task = Stage<TutorialConditionTaskComplete>(tutorial);
+            var built = Stage<TutorialConditionEntityGot>(tutorial, s => { s.Entity = EntityDatabase.instance[1]; s.Count = 2; });
+            var state = Stage<TutorialConditionEntityState>(tutorial, s => s.TargetState = EntityState.PRODUCE);
+            Stage<TutorialActionPause>(tutorial);
+
+            tutorial.Begin();
+            Assert.Same(level, tutorial.currentStage);
+            player.Items.AddItem(ItemDatabase.instance.expId, player.ExpNeedToLevel(), null, StatisticTag.Reward);
+            Assert.Same(quest, tutorial.currentStage);
+            player.Quests.QuestPendingBegin();
+            player.Entities.GetEntity<EntityBoard>().Repair();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Same(opened, tutorial.currentStage);
+            GUIManager.Instance.CloseAllWindows(true);
+            info.Show("");
+            Assert.Same(none, tutorial.currentStage);
+            info.Close();
+            Assert.Same(task, tutorial.currentStage);
+            player.Tasks.QuestComplete(new QuestInfo(), false);
+            Assert.Same(built, tutorial.currentStage);
+            EntityBuilder builder = EntityBuilder.CreateStatic(EntityDatabase.instance[1], new Vector3(4, 0, 4), true);
+            Assert.Same(built, tutorial.currentStage);
+            builder.BuildTimerComplete();
+            Assert.Same(state, tutorial.currentStage);
+            Field.CurrentEntityState = EntityState.PRODUCE;
+            Assert.True(state.IsComplete);
+        }
+
+        [Fact]
+        public void WindowJobExpSoundEffectMoveAndPackActionsWorkOnTheGame()
+        {
+            Tutorial tutorial = NewTutorial();
+            Player player = Player.Current;
+            EntityProducer field = Field;
+            UISystemInfo info = GUIManager.Instance.GetWindow<UISystemInfo>();
+            TargetField(tutorial);
+            Stage<TutorialActionUIOpen>(tutorial, s => GameData.Set(s.Target = new TypeSerialized(), "typeName", "UISystemInfo"));
+            TutorialActionPause pause = Stage<TutorialActionPause>(tutorial);
+            Stage<TutorialActionUIClose>(tutorial);
+            Stage<TutorialActionJobAdd>(tutorial, s => { s.Job = ItemDatabase.instance[3]; s.InstantFinished = false; });
+            Stage<TutorialActionJobComplete>(tutorial);
+            Stage<TutorialActionGiveExp>(tutorial, s => s.WaitForAnim = false);
+            Stage<TutorialActionPlaySound>(tutorial, s => s.SoundName = "tutorial");
+            Stage<TutorialActionSFX>(tutorial, s => s.Sound = "sfx");
+            Stage<TutorialActionSetPosition>(tutorial, s => s.Position = new Vector3(3f, 0f, 3f));
+            Stage<TutorialActionPlayEffect>(tutorial);
+            Stage<TutorialActionPackEntity>(tutorial);
+            Stage<TutorialActionPause>(tutorial);
+            int level = player.level;
+            AudioController.ClearPlayed();
+
+            tutorial.Begin();
+            Assert.True(info.IsOpened);
+            pause.Complete();
+            Assert.False(info.IsOpened);
+            Assert.Equal(level + 1, player.level);
+            Assert.Equal(new[] { "tutorial", "sfx" }, AudioController.Played.Where(n => n == "tutorial" || n == "sfx"));
+            ParticleSystem puff = PoolManager.Pools["particles"].GetComponentsInChildren<ParticleSystem>().Single();
+            Assert.Equal(new Vector3(3f, 0.5f, 3f), puff.transform.position);
+            // The puff played over the moved field; the packed field comes back with the drop of its job.
+            Assert.NotSame(field, Field);
+            Assert.True(Field.GetData<ComponentJobQueueData>().GotDrop());
         }
 
         [Fact]

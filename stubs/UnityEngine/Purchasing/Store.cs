@@ -82,6 +82,7 @@ namespace UnityEngine.Purchasing
 
         static readonly List<string> testPurchases = new List<string>();
         static readonly Dictionary<string, long> subscriptions = new Dictionary<string, long>();
+        static readonly HashSet<string> failedRenewals = new HashSet<string>();
         static int lastTransaction;
         static double start = -1d;
         static float lastReal;
@@ -129,7 +130,26 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>
-        /// For tests only: forgets the purchases set and not used yet, and the subscriptions bought.
+        /// For tests only: the renewal payment of this subscription fails, so the store reports it as auto-renewing and no longer subscribed.
+        /// </summary>
+        public static void SetRenewalFailedForTest(string _productId)
+        {
+            lock (testPurchases)
+            {
+                failedRenewals.Add(_productId);
+            }
+        }
+
+        internal static bool RenewalFailed(string _productId)
+        {
+            lock (testPurchases)
+            {
+                return failedRenewals.Contains(_productId);
+            }
+        }
+
+        /// <summary>
+        /// For tests only: forgets the purchases set and not used yet, the subscriptions bought and their failed renewals.
         /// </summary>
         public static void ClearPurchasesForTest()
         {
@@ -137,6 +157,7 @@ namespace UnityEngine.Purchasing
             {
                 testPurchases.Clear();
                 subscriptions.Clear();
+                failedRenewals.Clear();
             }
         }
 
@@ -241,30 +262,32 @@ namespace UnityEngine.Purchasing
             {
                 throw new InvalidOperationException("Not a purchased subscription: " + product.definition.id);
             }
-            return new SubscriptionInfo(StandInStore.SubscriptionEnd(product.definition.id));
+            return new SubscriptionInfo(product.definition.id, StandInStore.SubscriptionEnd(product.definition.id));
         }
     }
 
     public class SubscriptionInfo
     {
+        readonly string id;
         readonly long end;
 
-        internal SubscriptionInfo(long _end)
+        internal SubscriptionInfo(string _id, long _end)
         {
+            id = _id;
             end = _end;
         }
 
         public Result isSubscribed()
         {
-            return StandInStore.Now < end ? Result.True : Result.False;
+            return StandInStore.Now < end && !StandInStore.RenewalFailed(id) ? Result.True : Result.False;
         }
 
         /// <summary>
-        /// The stand-in never renews.
+        /// The stand-in never renews: a subscription is auto-renewing only while a test has made its renewal fail.
         /// </summary>
         public Result isAutoRenewing()
         {
-            return Result.False;
+            return StandInStore.RenewalFailed(id) ? Result.True : Result.False;
         }
 
         public Result isCancelled()
