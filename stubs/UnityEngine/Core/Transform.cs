@@ -302,40 +302,29 @@ namespace UnityEngine
         public Vector2 anchorMin
         {
             get { return m_AnchorMin; }
-            set
-            {
-                if (m_AnchorMin == value) return;
-                Vector2 kept = anchoredPosition;
-                m_AnchorMin = value;
-                anchoredPosition = kept;
-                DimensionsChanged();
-            }
+            set { SetKeepingPosition(ref m_AnchorMin, value); }
         }
 
         public Vector2 anchorMax
         {
             get { return m_AnchorMax; }
-            set
-            {
-                if (m_AnchorMax == value) return;
-                Vector2 kept = anchoredPosition;
-                m_AnchorMax = value;
-                anchoredPosition = kept;
-                DimensionsChanged();
-            }
+            set { SetKeepingPosition(ref m_AnchorMax, value); }
         }
 
         public Vector2 pivot
         {
             get { return m_Pivot; }
-            set
-            {
-                if (m_Pivot == value) return;
-                Vector2 kept = anchoredPosition;
-                m_Pivot = value;
-                anchoredPosition = kept;
-                DimensionsChanged();
-            }
+            set { SetKeepingPosition(ref m_Pivot, value); }
+        }
+
+        // Changes an anchor or the pivot; the anchored position stays, as in Unity.
+        private void SetKeepingPosition(ref Vector2 _field, Vector2 _value)
+        {
+            if (_field == _value) return;
+            Vector2 kept = anchoredPosition;
+            _field = _value;
+            anchoredPosition = kept;
+            DimensionsChanged();
         }
 
         public Vector2 sizeDelta

@@ -147,25 +147,17 @@ namespace UnityEngine
             return m;
         }
 
+        /// <summary>The rotation: its columns are the rotated axes.</summary>
         public static Matrix4x4 Rotate(Quaternion q)
         {
-            float x = q.x * 2f;
-            float y = q.y * 2f;
-            float z = q.z * 2f;
-            float xx = q.x * x;
-            float yy = q.y * y;
-            float zz = q.z * z;
-            float xy = q.x * y;
-            float xz = q.x * z;
-            float yz = q.y * z;
-            float wx = q.w * x;
-            float wy = q.w * y;
-            float wz = q.w * z;
+            Vector3 right = q * Vector3.right;
+            Vector3 up = q * Vector3.up;
+            Vector3 forward = q * Vector3.forward;
 
             Matrix4x4 m;
-            m.m00 = 1f - (yy + zz); m.m10 = xy + wz; m.m20 = xz - wy; m.m30 = 0f;
-            m.m01 = xy - wz; m.m11 = 1f - (xx + zz); m.m21 = yz + wx; m.m31 = 0f;
-            m.m02 = xz + wy; m.m12 = yz - wx; m.m22 = 1f - (xx + yy); m.m32 = 0f;
+            m.m00 = right.x; m.m10 = right.y; m.m20 = right.z; m.m30 = 0f;
+            m.m01 = up.x; m.m11 = up.y; m.m21 = up.z; m.m31 = 0f;
+            m.m02 = forward.x; m.m12 = forward.y; m.m22 = forward.z; m.m32 = 0f;
             m.m03 = 0f; m.m13 = 0f; m.m23 = 0f; m.m33 = 1f;
             return m;
         }
