@@ -125,6 +125,7 @@ public class CitizenSpawner : MonoBehaviour
             r.Existing = new List<EntityBase>();
 
         r.Existing.Add(instance);
+        existing.Add(instance);
     }
 
     private static List<MobKind> FilterMobs(Player _player, MobKind[] _list)

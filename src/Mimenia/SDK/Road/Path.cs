@@ -44,7 +44,7 @@ namespace Mimenia.SDK.Road
                 StartCoroutine(AutomaticBuild());
                 return;
             }
-            AddPoint(_point);
+            base.AddPoint(_point);
             CheckCross(_point);
             UnconfirmedPoints.Add(_point);
             ReBuild(true);

@@ -480,9 +480,8 @@ namespace Mimenia.SDK.Road
         public void Deserialize(Player player, JsonObject _data)
         {
             Deserialize(_data, "roadPoints");
-            ReBuild(true);
 
-            // After loading, restores road tags and the crossing flags on footpaths.
+            // After loading, restores road tags and the crossing flags on footpaths and on the road over them.
             foreach (var roadPoint in Points.Values)
             {
                 SetTags(roadPoint);
@@ -493,12 +492,14 @@ namespace Mimenia.SDK.Road
                         if (roadPoint.NodesContainPoint(path))
                         {
                             path.IsCross = true;
+                            roadPoint.IsCross = true;
                         }
                     }
 
                 }
 
             }
+            ReBuild(true);
             if (Path.Instance != null)
             {
                 Path.Instance.ReBuild(true);

@@ -1,0 +1,64 @@
+using System.Linq;
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.Road;
+using Mimenia.SDK.Tutorial;
+using Path = Mimenia.SDK.Road.Path;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TownTests
+    {
+        [Fact]
+        public void RoadOverAFootpathIsStillACrossingAfterARestart()
+        {
+            Game.NewStart();
+            TheRoad.Instance.AddPoint(new Vector3(9f, 0f, 3f));
+            EngineLoop.RunFrame(0.1f);
+            UIRoadEditInterface.Instance.ConfirmButton.onClick.Invoke();
+            Player.Current.Save(true, false);
+
+            Game.Restart();
+            Assert.Equal(RoadPointType.CrossTB, TheRoad.Instance.Points[new Vector2(9f, 3f)].Type);
+        }
+
+        [Fact]
+        public void DraggingTheFootpathFlagAddsEachCellOnce()
+        {
+            Game.NewStart();
+            Path path = Path.Instance;
+            path.AddPoint(new RoadPoint(new Vector2(9f, 6f), path));
+            EngineLoop.RunFrame(0.1f);
+            GameCamera camera = GameCamera.Instance;
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            camera.OnBeginDrag(data);
+            foreach (float x in new[] { 9f, 10f, 11f })
+            {
+                Input.mousePosition = camera.Camera.WorldToScreenPoint(new Vector3(x, 0f, 6f));
+                data.position = Input.mousePosition;
+                camera.OnDrag(data);
+            }
+            camera.OnEndDrag(data);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(new[] { new Vector2(9f, 6f), new Vector2(10f, 6f), new Vector2(11f, 6f) }, path.UnconfirmedPoints.Select(_p => _p.Point));
+        }
+
+        [Fact]
+        public void SwitchingCitizensOffRemovesThemFromTheMap()
+        {
+            GameObject scene = Game.NewStart();
+            scene.GetComponentInChildren<Tutorial>().Stop();
+            EngineLoop.Run(6f, 0.1f);
+            EntityData baker = EntityDatabase.instance[62];
+            Assert.Single(Player.Current.Entities.GetEntities(baker));
+            Tutorial tutorial = Example.GameScene.Child(scene, "Citizens off").AddComponent<Tutorial>();
+            Example.GameScene.Stage<CitizenSpawnerTutHandle>(tutorial).IsEnabled = false;
+
+            tutorial.Begin();
+            Assert.Empty(Player.Current.Entities.GetEntities(baker));
+        }
+    }
+}
