@@ -8,7 +8,7 @@ namespace Example
     {
         /// <summary>
         /// The views of the production entities of src/Data/entities.production.json: a picture (HouseView) for the house,
-        /// the bakery, the pen and the cow, and for the field an EntityFarmView whose crop Animator plays the wheat's states;
+        /// the bakery and the pen (the cow's is in GameScene.Town.cs), and for the field an EntityFarmView whose crop Animator plays the wheat's states;
         /// the house, the field and the bakery stand on the map from the start.
         /// </summary>
         static partial void AddProduction(GameObject _root, GameObject _player)
@@ -17,7 +17,7 @@ namespace Example
             picture.AddComponent<EntityView>();
             GameData.Set(picture.AddComponent<HouseView>(), "TargetImage", Child(picture, "Image").AddComponent<SpriteRenderer>());
             EngineLoop.MakePrefab(picture);
-            foreach (int id in new[] { 10, 12, 13, 14 }) EntityDatabase.instance[id].View = picture;
+            foreach (int id in new[] { 10, 12, 13 }) EntityDatabase.instance[id].View = picture;
 
             GameObject field = new GameObject("Field view");
             field.AddComponent<EntityView>();

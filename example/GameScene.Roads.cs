@@ -16,7 +16,8 @@ namespace Example
         /// The A* grid over the map (61 × 61 cells of 1, centred on the origin), the road and the footpaths of
         /// src/Data/roads.json with their flags and the edit window, the background that takes map clicks, a bus stop
         /// (the cars' target), the car spawner with its car, the customer spawner with the customer's paths, and the citizen
-        /// spawner with two kinds (the second from level 5).
+        /// spawner with two kinds (the second from level 5); the orientation parts, the cow's view and the version updates
+        /// of GameScene.Town.cs.
         /// </summary>
         static partial void AddRoads(GameObject _root, GameObject _player)
         {
@@ -29,6 +30,9 @@ namespace Example
             edit.ConfirmButton = Ui<Button>(edit.gameObject, "Confirm");
             edit.CancelButton = Ui<Button>(edit.gameObject, "Cancel");
             edit.PaymentText = Ui<Text>(edit.gameObject, "Payment");
+            AddOrientation(_root, edit);
+            AddCowView();
+            AddVersionUpdates(_root);
 
             // A fresh start has no save subscriptions: those of a previous scene in this process go.
             PlayerData.SerializationUnsubscribe("pathPoints");

@@ -28,14 +28,7 @@ public partial class Unit : MonoBehaviour
 	{
 		while (true)
 		{
-			Vector3 target = _box.GetRandomPoint(false).SetY(transform.position.y);
-			while (transform.position != target)
-			{
-				Vector3 way = target - transform.position;
-				float step = Speed * Time.deltaTime;
-				transform.position = way.magnitude <= step ? target : transform.position + way.normalized * step;
-				yield return null;
-			}
+			yield return WalkTo(_box.GetRandomPoint(false).SetY(transform.position.y));
 			yield return null;
 		}
 	}

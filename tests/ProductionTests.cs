@@ -110,12 +110,7 @@ namespace Game.Tests
             Player.Current.Save(true, false);
 
             Application.version = "2.0.0";
-            GameObject scene = GameScene.Build();
-            scene.AddComponent<VCRemoveEntities>().Packs = new[]
-            {
-                new VCRemoveEntities.VersionUpdateInfo { UpdateTo = new GameVersion(2), Categories = new[] { EntityCategory.Farm } },
-            };
-            EngineLoop.RunFrame(0.1f);
+            Game.Restart();
             Assert.Empty(Player.Current.Entities.GetEntities(EntityCategory.Farm));
             Assert.NotNull(Producer(10));
 

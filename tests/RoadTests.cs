@@ -196,18 +196,10 @@ namespace Game.Tests
             Assert.Equal(new Vector3(5f, 0f, 7f), GameCamera.PointCamera());
             camera.StopFollow();
 
-            GameObject ui = new GameObject("Panel");
-            ui.SetActive(false);
-            RotateInPortrait rotate = ui.AddComponent<RotateInPortrait>();
-            rotate.portraitRotation = 90f;
-            GameObject hidden = new GameObject("Landscape only");
-            OrientationModifier modifier = ui.AddComponent<OrientationModifier>();
-            modifier.landscapeSettings = new[] { new OrientationSettings { Object = hidden, actionType = OrientationModifierType.On } };
-            modifier.portraitSettings = new[] { new OrientationSettings { Object = hidden, actionType = OrientationModifierType.Off } };
-            ui.SetActive(true);
-            CameraForPortrait portrait = camera.gameObject.AddComponent<CameraForPortrait>();
-            Example.GameData.Set(portrait, "minZoomForPortrait", 6f);
-            Example.GameData.Set(portrait, "maxZoomForPortrait", 20f);
+            // The road edit window open, as the portrait parts of the scene act on it.
+            TheRoad.Instance.AddPoint(new Vector3(15f, 0f, 0f));
+            EngineLoop.RunFrame(0.1f);
+            UIRoadEditInterface edit = UIRoadEditInterface.Instance;
             try
             {
                 Screen.width = 720;
@@ -215,8 +207,8 @@ namespace Game.Tests
                 GUIManager.Instance.SendMessage("OnRectTransformDimensionsChange");
                 EngineLoop.RunFrame(0.1f);
                 Assert.Equal(13f, camera.Camera.orthographicSize, 3);
-                Assert.Equal(Quaternion.Euler(0f, 0f, 90f), ui.transform.localRotation);
-                Assert.False(hidden.activeSelf);
+                Assert.Equal(Quaternion.Euler(0f, 0f, 90f), edit.ConfirmButton.transform.parent.localRotation);
+                Assert.Equal(new Vector2(0f, -560f), edit.PaymentText.rectTransform.anchoredPosition);
             }
             finally
             {
@@ -225,38 +217,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void YardUnitWalksItsPathAndATapPausesIt()
-        {
-            Game.NewStart();
-            EntityBase.Create(EntityDatabase.instance[13], new Vector3(10f, 0f, 10f));
-            EntityAnimal cow = (EntityAnimal)EntityBase.Create(EntityDatabase.instance[14], new Vector3(10f, 0f, 10f));
-            EntityView view = cow.ViewGameObject.AddComponent<EntityView>();
-            view.Entity = cow;
-            GameObject walkArea = new GameObject("Walk area");
-            UnitPathMono mono = walkArea.AddComponent<UnitPathMono>();
-            mono.Path.Root = walkArea.transform;
-            new GameObject("Spot").AddComponent<UnitPathPosition>().transform.SetParent(walkArea.transform);
-            walkArea.transform.position = new Vector3(14f, 0f, 14f);
-            mono.Path.Init();
-            GameObject animal = new GameObject("Animal");
-            animal.SetActive(false);
-            animal.transform.SetParent(view.transform, false);
-            YardUnit unit = animal.AddComponent<YardUnit>();
-            unit.AutomaticWalkTarget = walkArea;
-            unit.appearance = new GameObject("Look").AddComponent<UnitAppearance>();
-            unit.appearance.ScalingNode = unit.appearance.transform;
-            animal.SetActive(true);
-            EngineLoop.Run(1f, 0.1f);
-            Assert.True(unit.IsMoving);
-            unit.OnTap();
-            Vector3 at = animal.transform.position;
-            EngineLoop.Run(1.5f, 0.1f);
-            Assert.Equal(at, animal.transform.position);
-            EngineLoop.Run(1f, 0.1f);
-            Assert.NotEqual(at, animal.transform.position);
-        }
-    
         [Fact]
         public void ShipComesBackWhenDueAndTheLevelAllowsBoxesMirrorRequestsAndTheTrainCarriesTheRewards()
         {
@@ -302,20 +262,13 @@ namespace Game.Tests
         [Fact]
         public void FreeAreaMovesTheEntitiesInsideToStorageAndDeletesTheRoadsAndFootpathsThere()
         {
-            GameObject scene = Game.NewStart();
+            Game.NewStart();
             Player.Current.Save(true, false);
-            VCFreeArea area = Example.GameScene.Child(scene, "Free area").AddComponent<VCFreeArea>();
-            area.TargetVersion = new GameVersion(1, 1);
-            area.Collider = area.gameObject.AddComponent<BoxCollider>();
-            area.Collider.center = new Vector3(-1.5f, 0f, 4f);
-            area.Collider.size = new Vector3(22f, 2f, 10f);
-            area.EntitiesToIgnore = new ushort[] { 40 };
-            area.PathToIgnore.Add(new Vector3(9f, 0f, 5f));
-            // The data of a newer version arrives: the player loads again.
-            Application.version = "1.2.0";
+            // A save of an older version loaded once, at a real start of a newer one.
+            Application.version = "2.1.0";
             try
             {
-                Player.Current.Load();
+                Game.Restart();
             }
             finally
             {

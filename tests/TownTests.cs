@@ -47,6 +47,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CowWalksInItsPenAtItsSpeedAndStandsWhilePaused()
+        {
+            Game.NewStart();
+            EntityBase.Create(EntityDatabase.instance[13], new Vector3(10f, 0f, 10f));
+            EntityAnimal cow = (EntityAnimal)EntityBase.Create(EntityDatabase.instance[14], new Vector3(10f, 0f, 10f));
+            YardUnit unit = cow.ViewGameObject.GetComponentInChildren<YardUnit>();
+            EngineLoop.RunFrame(0.1f);
+            float walked = 0f;
+            for (int i = 0; i < 20; i++)
+            {
+                Vector3 from = unit.transform.position;
+                EngineLoop.RunFrame(0.1f);
+                walked += Vector3.Distance(from, unit.transform.position);
+                Assert.InRange(unit.transform.position.x, 9f, 11f);
+                Assert.InRange(unit.transform.position.z, 9f, 11f);
+            }
+            // The cow's "speed" of 0.5 halves the unit's Speed of 1.
+            Assert.InRange(walked, 0.1f, 1.01f);
+
+            unit.OnTap();
+            Vector3 at = unit.transform.position;
+            EngineLoop.Run(1.5f, 0.1f);
+            Assert.Equal(at, unit.transform.position);
+            EngineLoop.Run(1f, 0.1f);
+            Assert.NotEqual(at, unit.transform.position);
+        }
+
+        [Fact]
         public void SwitchingCitizensOffRemovesThemFromTheMap()
         {
             GameObject scene = Game.NewStart();

@@ -15,11 +15,7 @@ namespace Mimenia.SDK.Road
         private void Awake()
         {
             Instance = this;
-        }
-
-        private void Start()
-        {
-            // Loaded before the entities and the road ("roadPoints"), which marks its crossings on the loaded paths.
+            // Subscribed before the player loads in its Start. Loaded before the entities and the road ("roadPoints"), which marks its crossings on the loaded paths.
             PlayerData.SerializationSubscribe<JsonObject>("pathPoints", _player =>
             {
                 var saved = new System.Collections.Generic.List<RoadPoint>(Points.Values);

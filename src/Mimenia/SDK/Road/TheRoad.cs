@@ -65,13 +65,9 @@ namespace Mimenia.SDK.Road
         private void Awake()
         {
             Instance = this;
-        }
-
-        private void Start()
-        {
-            // Registers the save and load handlers under the "roadPoints" key.
+            // Registers the save and load handlers under the "roadPoints" key, before the player loads in its Start.
             PlayerData.SerializationSubscribe<JsonObject>("roadPoints", Serialize, Deserialize);            
-        }        
+        }
 
 
         void PreClick()
