@@ -1,7 +1,10 @@
+using System.Collections;
 using Mimenia.SDK.Entities;
+using UnityEngine;
 
 /// <summary>
 /// Покупатель: бродит по своему пути (UnitPath), а пока держит место у прилавка (CustomerSpawner) - у точки заказа.
+/// Место и заказ из пула он берёт сам (Visiting).
 /// Пути выдаёт CustomerSpawner при создании.
 /// </summary>
 public class EntityCustomer : EntityBase
@@ -27,9 +30,37 @@ public class EntityCustomer : EntityBase
 		Walk();
 	}
 
+	private Coroutine visiting;
+
 	protected override void OnViewEnable()
 	{
 		Walk();
+		if (visiting == null) visiting = StartCoroutine(Visiting());
+	}
+
+	/// <summary>
+	/// Each second of its stroll the customer looks for a free place at the counter while the pool holds an order:
+	/// it takes the place with an order of the pool, walks to it, asks there for the place's Wait time, then frees the
+	/// place and strolls on.
+	/// </summary>
+	IEnumerator Visiting()
+	{
+		var look = new WaitForSeconds(1f);
+		while (true)
+		{
+			yield return look;
+			Unit unit = GetViewComponentInChildren<Unit>();
+			if (unit == null || QuestPoint == null || QuestPoint.IsEmtpy() || !CustomerSpawner.CanTakePosition(this))
+				continue;
+			CustomerSpawner.TakePosition(this);
+			UnitPathPosition place = QuestPoint.GetRandom();
+			unit.Move(place.GetRandomPoint());
+			while (unit != null && unit.IsMoving)
+				yield return null;
+			yield return new WaitForSeconds(place.Wait.GetRandom());
+			CustomerSpawner.FreePosition(this);
+			Walk();
+		}
 	}
 
 	/// <summary>

@@ -13,6 +13,26 @@ namespace Game.Tests
     public class TownTests
     {
         [Fact]
+        public void CustomerWalksToAFreePlaceTakesAnOrderFromThePoolAndFreesThePlace()
+        {
+            Game.NewStart();
+            EngineLoop.RunFrame(0.1f);
+            EntityCustomer customer = Player.Current.Entities.GetEntity<EntityCustomer>();
+            Unit unit = customer.GetViewComponentInChildren<Unit>();
+            EngineLoop.Run(1f, 0.1f);
+            Assert.True(CustomerSpawner.IsActive(customer));
+            Assert.Equal(2, CustomerSpawner.CurrentQuestPool);
+
+            for (int i = 0; i < 200 && unit.IsMoving; i++) EngineLoop.RunFrame(0.1f);
+            Assert.InRange(unit.transform.position.x, -3.5f, -2.5f);
+            Assert.InRange(unit.transform.position.z, 2.5f, 3.5f);
+            for (int i = 0; i < 50 && CustomerSpawner.IsActive(customer); i++) EngineLoop.RunFrame(0.1f);
+            Assert.False(CustomerSpawner.IsActive(customer));
+            Assert.Equal(2, CustomerSpawner.CurrentQuestPool);
+            Assert.True(CustomerSpawner.QuestPoolUpdateTime > 0);
+        }
+
+        [Fact]
         public void RoadOverAFootpathIsStillACrossingAfterARestart()
         {
             Game.NewStart();
