@@ -103,6 +103,7 @@ public class CitizenSpawner : MonoBehaviour
         {
             item.Destroy(false, true);
         }
+        existing.Clear();
     }
 
     private void CreateMob(IList<MobKind> _kinds, Player _player)
