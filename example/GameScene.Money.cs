@@ -128,6 +128,15 @@ namespace Example
             BannerRouterButton icon = Ui<BannerRouterButton>(_windows, "Cross promotion icon");
             GameData.Set(icon, "image", Ui<RawImage>(icon.gameObject, "Image"));
             GameData.Set(icon, "scaler", icon.gameObject.AddComponent<TweenScale>());
+
+            UIBank bank = _windows.transform.Find("UIBank").GetComponent<UIBank>();
+            UIBankItem bankRow = InactivePrefab<UIBankItem>("Bundle row");
+            GameData.Set(bankRow, "Icon", Ui<Image>(bankRow.gameObject, "Icon"));
+            GameData.Set(bankRow, "CountText", Ui<Text>(bankRow.gameObject, "Count"));
+            GameData.Set(bankRow, "price", Ui<Text>(bankRow.gameObject, "Price"));
+            GameData.Set(bankRow, "buyButton", Ui<Button>(bankRow.gameObject, "Buy"));
+            GameData.Set(bank, "bundles", List(bank.gameObject, "Bundles", bankRow));
+            GameData.Set(bank, "page", "gems");
         }
 
         /// <summary>A prefab whose Awake waits for its fields: it wakes in its copies.</summary>

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mimenia.SDK;
+using Mimenia.SDK.BannerRouter;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.IAP;
+using Mimenia.SDK.Items;
+using Mimenia.SDK.Tutorial;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MoneyWindowTests
+    {
+        private const int Coins = 1, Gems = 2;
+
+        /// <summary>A player who has played the intro tutorial through.</summary>
+        private static GameObject Start()
+        {
+            GameObject scene = Game.NewStart();
+            scene.GetComponentInChildren<Tutorial>().Stop();
+            return scene;
+        }
+
+        private static void Tap(EntityBase _entity)
+        {
+            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _entity.ViewGameObject } });
+        }
+
+        private static Button Button(Component _parent, string _name)
+        {
+            return _parent.transform.Find(_name).GetComponent<Button>();
+        }
+
+        [Fact]
+        public void TheBankOpenedForLackingGemsListsItsBundlesWithPricesAndItsButtonGrantsOnlyAPaidPurchase()
+        {
+            StandInStore.ClearPurchasesForTest();
+            Game.NewStart();
+            PlayerItems items = Player.Current.Items;
+            int gems = items.ItemCount(Gems);
+            UIDialog dialog = UIDialog.Show(new UIDialog.ItemListBuy("Needed", new[] { new Item(Gems, gems + 100) }));
+            Button(dialog.GetComponentInChildren<BuyItemPrefab>(), "Buy").onClick.Invoke();
+            UIBank bank = GUIManager.Instance.GetWindow<UIBank>();
+            Assert.True(bank.IsOpened);
+            UIBankItem[] rows = bank.GetComponentsInChildren<UIBankItem>();
+            Assert.Equal(new[] { "11", "27" }, rows.Select(_row => _row.transform.Find("Count").GetComponent<Text>().text));
+            Assert.All(rows, _row => Assert.Equal("$0.01", _row.transform.Find("Price").GetComponent<Text>().text));
+
+            Button(rows[1], "Buy").onClick.Invoke();
+            Assert.Equal(gems, items.ItemCount(Gems));
+            StandInStore.SetPurchaseForTest(BankBundles.getByTag("gems_big").ShopTag);
+            Button(rows[1], "Buy").onClick.Invoke();
+            Assert.Equal(gems + 27, items.ItemCount(Gems));
+        }
+    }
+}
