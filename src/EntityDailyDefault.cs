@@ -4,6 +4,20 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class EntityDailyDefault : EntityDaily {
+	protected override void Init() {
+		base.Init();
+
+		map.OnSelectFirst += OnSelectFirst;
+	}
+
+	/// <summary>
+	/// Opens the statue's daily window, consuming the selection.
+	/// </summary>
+	private bool OnSelectFirst(bool _b) {
+		WindowBase.Open<UIDailyBonus>(this);
+		return true;
+	}
+
 	protected override void OnViewEnable() {
 		base.OnViewEnable();
 

@@ -58,5 +58,25 @@ namespace Game.Tests
             Button(rows[1], "Buy").onClick.Invoke();
             Assert.Equal(gems + 27, items.ItemCount(Gems));
         }
+
+        [Fact]
+        public void TheStatueOpensItsDailyWindowByItselfAndOnATapAndPaysTheDaysRewardOnce()
+        {
+            Start();
+            EntityBase statue = Player.Current.Entities.GetEntity(EntityDatabase.instance[51]);
+            UIDailyBonus window = GUIManager.Instance.GetWindow<UIDailyBonus>();
+            int coins = Player.Current.Items.ItemCount(Coins);
+            EngineLoop.Run(3f, 0.25f);
+            Assert.True(window.IsOpened);
+            Button(window, "Take").onClick.Invoke();
+            Assert.Equal(coins + 100, Player.Current.Items.ItemCount(Coins));
+
+            GUIManager.Instance.CloseAllWindows(true);
+            Tap(statue);
+            Assert.True(window.IsOpened);
+            Assert.False(window.transform.Find("Take").gameObject.activeSelf);
+            Button(window, "Close").onClick.Invoke();
+            Assert.Equal(coins + 100, Player.Current.Items.ItemCount(Coins));
+        }
     }
 }
