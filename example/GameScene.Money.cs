@@ -37,6 +37,8 @@ namespace Example
             router.InstallRewardRubies = 5;
             router.Icons.Add(new LoadedFile { Checksum = "app1-icon", Path = "app1/icon.png" });
             router.Banners.Add(new LoadedFile { Checksum = "app1-banner", Path = "app1/banner.png" });
+            router.Icons.Add(new LoadedFile { Checksum = "app2-icon", Path = "app2/icon.png" });
+            router.Banners.Add(new LoadedFile { Checksum = "app2-banner", Path = "app2/banner.png" });
 
             PlayerEntities entities = _player.GetComponent<PlayerEntities>();
             entities.Defaults.Add(new EntityDefaults { ID = 50, Data = 50, Position = new Vector3(8, 0, -4) });

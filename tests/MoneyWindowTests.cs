@@ -78,5 +78,24 @@ namespace Game.Tests
             Button(window, "Close").onClick.Invoke();
             Assert.Equal(coins + 100, Player.Current.Items.ItemCount(Coins));
         }
+
+        [Fact]
+        public void TappingACrossPromotionIconShowsThatAppsBanner()
+        {
+            GameObject scene = Game.NewStart();
+            BannerRouterButton icon = scene.transform.Find("GUI/Canvas/Cross promotion icon").GetComponent<BannerRouterButton>();
+            for (int i = 0; i < 20 && !icon.gameObject.activeSelf; i++)
+            {
+                EngineLoop.Run(1f, 0.25f);
+                GUIManager.Instance.CloseAllWindows(true);
+            }
+            string app = icon.transform.Find("Image").GetComponent<RawImage>().texture.name.Split('/')[0];
+
+            icon.OnPointerClick(new PointerEventData(EventSystem.current));
+            BannerRouterWindow window = GUIManager.Instance.GetWindow<BannerRouterWindow>();
+            Assert.True(window.IsOpened);
+            Assert.True(window.bannerButton.gameObject.activeSelf);
+            Assert.Equal(app + "/banner.png", window.bannerButton.transform.Find("Image").GetComponent<RawImage>().texture.name);
+        }
     }
 }

@@ -59,9 +59,15 @@ namespace Mimenia.SDK.BannerRouter
             return others.Count == 0 ? null : others[UnityEngine.Random.Range(0, others.Count)];
         }
 
+        /// <summary>
+        /// Opens the window with the icon's banner: Icons and Banners hold the apps in the same order.
+        /// </summary>
         public static void ClickIcon(LoadedFile _file)
         {
             Statistics.SetEvent("ICON_CLICK", _file.Checksum);
+            int index = Instance.Icons.IndexOf(_file);
+            LoadedFile banner = index >= 0 && index < Instance.Banners.Count ? Instance.Banners[index] : null;
+            GUIManager.Instance.GetWindow<BannerRouterWindow>().LoadBanner(banner == null ? null : banner.Checksum);
             GUIManager.Instance.OpenWindow<BannerRouterWindow>();
         }
     }

@@ -53,7 +53,7 @@ namespace Mimenia.SDK.BannerRouter
             base.Awake();
         }
 
-        protected void LoadBanner(string _checksum = "")
+        public void LoadBanner(string _checksum = "")
         {
             // No checksum picks a random banner other than the current one; otherwise it looks up
             // that exact banner.
