@@ -97,5 +97,35 @@ namespace Game.Tests
             Assert.True(window.bannerButton.gameObject.activeSelf);
             Assert.Equal(app + "/banner.png", window.bannerButton.transform.Find("Image").GetComponent<RawImage>().texture.name);
         }
+
+        [Fact]
+        public void TheNewTextsReadInRussianAndEnglishAndTheSubscriptionShowsItsBonusHint()
+        {
+            Start();
+            string[] tags = { "Magic watering can_Selection", "BuyShortage", "hint_production", "hint_animal", "hint_yard" };
+            EntityBase raven = Player.Current.Entities.GetEntity(EntityDatabase.instance[50]);
+            UISubscribe subscribe = GUIManager.Instance.GetWindow<UISubscribe>();
+            Player.Current.level = 2;
+            var hints = new List<string>();
+            try
+            {
+                foreach (LanguageCode code in new[] { LanguageCode.Russian, LanguageCode.English })
+                {
+                    Language.CurrentLanguage = code;
+                    Assert.All(tags, _tag => Assert.NotEqual(_tag, Language.Get(_tag)));
+                    GUIManager.Instance.CloseAllWindows(true);
+                    Tap(raven);
+                    UISubscribeItem row = subscribe.GetComponentInChildren<UISubscribeItem>();
+                    Button(row, "Info").onClick.Invoke();
+                    // The hint moves under the row that shows it.
+                    hints.Add(row.transform.Find("Hint/Text").GetComponent<Text>().text);
+                }
+            }
+            finally
+            {
+                Language.CurrentLanguage = LanguageCode.English;
+            }
+            Assert.Equal(new[] { "Пополняется сама, пока действует подписка.", "Refills by itself while the subscription is on." }, hints);
+        }
     }
 }
