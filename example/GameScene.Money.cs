@@ -37,6 +37,8 @@ namespace Example
             router.InstallRewardRubies = 5;
             router.Icons.Add(new LoadedFile { Checksum = "app1-icon", Path = "app1/icon.png" });
             router.Banners.Add(new LoadedFile { Checksum = "app1-banner", Path = "app1/banner.png" });
+            router.Icons.Add(new LoadedFile { Checksum = "app2-icon", Path = "app2/icon.png" });
+            router.Banners.Add(new LoadedFile { Checksum = "app2-banner", Path = "app2/banner.png" });
 
             PlayerEntities entities = _player.GetComponent<PlayerEntities>();
             entities.Defaults.Add(new EntityDefaults { ID = 50, Data = 50, Position = new Vector3(8, 0, -4) });
@@ -128,6 +130,15 @@ namespace Example
             BannerRouterButton icon = Ui<BannerRouterButton>(_windows, "Cross promotion icon");
             GameData.Set(icon, "image", Ui<RawImage>(icon.gameObject, "Image"));
             GameData.Set(icon, "scaler", icon.gameObject.AddComponent<TweenScale>());
+
+            UIBank bank = _windows.transform.Find("UIBank").GetComponent<UIBank>();
+            UIBankItem bankRow = InactivePrefab<UIBankItem>("Bundle row");
+            GameData.Set(bankRow, "Icon", Ui<Image>(bankRow.gameObject, "Icon"));
+            GameData.Set(bankRow, "CountText", Ui<Text>(bankRow.gameObject, "Count"));
+            GameData.Set(bankRow, "price", Ui<Text>(bankRow.gameObject, "Price"));
+            GameData.Set(bankRow, "buyButton", Ui<Button>(bankRow.gameObject, "Buy"));
+            GameData.Set(bank, "bundles", List(bank.gameObject, "Bundles", bankRow));
+            GameData.Set(bank, "page", "gems");
         }
 
         /// <summary>A prefab whose Awake waits for its fields: it wakes in its copies.</summary>
