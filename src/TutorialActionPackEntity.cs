@@ -22,9 +22,9 @@ public class TutorialActionPackEntity : TutorialAction {
         _entity.Destroy(false, true);
 
         var newBuilder = EntityBuilder.CreateStatic(_entity.EntityData, pos, false);
-        // The builder is given the saved JSON, then finished at once, so the packed entity keeps
+        // The builder is finished at once, then given the saved JSON so the packed entity keeps
         // its state.
-        newBuilder.JSONData = json;
         newBuilder.BuildTimerComplete();
+        newBuilder.JSONData = json;
     }
 }

@@ -71,7 +71,7 @@ namespace Mimenia.SDK.Entities
         }
 
         private EntityState state = EntityState.NONE;
-        private readonly List<iComponentData> data = new List<iComponentData>();
+        protected readonly List<iComponentData> data = new List<iComponentData>();
         private EntityAnims animations;
 
         protected EntityAnims anims

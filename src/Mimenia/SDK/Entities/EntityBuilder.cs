@@ -1,12 +1,14 @@
 using System;
+using Mimenia.SDK.Items;
+using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Tools;
 using UnityEngine;
 
 namespace Mimenia.SDK.Entities
 {
     /// <summary>
-    /// Стройка: работает над сущностью, которую строит. Стоит на карте с данными этой сущности и через BuildTime
-    /// секунд заменяется готовой сущностью.
+    /// Стройка: работает над сущностью, которую строит. Стоит на карте с данными этой сущности; постройка — её работа
+    /// (ComponentJobQueueData) длиной BuildTime секунд, по окончании которой стройка заменяется готовой сущностью.
     /// </summary>
     public class EntityBuilder : EntityProducer
     {
@@ -23,14 +25,39 @@ namespace Mimenia.SDK.Entities
         /// <summary>
         /// What is being built.
         /// </summary>
-        public EntityData Entity { get; set; }
+        public EntityData Entity
+        {
+            get { return EntityData; }
+        }
+
+        private JsonObject jsonData;
+        private EntityBase built;
 
         /// <summary>
-        /// Saved state that the finished entity gets (a packed entity keeps its own).
+        /// Saved state that the finished entity gets (a packed entity keeps its own); given after the construction
+        /// ended, it goes to the entity that was built.
         /// </summary>
-        public JsonObject JSONData { get; set; }
+        public JsonObject JSONData
+        {
+            get { return jsonData; }
+            set
+            {
+                jsonData = value;
+                if (built != null) built.Deserialize(value);
+            }
+        }
 
-        private int buildEnd;
+        /// <summary>
+        /// The construction is the builder's job, also where the finished entity has no job queue; it is saved
+        /// in the BUILD state.
+        /// </summary>
+        protected override void Init()
+        {
+            if (GetData<ComponentJobQueueData>() == null) data.Add(ScriptableObject.CreateInstance<ComponentJobQueue>().CreateData(this));
+            StateChange(EntityState.BUILD);
+            base.Init();
+            jobs.OnProduceFinish += OnBuildFinish;
+        }
 
         /// <summary>
         /// Places a construction of _data; _confirm when the player confirmed the placement.
@@ -38,27 +65,29 @@ namespace Mimenia.SDK.Entities
         public static EntityBuilder CreateStatic(EntityData _data, Vector3 _position, bool _confirm)
         {
             var builder = (EntityBuilder)Create(_data, _position, null, null, null, typeof(EntityBuilder));
-            builder.Entity = _data;
-            builder.buildEnd = Clocks.time + _data.BuildTime;
-            Clocks.OnTick += builder.OnTick;
+            builder.jobs.AddJob(new ItemCraftData((Item)null) { Time = _data.BuildTime() });
             if (_confirm) OnGlobalConfirm.Execute(builder, true);
             return builder;
         }
 
-        private void OnTick()
-        {
-            if (Clocks.time >= buildEnd) BuildTimerComplete();
-        }
-
         /// <summary>
-        /// Ends the construction: the builder gives way to the finished entity.
+        /// Ends the construction at once: its job is done.
         /// </summary>
         public void BuildTimerComplete()
         {
-            Clocks.OnTick -= OnTick;
+            if (jobs.GotJob()) jobs.DoCurrentJob();
+        }
+
+        /// <summary>
+        /// The construction's job is done: the build reward is paid and the builder gives way to the finished entity.
+        /// </summary>
+        private void OnBuildFinish(ComponentJobQueueData _jobs, EntityJob _job)
+        {
+            Player.Items.AddItems(Entity.GetBuildReward(Player), ViewGameObject, StatisticTag.Reward);
             Vector3 position = ViewObjectWorldPosition;
             Destroy(false, true);
-            Built(Create(Entity, position, JSONData));
+            built = Create(Entity, position, JSONData);
+            Built(built);
         }
 
         /// <summary>

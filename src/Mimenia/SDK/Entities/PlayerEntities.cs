@@ -149,7 +149,8 @@ namespace Mimenia.SDK.Entities
             foreach (JsonObject json in saved.Values)
             {
                 EntityData data = EntityDatabase.instance[JSONHelper.Get(json, "d", -1)];
-                if (data != null) EntityBase.Create(data, Vector3.zero, json, this);
+                // A construction is saved in the BUILD state and comes back as one.
+                if (data != null) EntityBase.Create(data, Vector3.zero, json, this, null, JSONHelper.Get(json, "s", 0) == (int)EntityState.BUILD ? typeof(EntityBuilder) : null);
             }
         }
     } // class PlayerEntities
