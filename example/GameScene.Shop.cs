@@ -7,7 +7,8 @@ namespace Example
     public static partial class GameScene
     {
         /// <summary>
-        /// The dialog's item and progress parts (item cells that can buy what is lacking), the shop hint, the bank and
+        /// The dialog's item and progress parts (item cells that can buy what is lacking), the shop window with its cells
+        /// and the button that opens it (the cow's pen set as its shop pack's parent), the shop hint, the bank and
         /// the other windows after which the interstitial ad is shown, and the ad itself (from level 2, every 10 minutes).
         /// </summary>
         static void AddShop(GameObject _root, GameObject _windows, UIDialog _dialog)
@@ -51,6 +52,17 @@ namespace Example
             GameData.Set(hint, "animalLink", "hint_animal");
             GameData.Set(hint, "yardLink", "hint_yard");
             hint.gameObject.SetActive(false);
+
+            ShopWindow shop = Ui<ShopWindow>(_windows, "ShopWindow");
+            ItemPrefab entry = Asset<ItemPrefab>("Shop cell", true);
+            GameData.Set(entry, "Icon", Ui<Image>(entry.gameObject, "Icon"));
+            GameData.Set(entry, "CountText", Ui<Text>(entry.gameObject, "Price"));
+            entry.gameObject.AddComponent<Button>();
+            GameData.Set(shop, "cells", CellList(shop.gameObject, MakeAsset(entry).GetComponent<ItemPrefab>()));
+            ShopButton shopButton = Ui<ShopButton>(_windows, "ShopButton");
+            shopButton.Button = shopButton.gameObject.AddComponent<Button>();
+            shopButton.Button.onClick.AddListener(shopButton.ShowButtonTap);
+            EntityDatabase.instance[14].shopPacks[0].Parent = EntityDatabase.instance[13];
 
             Ui<UIBank>(_windows, "UIBank");
             Ui<UIOrdersInterface>(_windows, "UIOrdersInterface");

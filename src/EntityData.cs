@@ -119,6 +119,8 @@ public partial class EntityData : DatabaseEntry
 		Value value = Values.Find(v => v.Key == _key);
 		if (value == null) return _default;
 		if (value.Reference != null && value.Reference is T) return (T)(object)value.Reference;
+		// An entity is named by its id ("animal": "14").
+		if (typeof(T) == typeof(EntityData)) return (T)(object)EntityDatabase.instance[value.Text.Cast(-1)];
 		return value.Text.Cast(_default);
 	}
 
@@ -156,7 +158,8 @@ public partial class EntityData : DatabaseEntry
 	}
 
 	/// <summary>
-	/// Checks the level, the limit and the price for a player; with no player only what needs none.
+	/// Checks the level, the limit, the parent and the price for a player; with no player only the current
+	/// player's parent.
 	/// </summary>
 	public CanBuyInfo CanBuy(Player _player)
 	{
@@ -166,8 +169,18 @@ public partial class EntityData : DatabaseEntry
 			int maximum = GetMaximum(_player);
 			if (_player.level < GetMinLevel()) result = CanBuyResult.FailLevel;
 			else if (maximum > 0 && _player.Entities.GetEntities(this).Count >= maximum) result = CanBuyResult.FailMaximum;
+			else if (NeedsParent(_player)) result = CanBuyResult.FailNeedParent;
 			else if (!_player.Items.CanRemoveItem(GetPrice(_player))) result = CanBuyResult.FailPrice;
 		}
+		else if (NeedsParent(Player.Current)) result = CanBuyResult.FailNeedParent;
 		return new CanBuyInfo { Result = result };
+	}
+
+	/// <summary>
+	/// The entity is put into its parent (an animal into its pen: the first shop pack's Parent), and the player has none.
+	/// </summary>
+	private bool NeedsParent(Player _player)
+	{
+		return shopPacks.Count > 0 && shopPacks[0].Parent != null && _player.Entities.GetEntities(shopPacks[0].Parent).Count == 0;
 	}
 }
