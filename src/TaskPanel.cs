@@ -3,7 +3,8 @@ using Mimenia.SDK.Entities;
 using UnityEngine;
 
 /// <summary>
-/// Очередь работ фабрики: клетка (TaskItem) на каждое место очереди, с продуктом работы или пустая.
+/// Очередь работ фабрики: клетка (TaskItem) на каждое место очереди, с продуктом работы или пустая,
+/// и клетки мест, что можно купить, с их ценой.
 /// </summary>
 public class TaskPanel : MonoBehaviour
 {
@@ -24,6 +25,16 @@ public class TaskPanel : MonoBehaviour
 		slots.Clear();
 		for (int i = 0; i <= jobs.GetQueueSlots(); i++)
 			slots.GetItem<TaskItem>().Init(i < queue.Count ? queue[i].AsItem.icon : null);
+		// The slots still to buy, each at its own price; a tap buys the next one.
+		int bought = jobs.GetQueueSlots() - jobs.Settings.queueSlotsBasic;
+		for (int i = 1; i <= jobs.Settings.queueSlotsMax - jobs.GetQueueSlots(); i++)
+			slots.GetItem<TaskItem>().Init(BuySlot, jobs.GetSlotPrice(bought + i));
+	}
+
+	private void BuySlot()
+	{
+		if (jobs.BuySlot())
+			Refresh();
 	}
 
 	public void Open()

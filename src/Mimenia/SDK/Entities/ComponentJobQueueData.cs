@@ -36,6 +36,7 @@ namespace Mimenia.SDK.Entities
 
         private readonly List<EntityJob> jobs = new List<EntityJob>();
         private readonly List<EntityDrop> drops = new List<EntityDrop>();
+        private int boughtSlots;
 
         public bool GotJob()
         {
@@ -52,7 +53,31 @@ namespace Mimenia.SDK.Entities
         /// </summary>
         public int GetQueueSlots()
         {
-            return Settings.queueSlotsBasic;
+            return Settings.queueSlotsBasic + boughtSlots;
+        }
+
+        /// <summary>
+        /// The price in gems of the _slot-th bought queue slot (1 for the first), by the settings' SlotPrice.
+        /// </summary>
+        public int GetSlotPrice(int _slot)
+        {
+            return Settings.SlotPrice.EvaluateToInt(new Expression.Arg("i", _slot));
+        }
+
+        /// <summary>
+        /// Buys the next queue slot up to queueSlotsMax and saves the player; short of gems, the bank opens.
+        /// </summary>
+        public bool BuySlot()
+        {
+            if (GetQueueSlots() >= Settings.queueSlotsMax) return false;
+            if (!Entity.Player.Items.RemoveItem(ItemDatabase.instance.bankCurrencyId, GetSlotPrice(boughtSlots + 1), null, StatisticTag.PURCHASE))
+            {
+                Payment.ShowBank(ItemDatabase.instance.bankCurrencyId, StatisticTag.PURCHASE);
+                return false;
+            }
+            boughtSlots++;
+            Entity.Player.Save(true, false);
+            return true;
         }
 
         public EntityJob GetCurrentJob()
@@ -101,7 +126,8 @@ namespace Mimenia.SDK.Entities
             drops.Add(new EntityDrop(job));
             OnProduceFinish.Execute(this, job);
             OnDropUpdate.Execute(this);
-            Run();
+            // The next job begins when this one ended, also while the game was closed.
+            Run(job.FinishTime > 0 ? Math.Min(job.FinishTime, Clocks.time) : Clocks.time);
         }
 
         /// <summary>
@@ -126,13 +152,18 @@ namespace Mimenia.SDK.Entities
         /// </summary>
         private void Run()
         {
+            Run(Clocks.time);
+        }
+
+        private void Run(int _begin)
+        {
             EntityJob job = GetCurrentJob();
             if (job == null) return;
             if (job.FinishTime == 0)
             {
                 EntityProducer producer = Entity as EntityProducer;
                 if (producer != null && producer.DropIsFull()) return;
-                job.FinishTime = Clocks.time + job.Length;
+                job.FinishTime = _begin + job.Length;
                 OnProduceBegin.Execute(this, job);
                 OnGlobalProduceBegin.Execute(this, job);
             }
@@ -159,11 +190,11 @@ namespace Mimenia.SDK.Entities
         }
 
         /// <summary>
-        /// {"j": jobs as items with "l" length and "f" finish time, "d": drops as items}.
+        /// {"j": jobs as items with "l" length and "f" finish time, "d": drops as items, "s": bought queue slots}.
         /// </summary>
         public override JsonObject Serialize()
         {
-            if (jobs.Count == 0 && drops.Count == 0) return null;
+            if (jobs.Count == 0 && drops.Count == 0 && boughtSlots == 0) return null;
             JsonArray savedJobs = new JsonArray();
             foreach (EntityJob job in jobs)
             {
@@ -172,11 +203,12 @@ namespace Mimenia.SDK.Entities
                 json.Add("f", job.FinishTime);
                 savedJobs.Add(json);
             }
-            return new JsonObject { { "j", savedJobs }, { "d", new JsonArray(drops.ConvertAll(d => (object)((Item)d).Serialize())) } };
+            return new JsonObject { { "j", savedJobs }, { "d", new JsonArray(drops.ConvertAll(d => (object)((Item)d).Serialize())) }, { "s", boughtSlots } };
         }
 
         public override void Deserialize(JsonObject _data)
         {
+            boughtSlots = JSONHelper.Get(_data, "s", 0);
             foreach (object item in JSONHelper.Get(_data, "j", new JsonArray()))
             {
                 JsonObject json = (JsonObject)item;
