@@ -11,7 +11,8 @@ namespace Example
         /// <summary>
         /// The zones of src/Data/zones.json under one AreaManager with its unlock terms (AreaInfoByOrder), a border
         /// for each locked zone, the unlock markers, the wild animals, the zones' save on the player and a thicket
-        /// in the first locked zone whose view is shadowed while the zone is locked.
+        /// in the first locked zone whose view is shadowed while the zone is locked. Each zone takes its taps with a
+        /// collider on the Area layer.
         /// </summary>
         static partial void AddZones(GameObject _root, GameObject _player)
         {
@@ -36,6 +37,8 @@ namespace Example
                     Area area = Child(zones, "Area " + manager.Areas.Count).AddComponent<Area>();
                     JsonUtility.FromJsonOverwrite(element.GetRawText(), area);
                     area.transform.position = JsonUtility.FromJson<Vector3>(element.GetProperty("Position").GetRawText());
+                    area.gameObject.layer = LayersManager.areaLayer;
+                    area.gameObject.AddComponent<BoxCollider>().size = area.Size;
                     manager.Areas.Add(area);
                     if (area.UnlockedByDefault) continue;
                     AreaBorder border = Child(area.gameObject, "Border").AddComponent<AreaBorder>();

@@ -10,7 +10,7 @@ using UnityEngine;
 /// Зона карты. Закрытую зону можно открыть, когда открыт хоть один её сосед: за цену и при населении,
 /// которые даёт AreaInfoController менеджера; зона открывается по окончании таймера на Clocks.
 /// </summary>
-public class Area : MonoBehaviour
+public class Area : MonoBehaviour, IClickable
 {
     public enum ShowMode
     {
@@ -93,6 +93,26 @@ public class Area : MonoBehaviour
         OnTimerStatus.Execute(true);
         OnTimerBegin.Execute(this);
         return true;
+    }
+
+    /// <summary>
+    /// A tap on a zone that may be opened: the dialog shows its price, reward and time and the button that unlocks it,
+    /// or why it may not be opened yet.
+    /// </summary>
+    public void OnTap()
+    {
+        if (!EnabledForOpen) return;
+        AreaInfoController info = AreaManager.instance.Info;
+        string refusal = info.GetAreaUnlockable(this);
+        if (refusal != null)
+        {
+            UIDialog.Show(new UIDialog.Label(refusal));
+            return;
+        }
+        UIDialog.Show(new UIDialog.ItemListBuy(Language.Get("area_price"), info.GetAreaPrice(this, Price)),
+            new UIDialog.ItemList(Language.Get("area_reward"), info.GetAreaReward(this, Reward)),
+            new UIDialog.Label(Language.Get("area_time", Clocks.SecToTime(info.GetAreaUnlockTime(this, UnlockTime)))),
+            new UIDialog.Button(Language.Get("area_unlock"), () => Unlock()));
     }
 
     /// <summary>

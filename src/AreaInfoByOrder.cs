@@ -42,6 +42,7 @@ public class AreaInfoByOrder : AreaInfoController
         Area.OnTimerBegin += OnStartMower;
         Area.OnTimerBegin += CreateFence;
         Area.OnTimerEnd += DestroyFence;
+        Area.OnGlobalUnlocked += RestoreMower;
     }
 
     private void OnDestroy()
@@ -49,6 +50,7 @@ public class AreaInfoByOrder : AreaInfoController
         Area.OnTimerBegin -= CreateFence;
         Area.OnTimerBegin -= OnStartMower;
         Area.OnTimerEnd -= DestroyFence;
+        Area.OnGlobalUnlocked -= RestoreMower;
     }
 
     private void CreateFence(Area area)
@@ -67,6 +69,15 @@ public class AreaInfoByOrder : AreaInfoController
         mowerEntity.Area = area;
         mowerEntity.ViewObjectCreate();
 
+    }
+
+    /// <summary>
+    /// An unlock in progress, restored from the save, gets its mower back.
+    /// </summary>
+    private void RestoreMower(Area _area, bool _unlocked)
+    {
+        if (_unlocked || _area.UnlockFinishTime <= 0) return;
+        if (!Player.Current.Entities.GetEntities<EntityMower>().Exists(m => m.Area == _area)) OnStartMower(_area);
     }
 
     public override string GetAreaUnlockable(Area _area)

@@ -169,5 +169,6 @@ public partial class GameCamera : IPointerClickHandler
 		MapObject map = pressed != null ? pressed.GetComponentInParent<MapObject>() : null;
 		if (allowed && map != null)
 			map.OnTap();
+		if (allowed && pressed != null) ExecuteEvents.Execute<IClickable>(pressed, _eventData, (h, d) => h.OnTap());
 	}
 }

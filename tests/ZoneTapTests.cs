@@ -1,0 +1,80 @@
+using System;
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ZoneTapTests
+    {
+        static void Tap(GameObject _pressed)
+        {
+            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _pressed } });
+        }
+
+        static string[] DialogTexts()
+        {
+            UIDialog dialog = GUIManager.Instance.GetWindow<UIDialog>();
+            Assert.True(dialog.IsOpened);
+            return Array.ConvertAll(dialog.GetComponentsInChildren<Text>(), _t => _t.text);
+        }
+
+        static void Confirm()
+        {
+            GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
+        }
+
+        [Fact]
+        public void ATapOnTheMeadowShowsItsTermsAndTheButtonUnlocksIt()
+        {
+            Game.NewStart();
+            Area meadow = AreaManager.instance[1];
+            int coins = Player.Current.Items.ItemCount(1);
+            Tap(meadow.gameObject);
+            Assert.Contains("Opens in 1m 00s", DialogTexts());
+            Assert.Equal(0, meadow.UnlockFinishTime);
+
+            Confirm();
+            Assert.Equal(coins - 100, Player.Current.Items.ItemCount(1));
+            Assert.False(GUIManager.Instance.GetWindow<UIDialog>().IsOpened);
+            EngineLoop.Run(61f, 1f);
+            Assert.True(meadow.Unlocked);
+        }
+
+        [Fact]
+        public void TheSecondZoneOpensOnceHousesGiveItsPopulation()
+        {
+            Game.NewStart();
+            AreaManager.instance[1].Set(true, true);
+            Area field = AreaManager.instance[2];
+            Tap(field.gameObject);
+            Assert.Equal(new[] { "Needs 50 residents" }, DialogTexts());
+            GUIManager.Instance.GetWindow<UIDialog>().Close();
+
+            EntityBase.Create(EntityDatabase.instance[10], new Vector3(-8, 0, 4));
+            Tap(field.gameObject);
+            Confirm();
+            Assert.True(field.UnlockFinishTime > 0);
+        }
+
+        [Fact]
+        public void TheMowerComesBackWhenAnUnlockInProgressIsRestored()
+        {
+            Game.NewStart();
+            Assert.True(AreaManager.instance[1].Unlock());
+            Player.Current.Save(true, false);
+
+            Game.Restart();
+            EntityMower mower = Player.Current.Entities.GetEntity<EntityMower>();
+            Assert.NotNull(mower);
+            Assert.Same(AreaManager.instance[1], mower.Area);
+            Assert.Single(Player.Current.Entities.GetEntities<EntityMower>());
+            EngineLoop.Run(61f, 1f);
+            Assert.Null(Player.Current.Entities.GetEntity<EntityMower>());
+        }
+    }
+}
