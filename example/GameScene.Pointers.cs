@@ -29,7 +29,7 @@ namespace Example
             GameObject canvas = _root.GetComponentInChildren<Canvas>(true).gameObject;
             SoaringText soaring = Ui<SoaringText>(canvas, "SoaringText");
             GameData.Set(soaring, "label", Ui<Text>(soaring.gameObject, "Label"));
-            GameData.Set(soaring, "messages", new StringLocale[] { "Level_needed", "achievements_level" });
+            GameData.Set(soaring, "messages", new StringLocale[] { "Level_needed", "achievements_level", "clickers_back" });
 
             Ui<RectTransform>(canvas, "FloatingGUI").gameObject.AddComponent<FloatingGUI>();
             SpawnPool pool = Ui<RectTransform>(canvas, "guiPool").gameObject.AddComponent<SpawnPool>();

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Tools;
 using UnityEngine;
 
 public partial class ClickerManager
@@ -20,12 +21,12 @@ public partial class ClickerManager
 	}
 
 	/// <summary>
-	/// Tells when the group's clickers come back.
+	/// Tells the player with the soaring text when the group's clickers come back, once all are used.
 	/// </summary>
 	public IEnumerator ShowAppearTimer(PrefabGroup _group)
 	{
-		if (_group == null) yield break;
+		if (_group == null || _group.AvailableCount > 0) yield break;
 		yield return null;
-		Debug.Log("Clickers available: " + _group.AvailableCount);
+		SoaringText.instance.Init(Clocks.SecToTime(_group.ReturnTime - Clocks.time), 2);
 	}
 }

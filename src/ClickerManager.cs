@@ -63,6 +63,14 @@ public partial class ClickerManager : PlayerStored
 			get { return Limit - Usages; }
 		}
 
+		/// <summary>
+		/// Clocks time at which the used clickers come back; now when none is used.
+		/// </summary>
+		public int ReturnTime
+		{
+			get { return Usages > 0 ? periodEnd : Clocks.time; }
+		}
+
 		public JsonObject Serialize()
 		{
 			return Usages > 0 ? new JsonObject { { "i", index }, { "u", usages }, { "t", periodEnd } } : null;

@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Надпись посреди экрана, что всплывает и тает: с какого уровня откроется то, что игрок попробовал открыть.
+/// Надпись посреди экрана, что всплывает и тает: с какого уровня откроется то, что игрок попробовал открыть,
+/// или когда вернутся кликеры.
 /// </summary>
 public class SoaringText : MonoBehaviour
 {
@@ -35,7 +36,15 @@ public class SoaringText : MonoBehaviour
 	/// </summary>
 	public void Init(int _level, int _message = 0)
 	{
-		label.text = Language.Get(messages[_message].Tag, _level.ToString());
+		Init(_level.ToString(), _message);
+	}
+
+	/// <summary>
+	/// Shows message _message with _value in it, such as a time; a new call starts over.
+	/// </summary>
+	public void Init(string _value, int _message)
+	{
+		label.text = Language.Get(messages[_message].Tag, _value);
 		StopAllCoroutines();
 		StartCoroutine(Soar());
 	}
