@@ -27,6 +27,29 @@ public class FriendReward : MonoBehaviour
 	private void Awake()
 	{
 		Instance = this;
+		PlayerData.SerializationSubscribe<JsonObject>("frw", Serialize, Deserialize);
+	}
+
+	private void OnDestroy()
+	{
+		PlayerData.SerializationUnsubscribe("frw");
+	}
+
+	private JsonObject Serialize(Player _player)
+	{
+		JsonObject data = new JsonObject();
+		foreach (KeyValuePair<string, int> pair in takenDay)
+			data.Add(pair.Key, pair.Value);
+		return data;
+	}
+
+	private void Deserialize(Player _player, JsonObject _data)
+	{
+		takenDay.Clear();
+		if (_data == null)
+			return;
+		foreach (KeyValuePair<string, object> pair in _data)
+			takenDay[pair.Key] = Convert.ToInt32(pair.Value);
 	}
 
 	public bool CanCollectReward(string _friendId)

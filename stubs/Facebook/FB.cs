@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): a sign-in that is never logged in unless a test logs it in; callbacks answer at once.
+// Stand-in for the Facebook SDK (Facebook.Unity): a sign-in that is never logged in unless a test logs it in, with only the friends a test gives it; callbacks answer at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +18,8 @@ namespace Facebook.Unity
     {
         public const string NotLoggedInError = "not logged in: the Facebook stand-in has no account";
 
+        static readonly List<object> friends = new List<object>();
+
         public static bool IsLoggedIn
         {
             get { return AccessToken.CurrentAccessToken != null; }
@@ -29,16 +31,23 @@ namespace Facebook.Unity
         }
 
         /// <summary>
-        /// There is no Graph server: a logged-out call answers NotLoggedInError, a logged-in one an
-        /// error saying the server is absent.
+        /// There is no Graph server: a logged-out call answers NotLoggedInError; logged in, a GET of
+        /// "/me/friends" answers the friends given by AddFriendForTest ("data": id and name each), any
+        /// other query an error saying the server is absent.
         /// </summary>
         public static void API(string _query, HttpMethod _method, FacebookDelegate<IGraphResult> _callback = null, IDictionary<string, string> _formData = null)
         {
             Debug.Log("FB.API " + _method + " " + _query);
-            string error = IsLoggedIn ? "no Graph server in the Facebook stand-in" : NotLoggedInError;
+            bool friendsQuery = IsLoggedIn && _method == HttpMethod.GET && _query.StartsWith("/me/friends");
+            string error = friendsQuery ? null : IsLoggedIn ? "no Graph server in the Facebook stand-in" : NotLoggedInError;
             if (_callback != null)
             {
-                _callback(new GraphResult(error));
+                GraphResult result = new GraphResult(error);
+                if (friendsQuery)
+                {
+                    result.ResultDictionary["data"] = new List<object>(friends);
+                }
+                _callback(result);
             }
         }
 
@@ -59,6 +68,15 @@ namespace Facebook.Unity
         public static void LogInForTest(string _userId, IEnumerable<string> _permissions = null)
         {
             AccessToken.CurrentAccessToken = new AccessToken("test-token-" + _userId, _userId, DateTime.UtcNow.AddDays(60), _permissions ?? new string[0]);
+            friends.Clear();
+        }
+
+        /// <summary>
+        /// For tests only: gives the user logged in by LogInForTest a friend, as the Graph lists one.
+        /// </summary>
+        public static void AddFriendForTest(string _id, string _name)
+        {
+            friends.Add(new Dictionary<string, object> { { "id", _id }, { "name", _name } });
         }
     }
 }
