@@ -27,6 +27,7 @@ namespace Example
 
             UISettingsInterface settings = Ui<UISettingsInterface>(windows, "UISettingsInterface");
             GameData.Set(settings, "fbButton", Ui<Button>(settings.gameObject, "Facebook login"));
+            GameData.Set(settings, "languageToggles", System.Array.ConvertAll((LanguageCode[])System.Enum.GetValues(typeof(LanguageCode)), _code => LanguageToggle(settings.gameObject, _code)));
 
             QuitWindow quit = Ui<QuitWindow>(windows, "QuitWindow");
             GameData.Set(quit, "message", Ui<Text>(quit.gameObject, "Message"));
@@ -52,6 +53,19 @@ namespace Example
                 GameData.Set(items, "prefab", cell);
                 GameData.Set(levelUp, list, items);
             }
+        }
+
+        /// <summary>The settings window's toggle for a language (those of language.json, one per LanguageCode).</summary>
+        static LanguageToggleButton LanguageToggle(GameObject _window, LanguageCode _language)
+        {
+            LanguageToggleButton button = Ui<Button>(_window, _language.ToString()).gameObject.AddComponent<LanguageToggleButton>();
+            GameObject toggle = button.gameObject;
+            button.myLanguage = _language;
+            foreach (string image in new[] { "okImage", "frameImage", "flagImage", "shadow" })
+                GameData.Set(button, image, Ui<Image>(toggle, image));
+            foreach (string text in new[] { "activeText", "passiveText" })
+                GameData.Set(button, text, Ui<Text>(toggle, text));
+            return button;
         }
     }
 }

@@ -5,21 +5,41 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Окно настроек: здесь игрок входит в Facebook; кнопка входа видна, пока он не вошёл.
+/// Окно настроек: здесь игрок входит в Facebook (кнопка входа видна, пока он не вошёл) и выбирает язык.
 /// </summary>
 public class UISettingsInterface : WindowBase
 {
     [SerializeField]
     private Button fbButton;
 
+    [SerializeField]
+    private LanguageToggleButton[] languageToggles = new LanguageToggleButton[0];
+
     protected override void Awake()
     {
         base.Awake();
         fbButton.onClick.AddListener(() => SocialManager.FacebookLogin(OnOpen));
+        foreach (LanguageToggleButton toggle in languageToggles)
+        {
+            toggle.OnPress = SelectLanguage;
+        }
+    }
+
+    /// <summary>
+    /// Switches the texts to the pressed language and marks its toggle alone.
+    /// </summary>
+    private void SelectLanguage(LanguageCode _language)
+    {
+        Language.CurrentLanguage = _language;
+        foreach (LanguageToggleButton toggle in languageToggles)
+        {
+            toggle.SetActive(toggle.myLanguage == _language);
+        }
     }
 
     public override void OnOpen()
     {
         fbButton.gameObject.SetActive(!SocialManager.facebookLoggedIn && Player.FBAvailible);
+        SelectLanguage(Language.CurrentLanguage);
     }
 }
