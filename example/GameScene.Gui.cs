@@ -43,6 +43,13 @@ namespace Example
             button.ItemIcon = Ui<Image>(button.ItemPanel, "Icon");
             button.ItemCount = Ui<Text>(button.ItemPanel, "Count");
             GameData.Set(dialog, "buttonPart", EngineLoop.MakePrefab(button.gameObject).GetComponent<UIDialogButton>());
+            UIDialogInput input = Prefab<UIDialogInput>("Input part");
+            InputField field = Ui<InputField>(input.gameObject, "Field");
+            GameData.Set(input, "inputField", field);
+            Text placeholder = Ui<Text>(field.gameObject, "Placeholder");
+            GameData.Set(input, "backgroundText", placeholder);
+            GameData.Set(field, "m_Placeholder", placeholder);
+            GameData.Set(dialog, "inputPart", EngineLoop.MakePrefab(input.gameObject).GetComponent<UIDialogInput>());
             AddPanels(_root, windows);
             AddShop(_root, windows, dialog);
         }

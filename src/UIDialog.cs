@@ -55,6 +55,21 @@ public class UIDialog : WindowBase
 		}
 	}
 
+	/// <summary>
+	/// A text field: Placeholder shows while it is empty, OnChanged hears its text on each edit.
+	/// </summary>
+	public class Input : Data
+	{
+		public string Placeholder;
+		public Action<string> OnChanged;
+
+		public Input(string _placeholder, Action<string> _onChanged = null)
+		{
+			Placeholder = _placeholder;
+			OnChanged = _onChanged;
+		}
+	}
+
 	public class Progressbar : Data
 	{
 		public Sprite Icon;
@@ -91,10 +106,10 @@ public class UIDialog : WindowBase
 	private Transform content;
 
 	/// <summary>
-	/// Templates of the parts for labels, buttons, item lists and progress bars.
+	/// Templates of the parts for labels, buttons, item lists, progress bars and input fields.
 	/// </summary>
 	[SerializeField]
-	private UIDialogPart labelPart, buttonPart, itemsPart, progressPart;
+	private UIDialogPart labelPart, buttonPart, itemsPart, progressPart, inputPart;
 
 	private readonly List<UIDialogPart> parts = new List<UIDialogPart>();
 	private Action onClosed;
@@ -125,6 +140,8 @@ public class UIDialog : WindowBase
 			return itemsPart;
 		if (_data is Progressbar)
 			return progressPart;
+		if (_data is Input)
+			return inputPart;
 		return buttonPart;
 	}
 

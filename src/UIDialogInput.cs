@@ -8,7 +8,17 @@ public class UIDialogInput : UIDialogPart {
 	[SerializeField]
 	Text backgroundText;
 
-	public override void Init ( UIDialog _owner, UIDialog.Data _data, ref System.Action _onClosed ) { }
+	/// <summary>
+	/// Shows an empty field with the placeholder; the data's OnChanged gets the text on each edit.
+	/// </summary>
+	public override void Init ( UIDialog _owner, UIDialog.Data _data, ref System.Action _onClosed ) {
+		var info = (UIDialog.Input)_data;
+		backgroundText.text = info.Placeholder;
+		inputField.text = string.Empty;
+		if ( info.OnChanged != null ) {
+			inputField.onValueChanged.AddListener ( info.OnChanged.Invoke );
+		}
+	}
 
 	public string InputData {
 		get {
