@@ -148,11 +148,16 @@ public partial class EntityData : DatabaseEntry
 	}
 
 	/// <summary>
-	/// How many of these a player may have (the "max" value); 0 for no limit.
+	/// How many of these a player may have (the "max" value, a formula of the player's level L); 0 for no limit.
 	/// </summary>
 	public int GetMaximum(Player _player)
 	{
-		return GetValue("max", 0);
+		return GetMaximum(_player.level);
+	}
+
+	public int GetMaximum(int _level)
+	{
+		return new Expression(GetValue("max", "0")).EvaluateToInt(new Expression.Arg("L", _level));
 	}
 
 	/// <summary>

@@ -77,7 +77,8 @@ public class EntityDatabase : Database
 	}
 
 	/// <summary>
-	/// The entities and the items whose level is the given one, and the current player's unrepaired entities of that level.
+	/// The entities and the items whose level is the given one, the entities whose maximum it raises, and the current
+	/// player's unrepaired entities of that level.
 	/// </summary>
 	public static News GetNews(int _level)
 	{
@@ -85,6 +86,8 @@ public class EntityDatabase : Database
 		foreach (EntityData entity in instance.entries)
 		{
 			if (entity.MinLevel == _level) news.NewEntities.Add(entity);
+			int gain = entity.GetMaximum(_level) - entity.GetMaximum(_level - 1);
+			if (entity.MinLevel < _level && gain > 0) news.IncreasedCapacity.Add(new Capacity { Entity = entity, Count = gain });
 		}
 		foreach (ItemData item in ItemDatabase.instance.entries)
 		{

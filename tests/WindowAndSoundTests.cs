@@ -1,12 +1,13 @@
 using System.Linq;
 using Mimenia.SDK;
+using Mimenia.SDK.GUI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class DialogAndSoundTests
+    public class WindowAndSoundTests
     {
         [Fact]
         public void ADialogWithInputData_ShowsTheField_AndHandsItsTextBack()
@@ -23,6 +24,18 @@ namespace Game.Tests
             Assert.Equal("Green Hill", typed);
             Assert.Equal("Green Hill", input.InputData);
             Assert.False(placeholder.enabled);
+        }
+
+        [Fact]
+        public void ALevelThatRaisesAMaximum_ShowsItsPlusRowInTheLevelUpWindow()
+        {
+            Game.NewStart();
+            Player.Current.LevelUp();
+            var window = GUIManager.Instance.GetWindow<UILevelUpInterface>();
+            var rows = window.GetComponentsInChildren<GUIList>().First(_l => _l.name == "newItemPanel").GetComponentsInChildren<ItemPrefab>()
+                .Select(_cell => _cell.Entry.name + " " + _cell.GetComponentsInChildren<Text>().First().text);
+            Assert.Contains("Cottage +1", rows);
+            window.Close();
         }
     }
 }
