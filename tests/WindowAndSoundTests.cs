@@ -37,5 +37,31 @@ namespace Game.Tests
             Assert.Contains("Cottage +1", rows);
             window.Close();
         }
+
+        [Fact]
+        public void ASoundWithOverlapStop_StopsTheEarlierOne_AndADisabledSoundFadesOut()
+        {
+            GameObject scene = Game.NewStart();
+            GameObject door = Example.GameScene.Child(scene, "Door");
+            SoundEventHandler handler = door.AddComponent<SoundEventHandler>();
+            handler.playSound("click");
+            AudioObject first = door.GetComponentInChildren<AudioObject>();
+            Assert.True(first.IsPlaying());
+            handler.playSound("clack");
+            Assert.False(first.IsPlaying());
+            Assert.Single(door.GetComponentsInChildren<AudioObject>(), _s => _s.IsPlaying());
+
+            PlaySoundOnStart creak = door.AddComponent<PlaySoundOnStart>();
+            creak.audioID = "creak";
+            creak.StopOnDisable = true;
+            creak.Play();
+            AudioObject sound = door.GetComponentsInChildren<AudioObject>().Last();
+            door.SetActive(false);
+            Assert.Null(sound.transform.parent);
+            EngineLoop.RunFrame(0.5f);
+            Assert.True(sound.IsPlaying());
+            EngineLoop.RunFrame(0.6f);
+            Assert.False(sound.IsPlaying());
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for ClockStone Audio Toolkit's AudioController: plays nothing, logs and records each sound or music asked for; the music asked for is kept as a silent AudioObject; a category volume set is only logged.
+// Stand-in for ClockStone Audio Toolkit's AudioController: plays nothing, logs and records each sound or music asked for; each sound is a silent AudioObject (under the given parent) until stopped, the music asked for one in place of the previous; a category volume set is only logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,24 +21,25 @@ public static class AudioController
     }
 
     /// <summary>
-    /// Records the id; no audio object is made, so the answer is null as for an unknown id.
+    /// Records the id and makes the sound's (silent) audio object.
     /// </summary>
     public static AudioObject Play(string _audioID)
     {
-        Record("Play", _audioID);
-        return null;
+        return Play(_audioID, Vector3.zero, null);
     }
 
     public static AudioObject Play(string _audioID, Transform _parentObj)
     {
-        Record("Play", _audioID);
-        return null;
+        return Play(_audioID, _parentObj != null ? _parentObj.position : Vector3.zero, _parentObj);
     }
 
     public static AudioObject Play(string _audioID, Vector3 _worldPosition, Transform _parentObj)
     {
         Record("Play", _audioID);
-        return null;
+        AudioObject sound = new GameObject("Sound " + _audioID).AddComponent<AudioObject>();
+        sound.transform.SetParent(_parentObj);
+        sound.transform.position = _worldPosition;
+        return sound;
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
-// Stand-in for ClockStone Audio Toolkit's AudioObject: a sound being played; silent, never playing.
+// Stand-in for ClockStone Audio Toolkit's AudioObject: a sound being played; silent, it plays until stopped (faded out over the given seconds), then its object goes.
+using System.Collections;
 using UnityEngine;
 
 public class AudioObject : MonoBehaviour
@@ -14,9 +15,11 @@ public class AudioObject : MonoBehaviour
 
     public float volume { get; set; } = 1f;
 
+    bool playing = true;
+
     public bool IsPlaying()
     {
-        return false;
+        return playing;
     }
 
     public void Stop()
@@ -26,9 +29,37 @@ public class AudioObject : MonoBehaviour
 
     public void Stop(float _fadeOutLength)
     {
+        if (_fadeOutLength > 0f && playing)
+        {
+            StartCoroutine(FadeOut(_fadeOutLength));
+            return;
+        }
+        Finish();
+    }
+
+    IEnumerator FadeOut(float _length)
+    {
+        float start = volume;
+        for (float t = 0f; t < _length; t += Time.deltaTime)
+        {
+            volume = start * (1f - t / _length);
+            yield return null;
+        }
+        volume = 0f;
+        Finish();
+    }
+
+    void Finish()
+    {
+        if (!playing)
+        {
+            return;
+        }
+        playing = false;
         if (completelyPlayedDelegate != null)
         {
             completelyPlayedDelegate(this);
         }
+        Destroy(gameObject);
     }
 }

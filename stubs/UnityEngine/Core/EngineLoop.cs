@@ -303,6 +303,8 @@ namespace UnityEngine
         {
             foreach (GameObject g in go.Descendants(true).ToArray())
             {
+                // A child that an OnDisable above moved out of the hierarchy stays active.
+                if (g.activeInHierarchy) continue;
                 foreach (Component c in g.m_Components.ToArray())
                 {
                     Disable(c);
