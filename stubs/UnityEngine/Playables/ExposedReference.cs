@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's PropertyName, IExposedPropertyTable and ExposedReference<T>: a reference from an asset to a scene object, resolved by name through a table (a PlayableDirector).
+// Stand-in for UnityEngine's PropertyName, IExposedPropertyTable and ExposedReference<T>: a reference from an asset to a scene object, resolved by name through an IExposedPropertyTable, else its default value.
 using System;
 
 namespace UnityEngine

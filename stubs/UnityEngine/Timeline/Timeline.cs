@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Timeline: a TimelineAsset holds tracks of clips; played by a PlayableDirector it builds one mixer per track (TrackAsset.CreateTrackMixer) fed by the clips' playables, and each frame weights every clip by the time (1 inside it, easing in and out) and sets its local time.
+// Stand-in for UnityEngine.Timeline's track side: TrackClipTypeAttribute, TimelineClip (a clip's start and end) and TrackAsset, a track of clips whose CreateTrackMixer makes the playable that mixes its clips' playables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
