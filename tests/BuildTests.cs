@@ -40,9 +40,9 @@ namespace Game.Tests
                 Assert.Equal(2, player.Entities.GetEntities<EntityBuilder>().Count);
                 Assert.False(GUIManager.Instance.GetWindow<ShopWindow>().IsOpened);
 
-                player.level = 2;
                 Buy(1);
                 Assert.Equal(EntityData.CanBuyResult.FailMaximum, (EntityData.CanBuyResult)EntityDatabase.instance[1].Buyable());
+                player.level = 2;
                 Buy(14);
                 Assert.Equal(EntityData.CanBuyResult.FailNeedParent, (EntityData.CanBuyResult)EntityDatabase.instance[14].Buyable());
                 Assert.Equal(2, confirmed.Count);
