@@ -159,15 +159,15 @@ public partial class GameCamera : IPointerClickHandler
 	}
 
 	/// <summary>
-	/// A click: reported to OnClick, then given to the map object under the pointer when it may be used.
+	/// A click: reported to OnClick, then, when it may be used, given as a tap to the first IClickable on the
+	/// object under the pointer or its parents (a box, a bubble, a map object), as the event system would.
 	/// </summary>
 	public void OnPointerClick(PointerEventData _eventData)
 	{
 		GameObject pressed = _eventData.pointerPressRaycast.gameObject;
 		bool allowed = IsAllowed(pressed);
 		OnClick.Execute(pressed != null ? pressed.transform : null, allowed);
-		MapObject map = pressed != null ? pressed.GetComponentInParent<MapObject>() : null;
-		if (allowed && map != null)
-			map.OnTap();
+		if (allowed)
+			ExecuteEvents.ExecuteHierarchy<IClickable>(pressed, _eventData, (_handler, _data) => _handler.OnTap());
 	}
 }

@@ -55,6 +55,22 @@ namespace UnityEngine.EventSystems
             return handlers.Count > 0;
         }
 
+        /// <summary>
+        /// Sends the event to the first object, from the root up through its parents, that has a handler of T;
+        /// returns that object, or null when none has one.
+        /// </summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
+            {
+                if (Execute(t.gameObject, eventData, callbackFunction))
+                {
+                    return t.gameObject;
+                }
+            }
+            return null;
+        }
+
         private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler
         {
             List<T> results = new List<T>();
