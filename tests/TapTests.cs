@@ -1,6 +1,9 @@
+using System;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
 using Mimenia.SDK.Plugins;
+using Mimenia.SDK.Tutorial;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -16,6 +19,22 @@ namespace Game.Tests
             EngineLoop.RunFrame(0.1f);
         }
 
+        /// <summary>Drags the panel's cell of the item (-1: the basket) over the object and drops it there.</summary>
+        static void Drag(UIFeedBase _panel, int _item, GameObject _over)
+        {
+            DragItemPrefab cell = Array.Find(_panel.GetComponentsInChildren<DragItemPrefab>(), _c => _c.ItemId == _item);
+            PointerEventData data = new PointerEventData(null) { pointerEnter = _over };
+            cell.OnBeginDrag(data);
+            cell.OnDrag(data);
+            EngineLoop.Run(0.1f);
+            cell.OnEndDrag(data);
+        }
+
+        static T Window<T>() where T : WindowBase
+        {
+            return GUIManager.Instance.GetWindow<T>();
+        }
+
         [Fact]
         public void ATapOnAPortBoxLoadsIt()
         {
@@ -24,6 +43,36 @@ namespace Game.Tests
             EntityPort port = Player.Current.Entities.GetEntity<EntityPort>();
             Tap(port.ViewGameObject.GetComponentInChildren<PortBox>().gameObject);
             Assert.True(port.Requests[0].BaseQuest.IsComplete);
+        }
+
+        [Fact]
+        public void TapsOpenTheProducersPanels_AndTheFieldIsSownAndHarvestedThroughIt()
+        {
+            // The intro tutorial, which holds the taps for its own stages, is left aside.
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            PlayerItems items = Player.Current.Items;
+            EntityProducer field = (EntityProducer)Player.Current.Entities.GetEntity(EntityDatabase.instance[11]);
+            Tap(field.ViewGameObject);
+            UIProduceInterface panel = Window<UIProduceInterface>();
+            Assert.True(panel.IsOpened);
+            Drag(panel, 3, field.ViewGameObject);
+            Assert.True(field.IsWorking());
+            Assert.Equal(4, items.ItemCount(3));
+
+            EngineLoop.Run(31f);
+            Tap(field.ViewGameObject);
+            Assert.True(panel.IsOpened);
+            Drag(panel, -1, field.ViewGameObject);
+            Assert.Equal(6, items.ItemCount(3));
+
+            Tap(Player.Current.Entities.GetEntity(EntityDatabase.instance[12]).ViewGameObject);
+            Assert.True(Window<UIFactory>().IsOpened);
+            Window<UIFactory>().Close();
+            EntityBase pen = EntityBase.Create(EntityDatabase.instance[13], new Vector3(8, 0, 8));
+            EntityBase.Create(EntityDatabase.instance[14], new Vector3(8, 0, 9));
+            EngineLoop.RunFrame(0.1f);
+            Tap(pen.ViewGameObject);
+            Assert.True(Window<UIFeedAnimalInterface>().IsOpened);
         }
     }
 }

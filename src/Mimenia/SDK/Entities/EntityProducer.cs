@@ -1,3 +1,4 @@
+using Mimenia.SDK.GUI;
 using Mimenia.SDK.Plugins;
 using UnityEngine;
 
@@ -15,6 +16,29 @@ namespace Mimenia.SDK.Entities
         {
             base.Init();
             jobs = GetData<ComponentJobQueueData>();
+            ComponentMapObjectData map = GetData<ComponentMapObjectData>();
+            map.OnSelectFirst += OnSelectFirst;
+            map.OnSelectSecond += _selected => OpenPanel();
+        }
+
+        /// <summary>
+        /// A tap not taken yet opens the producer's panel and is left to the selection, whose second tap opens it again.
+        /// </summary>
+        private bool OnSelectFirst(bool _taken)
+        {
+            if (!_taken) OpenPanel();
+            return _taken;
+        }
+
+        /// <summary>
+        /// The panel of the producer's work: the factory, the field's recipes or the animal's feeding; other producers have none.
+        /// </summary>
+        private void OpenPanel()
+        {
+            EntityJobCategory work = jobs.Settings.CraftType;
+            if (work == EntityJobCategory.Craft) WindowBase.Open<UIFactory>(this);
+            else if (work == EntityJobCategory.Grow) WindowBase.Open<UIProduceInterface>(this);
+            else if (work == EntityJobCategory.Feed) WindowBase.Open<UIFeedAnimalInterface>(this);
         }
 
         /// <summary>

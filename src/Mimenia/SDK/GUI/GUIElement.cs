@@ -12,11 +12,11 @@ namespace Mimenia.SDK.GUI
         private static readonly List<T> elements = new List<T>();
 
         /// <summary>
-        /// The last woken element of the type, skipping destroyed ones; null when there is none.
+        /// The last woken element of the type itself (not of a type derived from it), skipping destroyed ones; null when there is none.
         /// </summary>
         public static TElement GetElement<TElement>() where TElement : T
         {
-            return (TElement)elements.FindLast(_element => _element is TElement && _element != null);
+            return (TElement)elements.FindLast(_element => _element != null && _element.GetType() == typeof(TElement));
         }
 
         protected virtual void Awake()
