@@ -74,5 +74,18 @@ namespace Game.Tests
             Tap(pen.ViewGameObject);
             Assert.True(Window<UIFeedAnimalInterface>().IsOpened);
         }
+
+        [Fact]
+        public void AReadyHousesDropBubbleCollectsWhenTapped()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            EntityHouse house = Player.Current.Entities.GetEntity<EntityHouse>();
+            Assert.Null(house.ViewGameObject.GetComponentInChildren<IconBubble>());
+            EngineLoop.Run(61f);
+            int coins = Player.Current.Items.ItemCount(1);
+            Tap(house.ViewGameObject.GetComponentInChildren<IconBubble>().gameObject);
+            Assert.Equal(coins + 10, Player.Current.Items.ItemCount(1));
+            Assert.Null(house.ViewGameObject.GetComponentInChildren<IconBubble>());
+        }
     }
 }

@@ -19,6 +19,24 @@ namespace Mimenia.SDK.Entities
             ComponentMapObjectData map = GetData<ComponentMapObjectData>();
             map.OnSelectFirst += OnSelectFirst;
             map.OnSelectSecond += _selected => OpenPanel();
+            jobs.OnDropUpdate += ShowDrop;
+        }
+
+        protected override void OnViewEnable()
+        {
+            base.OnViewEnable();
+            ShowDrop(jobs);
+        }
+
+        /// <summary>
+        /// A drop bubble with the first product over a producer whose drop is ready; a tap on it collects. No drop, no bubble.
+        /// </summary>
+        private void ShowDrop(ComponentJobQueueData _jobs)
+        {
+            EntityView view = GetViewComponent<EntityView>();
+            if (view == null) return;
+            Bubbles.Hide(view.BubbleNode, "drop");
+            if (IsReady()) Bubbles.ShowCustom(view.BubbleNode, "drop", Bubbles.BDrop(_jobs.GetDrop()[0].AsItem.icon, () => TryCollect(ViewGameObject)));
         }
 
         /// <summary>
