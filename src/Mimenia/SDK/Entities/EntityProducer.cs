@@ -16,6 +16,8 @@ namespace Mimenia.SDK.Entities
         {
             base.Init();
             jobs = GetData<ComponentJobQueueData>();
+            // A construction of an entity without a job queue has no panel and no drop.
+            if (jobs == null) return;
             ComponentMapObjectData map = GetData<ComponentMapObjectData>();
             map.OnSelectFirst += OnSelectFirst;
             map.OnSelectSecond += _selected => OpenPanel();
@@ -25,7 +27,7 @@ namespace Mimenia.SDK.Entities
         protected override void OnViewEnable()
         {
             base.OnViewEnable();
-            ShowDrop(jobs);
+            if (jobs != null) ShowDrop(jobs);
         }
 
         /// <summary>
