@@ -1,5 +1,6 @@
 using System;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
 
 /// <summary>
 /// Препятствие, которое расчищают, водя предметом по его частям (UIClearableObject); пока идёт
@@ -11,6 +12,15 @@ public class EntityClearable : EntityCollectable
 	/// The clearing ended: true when the obstacle is cleared.
 	/// </summary>
 	public event Action<bool> OnClearEnd;
+
+	/// <summary>
+	/// A tap not taken yet opens the clearing panel instead of taking a life, and is taken.
+	/// </summary>
+	protected override bool OnTap(bool _taken)
+	{
+		if (!_taken) WindowBase.Open<UIClearableObject>(this);
+		return true;
+	}
 
 	public void ClearingBegin()
 	{

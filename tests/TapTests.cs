@@ -20,13 +20,13 @@ namespace Game.Tests
         }
 
         /// <summary>Drags the panel's cell of the item (-1: the basket) over the object and drops it there.</summary>
-        static void Drag(UIFeedBase _panel, int _item, GameObject _over)
+        static void Drag(UIFeedBase _panel, int _item, GameObject _over, float _hold = 0.1f)
         {
             DragItemPrefab cell = Array.Find(_panel.GetComponentsInChildren<DragItemPrefab>(), _c => _c.ItemId == _item);
             PointerEventData data = new PointerEventData(null) { pointerEnter = _over };
             cell.OnBeginDrag(data);
             cell.OnDrag(data);
-            EngineLoop.Run(0.1f);
+            EngineLoop.Run(_hold);
             cell.OnEndDrag(data);
         }
 
@@ -86,6 +86,22 @@ namespace Game.Tests
             Tap(house.ViewGameObject.GetComponentInChildren<IconBubble>().gameObject);
             Assert.Equal(coins + 10, Player.Current.Items.ItemCount(1));
             Assert.Null(house.ViewGameObject.GetComponentInChildren<IconBubble>());
+        }
+
+        [Fact]
+        public void ATapOnAFallenLogOpensItsClearingPanel_WhereDraggingClearsIt()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            EntityClearable log = (EntityClearable)EntityBase.Create(EntityDatabase.instance[90], new Vector3(-8, 0, 0));
+            Tap(log.ViewGameObject);
+            Assert.Equal(1, log.Lives);
+            UIClearableObject panel = Window<UIClearableObject>();
+            Assert.True(panel.IsOpened);
+            foreach (ClearableObjectItem part in log.ViewGameObject.GetComponentsInChildren<ClearableObjectItem>())
+            {
+                Drag(panel, -1, part.gameObject, 1.1f);
+            }
+            Assert.Null(Player.Current.Entities.GetEntity(EntityDatabase.instance[90]));
         }
     }
 }

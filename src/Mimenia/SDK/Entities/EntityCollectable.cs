@@ -66,7 +66,7 @@ namespace Mimenia.SDK.Entities
         /// <summary>
         /// A tap not taken yet takes the required item and a life; without the item it is left to the selection.
         /// </summary>
-        private bool OnTap(bool _taken)
+        protected virtual bool OnTap(bool _taken)
         {
             if (_taken || Lives <= 0)
                 return _taken;
