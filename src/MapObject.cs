@@ -18,7 +18,7 @@ public class MapObject : MonoBehaviour, IMapObject
 
 	public BoxCollider Collider
 	{
-		get { return GetComponent<BoxCollider>(); }
+		get { return Data != null ? Data.Entity.GetViewComponent<BoxCollider>() : null; }
 	}
 
 	public Vector3 MapSize

@@ -103,5 +103,23 @@ namespace Game.Tests
             }
             Assert.Null(Player.Current.Entities.GetEntity(EntityDatabase.instance[90]));
         }
+
+        [Fact]
+        public void AFrameRoundTheHouseHasTheHousesSize()
+        {
+            Game.NewStart();
+            EntityHouse house = Player.Current.Entities.GetEntity<EntityHouse>();
+            FloatingGUI.FrameShow(this, house);
+            EngineLoop.RunFrame(0.1f);
+            FloatingFrame frame = GUIManager.Canvas.transform.Find("guiPool").GetComponentInChildren<FloatingFrame>();
+            // The House's 2x1x2 box standing on its place, as the screen shows it.
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++) corners[i] = house.ViewObjectWorldPosition + new Vector3(i % 2 * 2 - 1, i / 4, (i / 2 % 2) * 2 - 1);
+            Rect box = frame.GetScreenBounds(corners);
+            Assert.True(box.width > 0f);
+            Assert.Equal(box.size, frame.transform.Find("Border").GetComponent<RectTransform>().sizeDelta);
+            Assert.Equal(box.center, (Vector2)frame.transform.localPosition);
+            FloatingGUI.Hide(this);
+        }
     }
 }

@@ -67,8 +67,16 @@ namespace Mimenia.SDK.Entities
             IsDraggable = Settings.Draggable;
             mapObject = Entity.gameObject.AddComponent<MapObject>();
             mapObject.Data = this;
-            BoxCollider box = Entity.gameObject.AddComponent<BoxCollider>();
+        }
+
+        /// <summary>
+        /// The entity's box goes on each new view, where the frames and the tutorial targets look for it, resting on the entity's place.
+        /// </summary>
+        public void OnViewCreate(GameObject _view)
+        {
+            BoxCollider box = _view.AddComponent<BoxCollider>();
             box.size = Settings.Size;
+            box.center = Vector3.up * (Settings.Size.y * 0.5f);
         }
 
         public void IsClickableSet(object _owner, bool _value, int _priority = 0)

@@ -196,6 +196,8 @@ namespace Mimenia.SDK.Entities
             if (view == null) return;
             view.transform.SetParent(transform, false);
             ViewGameObject = view;
+            ComponentMapObjectData map = GetData<ComponentMapObjectData>();
+            if (map != null) map.OnViewCreate(view);
             foreach (IEntityView part in view.GetComponentsInChildren<IEntityView>(true))
             {
                 part.Init(this, EntityData);
