@@ -87,6 +87,7 @@ namespace Mimenia.SDK
             {
                 stored.Player = this;
             }
+            // Current stays set while the old scene is torn down; a destroyed player compares null, so the new one takes its place.
             if (Current == null)
             {
                 Current = this;
@@ -100,12 +101,6 @@ namespace Mimenia.SDK
         private void Start()
         {
             Load();
-        }
-
-        private void OnDestroy()
-        {
-            if (ReferenceEquals(Current, this)) Current = null;
-            if (ReferenceEquals(Active, this)) Active = null;
         }
 
         /// <summary>

@@ -99,6 +99,7 @@ namespace UnityEngine
             }
             if (m_GameObject != null && m_GameObject.activeInHierarchy) EngineLoop.Disable(this);
             EngineLoop.DestroyComponent(this, m_GameObject != null && m_GameObject.m_Awoken);
+            m_Destroyed = true;
             m_GameObject?.m_Components.Remove(this);
         }
     }

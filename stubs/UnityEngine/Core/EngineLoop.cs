@@ -256,7 +256,30 @@ namespace UnityEngine
                 mb.m_Invokes.Clear();
             }
             if (c is Behaviour b && b.m_Awoken) Send(b, "OnDestroy");
-            c.m_Destroyed = true;
+        }
+
+        /// <summary>
+        /// As the engine tears objects down: every behaviour under the roots gets OnDisable, then each gets OnDestroy,
+        /// and only then is any of them gone, so that teardown code still finds the objects beside it.
+        /// </summary>
+        internal static void DestroyHierarchies(GameObject[] roots)
+        {
+            GameObject[] all = roots.SelectMany(r => r.Descendants(true)).ToArray();
+            foreach (GameObject g in all)
+            {
+                foreach (Component c in g.m_Components.ToArray()) Disable(c);
+            }
+            foreach (GameObject g in all)
+            {
+                for (int i = g.m_Components.Count - 1; i >= 0; i--) DestroyComponent(g.m_Components[i], g.m_Awoken);
+            }
+            foreach (GameObject g in all)
+            {
+                foreach (Component c in g.m_Components) c.m_Destroyed = true;
+                g.transform.SetParentRaw(null);
+                g.m_Destroyed = true;
+                Forget(g);
+            }
         }
 
         internal static void OnEnabledChanged(Behaviour b)
@@ -495,10 +518,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and restarts the clock, as a fresh start of the player; PlayerPrefs stay.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_GameObjects.ToArray())
-            {
-                if (go.IsAlive && go.transform.parent == null) go.DestroyNow();
-            }
+            DestroyHierarchies(s_GameObjects.Where(go => go.IsAlive && go.transform.parent == null).ToArray());
             s_GameObjects.Clear();
             // Assets unload with the world: a ScriptableObject gets OnDisable, as on unloading in Unity.
             foreach (Object a in s_Assets.ToArray())

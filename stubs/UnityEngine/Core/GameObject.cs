@@ -242,21 +242,7 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;
-            bool wasActive = activeInHierarchy;
-            foreach (Transform child in transform.m_Children.ToArray())
-            {
-                child.gameObject.DestroyNow();
-            }
-            if (wasActive)
-            {
-                foreach (Component c in m_Components.ToArray()) EngineLoop.Disable(c);
-            }
-            for (int i = m_Components.Count - 1; i >= 0; i--)
-            {
-                EngineLoop.DestroyComponent(m_Components[i], m_Awoken);
-            }
-            transform.SetParentRaw(null);
-            base.DestroyNow();
+            EngineLoop.DestroyHierarchies(new[] { this });
         }
     }
 }
