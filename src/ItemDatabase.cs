@@ -212,9 +212,9 @@ public class ItemDatabase : Database
 			List<DatabaseEntry> list = getByCategory (category);
 
 			foreach (ItemData item in list) {
-				// A level of zero disables the filter; otherwise only items at or below that level
+				// A level of zero disables the filter; otherwise only items at or above that level
 				// are kept.
-				if (pLevel == 0 || item.Level <= pLevel) {
+				if (pLevel == 0 || item.Level >= pLevel) {
 					_cm.Add (item);
 				}
 			}

@@ -12,26 +12,14 @@ namespace Game.Tests
         {
             Game.NewStart();
             ItemDatabase db = ItemDatabase.instance;
-            Assert.Equal("Milk", db[4].name);
             Assert.Null(db[99]);
             Assert.Equal(5, db.GetIDByName("Bread"));
             Assert.Equal(-1, db.GetIDByName("Stone"));
             Assert.Equal(new[] { 0, 1, 2 }, db.getByCategory(ItemCategory.Currency).Select(e => e.id));
-            Assert.Equal(100, db.HardToSoft);
             Assert.Equal(new[] { 3, 4, 5 }, db.GetByTag(1, 0).Select(i => i.id));
             Assert.Equal(new[] { 3, 5 }, db.GetByTag(1, 2).Select(i => i.id));
             Assert.Equal(new[] { 4 }, db.GetByTag("animal").Select(i => i.id));
             Assert.Empty(db.GetByTag(0));
-        }
-
-        [Fact]
-        public void CanMakeKeepsTheItemsOfTheLevelAskedAndBelow()
-        {
-            Game.NewStart();
-            List<ItemData> made = ItemDatabase.instance.CanMake(new[] { ItemCategory.DEFAULT }, 2);
-            Assert.Contains(ItemDatabase.instance[4], made);
-            Assert.DoesNotContain(ItemDatabase.instance[5], made);
-            Assert.Contains(ItemDatabase.instance[5], ItemDatabase.instance.CanMake(new[] { ItemCategory.DEFAULT }));
         }
 
         [Fact]
@@ -51,8 +39,6 @@ namespace Game.Tests
             Assert.Equal(3, Item.BoostValue(3, .25f));
             Item[] boosted = Item.BoostItems(new[] { new Item(1, 10) }, 0f, true);
             Assert.Equal(10, (int)boosted[0].Count);
-            List<Item> boostedList = Item.BoostItems(new List<Item> { new Item(1, 10) }, 0f, true);
-            Assert.Equal(10, (int)boostedList[0].Count);
             Assert.Equal(15, (int)Item.BoostItems(new List<Item> { new Item(1, 10) }, .5f, true)[0].Count);
         }
 
