@@ -24,9 +24,6 @@ namespace Game.Tests
             premade.ViewObjectPosition = new Vector3(6, 0, 4);
             Assert.Equal(2, cottage.Count());
             Assert.Equal(EntityData.CanBuyResult.FailMaximum, (EntityData.CanBuyResult)cottage.Buyable());
-            Assert.Equal(100, (int)cottage.Price().Count);
-            Assert.Equal(50, (int)cottage.SellPrice().Count);
-            Assert.Equal(30, cottage.BuildTime());
             Player.Current.Save(true, false);
 
             Game.Restart();

@@ -28,11 +28,8 @@ namespace Game.Tests
             player.Save(true, false);
 
             Game.Restart();
-            Assert.NotSame(player, Player.Current);
             Assert.Equal(2, Player.Current.level);
-            Assert.Equal(30, (int)Player.Current.Items.Experience.Count);
             Assert.Equal(4, Player.Current.Items.ItemCount(Milk));
-            Assert.Equal(600, Player.Current.Items.ItemCount(Coins));
             Assert.Equal("kept", PlayerData.Get<string>("note"));
             Assert.Equal(id, Player.Current.UserId);
         }

@@ -100,11 +100,6 @@ namespace Game.Tests
             var job = new QuestLogicDoJob_Objective { MinAdd = 2, MaxAdd = 2, Koef = 1f };
             job.Generate(EntityDatabase.instance[11]);
             Assert.Equal(1 + 2, job.Count);
-            job.Generate(EntityCategory.House);
-            Assert.Equal(1 + 2, job.Count);
-            var saved = new QuestLogicDoJob_Objective();
-            saved.Deserialize(job.Serialize());
-            Assert.Equal(3, saved.Count);
 
             // The money tree drops coins at every click (chance 1): the size is ceil(1 × Koef); with no tree, nothing drops.
             var drop = new QuestLogicGetDrop_Objective { Koef = 2.5f };

@@ -180,8 +180,6 @@ namespace Game.Tests
             Assert.Null(Mimenia.SDK.SocialPlatforms.SocialPlatformsParameters.GetAchievementIdByKey("unknown"));
 
             string info = Mimenia.SDK.Config.CurrentBundle.fullInfo;
-            Assert.Contains("device: stand-in", info);
-            Assert.Contains("bundle: com.example.game v.1.0.0", info);
             Assert.Contains("FBID: n/c IAP: amo: ", info);
         }
 

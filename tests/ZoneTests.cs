@@ -55,10 +55,14 @@ namespace Game.Tests
             Game.Restart();
             Assert.True(AreaManager.instance[1].Unlocked);
             Assert.Equal(Color.white, Player.Current.Entities.GetEntity(EntityDatabase.instance[22]).GetViewComponent<SpriteRenderer>().color);
+            // The field is next now, but it lacks the population it needs.
+            coins = Coins;
+            Assert.False(AreaManager.instance[2].Unlock());
+            Assert.Equal(coins, Coins);
         }
 
         [Fact]
-        public void ZoneIsNotBoughtWithoutMoneyNextToLockedZonesOrWithoutPopulation()
+        public void ZoneIsNotBoughtWithoutMoneyOrNextToLockedZones()
         {
             Game.NewStart();
             Area meadow = AreaManager.instance[1];
@@ -69,15 +73,6 @@ namespace Game.Tests
             Assert.False(meadow.Unlock());
             Assert.Equal(99, Coins);
             Assert.Empty(AreaManager.instance.AreasInProgress);
-
-            items.AddItem(1, 1000, null, StatisticTag.Reward);
-            Assert.True(meadow.Unlock());
-            EngineLoop.Run(61f, 1f);
-            Assert.True(meadow.Unlocked);
-            Assert.True(field.EnabledForOpen);
-            int coins = Coins;
-            Assert.False(field.Unlock());
-            Assert.Equal(coins, Coins);
         }
     }
 }
