@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Saves.DataObjects;
 using PathologicalGames;
-using Pathfinding;
 using UnityEngine;
 
 namespace Example
@@ -44,13 +43,9 @@ namespace Example
             GameData.Set(area, "owner", manager);
             area.Groups.Add(new ClickerArea.ClickerGroup(area, 1, null, -1, false));
             area.Groups.Add(new ClickerArea.ClickerGroup(area, 2, null, -1, false));
-            if (_root.GetComponentInChildren<MapSimple>(true) == null) Child(_root, "Map").AddComponent<MapSimple>();
+            Child(_root, "Map").AddComponent<MapSimple>();
 
             _player.GetComponent<PlayerEntities>().Defaults.Add(new EntityDefaults { ID = 80, Data = 80, Position = new Vector3(5, 0, 5) });
-            if (_root.GetComponentInChildren<AstarPath>(true) == null)
-            {
-                Child(_root, "A*").AddComponent<AstarPath>().astarData.graphs = new NavGraph[] { new GridGraph { width = 60, depth = 20, center = new Vector3(20, 0, 0) } };
-            }
             GameObject buyable = Child(_root, "Buyable clickers");
             BoxCollider grove = Child(buyable, "Grove").AddComponent<BoxCollider>();
             grove.transform.position = new Vector3(5, 0, 5);
