@@ -138,14 +138,9 @@ namespace Mimenia.SDK.Tutorial
         {
             if (continuing || !IsPlaying) return;
             continuing = true;
-            while (currentStage != null && currentStage.IsComplete)
-            {
-                currentStage.EndStage();
-                stageIndex++;
-                if (currentStage != null) currentStage.BeginStage();
-            }
+            bool done = TutorialStage.EndCompleted(Stages, ref stageIndex);
             continuing = false;
-            if (stageIndex >= Stages.Count) Stop(true);
+            if (done) Stop(true);
         }
 
         public void RefreshLinks()

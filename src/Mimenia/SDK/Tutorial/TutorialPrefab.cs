@@ -73,14 +73,9 @@ namespace Mimenia.SDK.Tutorial
         {
             if (continuing || stageIndex < 0) return;
             continuing = true;
-            while (currentStage != null && currentStage.IsComplete)
-            {
-                currentStage.EndStage();
-                stageIndex++;
-                if (currentStage != null) currentStage.BeginStage();
-            }
+            bool done = TutorialStage.EndCompleted(Stages, ref stageIndex);
             continuing = false;
-            if (stageIndex >= Stages.Count) Complete();
+            if (done) Complete();
         }
 
         /// <summary>

@@ -55,6 +55,18 @@ namespace Mimenia.SDK.Tutorial
             return 0;
         }
 
+        /// <summary>Ends every completed stage from _index on and begins the next; true when none is left.</summary>
+        internal static bool EndCompleted(List<TutorialStage> _stages, ref int _index)
+        {
+            while (_index < _stages.Count && _stages[_index].IsComplete)
+            {
+                _stages[_index].EndStage();
+                _index++;
+                if (_index < _stages.Count) _stages[_index].BeginStage();
+            }
+            return _index >= _stages.Count;
+        }
+
         /// <summary>Called by the owner when the stage becomes current.</summary>
         public void BeginStage()
         {
