@@ -42,6 +42,7 @@ public class QuestActions : MonoBehaviour, ITutorialStageController
         public Objective(QuestLogic _logic, string _text, Sprite _icon, int _progress, int _max)
             : this(_logic, _text, null, _icon, _progress, _max) { }
 
+        // Callers name the arguments (icon:, complete:), so these names stay.
         public Objective(QuestLogic _logic, string text, Sprite icon, bool complete)
             : this(_logic, text, null, icon, complete ? 1 : 0, 1) { }
 

@@ -36,9 +36,15 @@ public class UIActiveQuest : MonoBehaviour
 	// The handlers of a destroyed bar must not stay on the static events.
 	void OnDestroy()
 	{
-		Player.OnBeforeLoad -= PlayerOnOnBeforeLoad; Player.OnAfterLoaded -= Player_OnAfterLoaded; Player.OnActiveChanged -= PlayerOnOnAfterLoaded;
-		GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened; GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
-		CBQuestManager.OnQuestPending -= CBQuestManager_OnQuestPending; CBQuestManager.OnQuestBegin -= CbQuestManagerOnOnQuestBegin; CBQuestManager.OnQuestComplete -= CBQuestManager_OnQuestComplete; CBQuestManager.OnQuestStage -= CBQuestManager_OnQuestStage;
+		Player.OnBeforeLoad -= PlayerOnOnBeforeLoad;
+		Player.OnAfterLoaded -= Player_OnAfterLoaded;
+		Player.OnActiveChanged -= PlayerOnOnAfterLoaded;
+		GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened;
+		GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
+		CBQuestManager.OnQuestPending -= CBQuestManager_OnQuestPending;
+		CBQuestManager.OnQuestBegin -= CbQuestManagerOnOnQuestBegin;
+		CBQuestManager.OnQuestComplete -= CBQuestManager_OnQuestComplete;
+		CBQuestManager.OnQuestStage -= CBQuestManager_OnQuestStage;
 	}
 
 	private void PlayerOnOnBeforeLoad(Player _player, bool _b)

@@ -43,8 +43,11 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
     // The handlers of a destroyed prompt must not stay on the static events.
     private void OnDestroy()
     {
-        CBQuestManager.OnQuestPending -= OnQuestPending; Player.OnBeforeLoad -= HideAll; TutorialBase.OnGlobalStartEvent -= TutorialBaseOnOnGlobalStartEvent;
-        GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened; GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
+        CBQuestManager.OnQuestPending -= OnQuestPending;
+        Player.OnBeforeLoad -= HideAll;
+        TutorialBase.OnGlobalStartEvent -= TutorialBaseOnOnGlobalStartEvent;
+        GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened;
+        GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
     }
 
     public void HideAll()

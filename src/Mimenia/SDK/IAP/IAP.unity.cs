@@ -79,17 +79,17 @@ namespace Mimenia.SDK.IAP
             Debug.Log("Purchase failed: " + (_product == null ? "?" : _product.definition.id) + " " + _reason);
         }
 
-        public override void Buy(string pBundle)
+        public override void Buy(string _bundle)
         {
-            controller.InitiatePurchase(pBundle);
+            controller.InitiatePurchase(_bundle);
         }
 
         /// <summary>
         /// Seconds left of the subscription; -1 when it was not bought.
         /// </summary>
-        public override long RemainingSubTime(string pBundle)
+        public override long RemainingSubTime(string _bundle)
         {
-            var info = GetInfo(pBundle);
+            var info = GetInfo(_bundle);
             return info == null ? -1 : (long) info.getRemainingTime().TotalSeconds;
         }
 
