@@ -29,6 +29,8 @@ namespace Example
             GameObject store = Child(_root, "Store");
             GameData.Fill(store.AddComponent<BankBundles>(), "bank.json");
             store.AddComponent<IAPUnityWrapper>();
+            // The bundles wake first: the offer button, under the GUI, asks them in its Awake for an offer still running.
+            store.transform.SetAsFirstSibling();
 
             AddVip(_root.transform.Find("DataManager").GetComponent<DataManager>());
             GameData.Fill(Child(_root, "Special offers").AddComponent<SpecialOffers>(), "offers.json");
