@@ -21,7 +21,21 @@ namespace Example
         /// </summary>
         static partial void AddQuests(GameObject _root, GameObject _player)
         {
-            GameData.Set(_root.GetComponentInChildren<DataManager>(true), "taskDatabase", GameData.LoadDatabase<TaskDatabase, TaskData>("tasks"));
+            DataManager data = _root.GetComponentInChildren<DataManager>(true);
+            TaskDatabase tasks = GameData.LoadDatabase<TaskDatabase, TaskData>("tasks");
+            GameData.Set(data, "taskDatabase", tasks);
+            ItemDatabase items = (ItemDatabase)typeof(DataManager).GetField("itemDatabase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
+            // A currency reward's item is an asset: the data names it by its id.
+            using (JsonDocument doc = JsonDocument.Parse(GameData.Read("tasks.json")))
+            {
+                int i = 0;
+                foreach (JsonElement settings in doc.RootElement.GetProperty("Settings").EnumerateArray())
+                {
+                    int j = 0;
+                    foreach (JsonElement reward in settings.GetProperty("CurrencyRewards").EnumerateArray()) tasks.Settings[i].CurrencyRewards[j++].Type = items[reward.GetProperty("Type").GetInt32()];
+                    i++;
+                }
+            }
             QuestDatabase quests = GameData.LoadDatabase<QuestDatabase, QuestData>("quests");
             using (JsonDocument doc = JsonDocument.Parse(GameData.Read("quests.json")))
             {
@@ -103,6 +117,21 @@ namespace Example
             entities.Defaults.Add(new EntityDefaults { ID = 40, Data = 40, Position = new Vector3(8, 0, 0) });
             entities.Defaults.Add(new EntityDefaults { ID = 41, Data = 41, Position = new Vector3(0, 0, 8) });
             entities.Defaults.Add(new EntityDefaults { ID = 42, Data = 42, Position = new Vector3(2, 0, 2) });
+        }
+
+        /// <summary>The board's orders window: a row per place, with the progress bar of a waiting place.</summary>
+        static void AddOrders(UIOrdersInterface _window)
+        {
+            GameData.Set(_window, "closeButton", Ui<Button>(_window.gameObject, "Close"));
+            UIOrderRow row = Prefab<UIOrderRow>("Order");
+            foreach (string field in new[] { "tasks", "rewards" }) GameData.Set(row, field, Ui<Text>(row.gameObject, field));
+            foreach (string field in new[] { "completeButton", "rejectButton" }) GameData.Set(row, field, Ui<Button>(row.gameObject, field));
+            UIQuestProgressBar bar = Ui<UIQuestProgressBar>(row.gameObject, "progress");
+            foreach (string field in new[] { "timeText", "priceText" }) GameData.Set(bar, field, Ui<Text>(bar.gameObject, field));
+            GameData.Set(bar, "slider", Ui<Slider>(bar.gameObject, "slider"));
+            GameData.Set(bar, "speedUpButton", Ui<Button>(bar.gameObject, "speedUpButton"));
+            GameData.Set(row, "progress", bar);
+            GameData.Set(_window, "orders", List(_window.gameObject, "Orders", row));
         }
 
         /// <summary>A quest step of the named class, its fields from the JSON; a number given for an EntityData field is that entity's id, a list of numbers for an EntityData[] field their entities.</summary>

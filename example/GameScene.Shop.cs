@@ -53,7 +53,7 @@ namespace Example
             hint.gameObject.SetActive(false);
 
             Ui<UIBank>(_windows, "UIBank");
-            Ui<UIOrdersInterface>(_windows, "UIOrdersInterface");
+            AddOrders(Ui<UIOrdersInterface>(_windows, "UIOrdersInterface"));
             Ui<UISuperFriendly>(_windows, "UISuperFriendly");
             UINewFestivalInterface festival = Ui<UINewFestivalInterface>(_windows, "UINewFestivalInterface");
             GameData.Set(festival, "text", Ui<Text>(festival.gameObject, "Text"));

@@ -29,10 +29,11 @@ namespace Mimenia.SDK.Quests
 
         /// <summary>
         /// Hands the order in: with _takeItems its tasks are taken from the items first (false when they
-        /// are short), then the reward is paid.
+        /// are short), then the reward is paid. An order handed in already is refused.
         /// </summary>
         public bool QuestComplete(QuestInfo _quest, bool _takeItems)
         {
+            if (_quest.IsComplete) return false;
             if (_takeItems && !Player.Items.RemoveItems(_quest.Tasks.ToItems(), null, StatisticTag.NONE)) return false;
             Player.Items.AddItems(_quest.Rewards.ToItems(), null, StatisticTag.Reward);
             _quest.State = QuestState.Complete;

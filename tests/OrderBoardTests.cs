@@ -1,0 +1,133 @@
+using System.Linq;
+using Example;
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.Plugins;
+using Mimenia.SDK.Quests;
+using Mimenia.SDK.Tutorial;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The order board, the quest bar and the tutorial lessons, played from the built scene.</summary>
+    public class OrderBoardTests
+    {
+        static EntityBoard Board
+        {
+            get { return Player.Current.Entities.GetEntity<EntityBoard>(); }
+        }
+
+        static UIOrdersInterface Window
+        {
+            get { return GUIManager.Instance.GetWindow<UIOrdersInterface>(); }
+        }
+
+        static void Tap(GameObject _target)
+        {
+            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _target } });
+        }
+
+        /// <summary>A new start with the intro stopped and the board repaired; a tap opens its orders.</summary>
+        static UIOrderRow[] OpenBoard()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            Assert.True(Board.Repair());
+            Tap(Board.gameObject);
+            Assert.True(Window.IsOpened);
+            return Window.GetComponentsInChildren<UIOrderRow>();
+        }
+
+        static Button RowButton(UIOrderRow _row, string _name)
+        {
+            return _row.transform.Find(_name).GetComponent<Button>();
+        }
+
+        static void SpeedUp(UIOrderRow _row)
+        {
+            _row.transform.Find("progress/speedUpButton").GetComponent<Button>().onClick.Invoke();
+        }
+
+        [Fact]
+        public void TappingTheBoardOpensItsOrdersToHandInRejectAndSpeedUp()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            Player player = Player.Current;
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("Wheat x3", rows[0].transform.Find("tasks").GetComponent<Text>().text);
+            int coins = player.Items.ItemCount(1);
+            // Two ribbons are wanted and none held: refused.
+            RowButton(rows[1], "completeButton").onClick.Invoke();
+            Assert.Equal(QuestState.Active, Board.Tasks[1].State);
+            RowButton(rows[0], "completeButton").onClick.Invoke();
+            Assert.Equal(coins + 60, player.Items.ItemCount(1));
+            Assert.Equal(2, player.Items.ItemCount(3));
+            Assert.True(rows[0].transform.Find("progress").gameObject.activeSelf);
+            RowButton(rows[1], "rejectButton").onClick.Invoke();
+            Assert.Equal(QuestState.None, Board.Tasks[1].State);
+            Assert.DoesNotContain(Board.Tasks[1], player.Tasks.ActiveQuests);
+
+            SpeedUp(rows[1]);
+            Assert.Equal(QuestState.Active, Board.Tasks[1].State);
+            Assert.False(rows[1].transform.Find("progress").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void NewOrdersComeFromTheCategoryFormulas()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            RowButton(rows[0], "completeButton").onClick.Invoke();
+            SpeedUp(rows[0]);
+            // The premades are on the board or done: the new order is made by the board's category settings,
+            // paid by its currency reward's formula P * C.
+            QuestInfo order = Board.Tasks[0];
+            Assert.IsNotType<PremadeQuest>(order);
+            Assert.Equal(QuestState.Active, order.State);
+            Assert.Contains(order, Player.Current.Tasks.ActiveQuests);
+            QuestTask task = Assert.Single(order.Tasks);
+            // TaskPrice 50 + 25*(R*3+1) over one place of the item's price.
+            Assert.InRange((int)task.Count, 75 / task.Data.BasicPrice, 150 / task.Data.BasicPrice + 1);
+            Assert.Equal(task.Data.BasicPrice * (int)task.Count, (int)Assert.Single(order.Rewards).Count);
+            Assert.Equal(1, order.Rewards[0].id);
+        }
+
+        [Fact]
+        public void AHandedInOrderIsNotPaidAgain()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            Player player = Player.Current;
+            QuestInfo first = Board.Tasks[0];
+            RowButton(rows[0], "completeButton").onClick.Invoke();
+            player.Items.AddItem(3, 10, null, StatisticTag.Reward);
+            int coins = player.Items.ItemCount(1);
+            first.time = 0;
+            Assert.False(Board.Complete(first));
+            Assert.False(player.Tasks.QuestComplete(first, true));
+            Assert.Equal(coins, player.Items.ItemCount(1));
+            Assert.Equal(12, player.Items.ItemCount(3));
+        }
+
+        [Fact]
+        public void AfterRestartsEachOrderIsThereOnce()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            RowButton(rows[0], "completeButton").onClick.Invoke();
+            long wait = Board.Tasks[0].time;
+            for (int i = 0; i < 2; i++)
+            {
+                Player.Current.Save(true, false);
+                Game.Restart();
+                EngineLoop.Run(1.5f);
+            }
+            Player player = Player.Current;
+            Assert.Single(player.Tasks.ActiveQuests);
+            Assert.Equal(2, Board.Tasks.Count);
+            Assert.Same(player.Tasks.ActiveQuests[0], Board.Tasks[1]);
+            Assert.Equal(QuestState.Complete, Board.Tasks[0].State);
+            Assert.Equal(wait, Board.Tasks[0].time);
+        }
+    }
+}
