@@ -22,6 +22,7 @@ public class QuestLogicCircusComplete : QuestLogic {
     }
 
     void CheckComplete(EntityCircus _circus, QuestInfo _questInfo) {
+        onProgressUpdate.Execute();
         if (_circus.IsAllComplete) {
             _circus.OnTaskComplete -= CheckComplete;
             Complete();
@@ -42,7 +43,7 @@ public class QuestLogicCircusComplete : QuestLogic {
 
 
         // Capped so the count never shows more than the goal, e.g. 7 done of 5 shows 5 of 5.
-        return new QuestActions.Objective(this, "QuestCircusComplete", circus.EntityData.icon, Mathf.Min(circus.TasksComplete, NumberComplete), NumberComplete);
+        return new QuestActions.Objective(this, "QuestCircusComplete".Localize(), circus.EntityData.icon, Mathf.Min(circus.TasksComplete, NumberComplete), NumberComplete);
     }
 
     public override void Show() {

@@ -6,8 +6,8 @@ using Mimenia.SDK.Tutorial;
 
 /// <summary>
 /// A ready-made tutorial about a job of the targets (of Item): points at the first target, then
-/// waits until a target's job queue passes CheckComplete, checked on the subclass's event and
-/// whenever a window closes.
+/// waits until a target's job queue passes CheckComplete, checked on the subclass's event and,
+/// once that event came, whenever a window closes.
 /// </summary>
 public abstract class TutorialPrefabJobAction : TutorialPrefab
 {
@@ -18,10 +18,13 @@ public abstract class TutorialPrefabJobAction : TutorialPrefab
     /// </summary>
     public bool DoNotCloseWindow;
 
+    private bool eventCame;
+
     protected override void OnBegin()
     {
         base.OnBegin();
-        Subscribe(Check);
+        eventCame = false;
+        Subscribe(OnEvent);
         GUIManager.OnWindowClosed += OnWindowClosed;
         ShowTapArrow();
         // Pause never completes: the tutorial goes on when Check completes this stage.
@@ -49,9 +52,15 @@ public abstract class TutorialPrefabJobAction : TutorialPrefab
         AddStage<TutorialActionArrow>().ArrowMode = TutorialActionArrow.Mode.FirstEntity;
     }
 
+    private void OnEvent()
+    {
+        eventCame = true;
+        Check();
+    }
+
     private void OnWindowClosed(WindowBase _window)
     {
-        Check();
+        if (eventCame) Check();
     }
 
     private void Check()

@@ -299,7 +299,8 @@ public class UiActiveQuestButton : GUIItem
 		// Polls each frame until the hide animation starts, then gives it three seconds.
 		while (!isPlayAnim && !anim.isPlaying)
 		{
-			if (_questActionsOrder != null && _questActionsOrder.IsComplete)
+			// A finished order is destroyed at once, so a destroyed one counts as complete.
+			if ((object)_questActionsOrder != null && (_questActionsOrder == null || _questActionsOrder.IsComplete))
 			{
 				HideAnim();
 			}

@@ -129,5 +129,89 @@ namespace Game.Tests
             Assert.Equal(QuestState.Complete, Board.Tasks[0].State);
             Assert.Equal(wait, Board.Tasks[0].time);
         }
+
+        [Fact]
+        public void TheQuestBarShowsTheCircusRightAfterTheBoardsReward()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            EngineLoop.Run(5.5f, 0.5f);
+            GUIManager.Instance.CloseAllWindows(true);
+            Player.Current.Quests.QuestPendingBegin();
+            Assert.Equal("Board", UIActiveQuest.instance.GetComponentInChildren<UiActiveQuestButton>().QuestActionsOrder.OwnerQuest.name);
+            Board.Repair();
+            EngineLoop.RunFrame(0.1f);
+            // A main window opens during the button's hide animation (the special offer comes at once once no
+            // window is open) and is closed again.
+            Tap(Board.gameObject);
+            Assert.True(Window.IsOpened);
+            Window.Close();
+            EngineLoop.Run(3.5f, 0.1f);
+            UiActiveQuestButton button = Assert.Single(UIActiveQuest.instance.GetComponentsInChildren<UiActiveQuestButton>());
+            Assert.Equal("Circus", button.QuestActionsOrder.OwnerQuest.name);
+        }
+
+        [Fact]
+        public void TheCircusRowReadsItsTextAndUpdatesOnEachTask()
+        {
+            Game.NewStart();
+            Player player = Player.Current;
+            player.Quests.QuestPendingBegin();
+            Board.Repair();
+            EngineLoop.RunFrame(0.1f);
+            int updates = 0;
+            System.Action<QuestActions, QuestLogic> progress = (a, l) => updates++;
+            CBQuestManager.OnQuestUpdateProgress += progress;
+            try
+            {
+                EntityCircus circus = player.Entities.GetEntity<EntityCircus>();
+                Assert.True(circus.CompleteTask(circus.Tasks[0]));
+                Assert.Equal(1, updates);
+                QuestsInterface.Show(player.Quests.AllQuests[0].GetCurrents()[0], true);
+                QuestLine line = GUIManager.Instance.GetWindow<QuestsInterface>().GetComponentInChildren<QuestLine>();
+                Assert.Contains(line.GetComponentsInChildren<Text>(), t => t.text == "Complete the circus tasks");
+            }
+            finally
+            {
+                CBQuestManager.OnQuestUpdateProgress -= progress;
+            }
+        }
+
+        [Fact]
+        public void ACollectLessonWaitsForTheDrop()
+        {
+            GameObject scene = Game.NewStart();
+            scene.GetComponentInChildren<Tutorial>().Stop();
+            Tutorial tutorial = GameScene.Child(scene, "Test tutorial").AddComponent<Tutorial>();
+            EntityProducer field = Player.Current.Entities.GetEntities<EntityProducer>().First(e => e.EntityData.id == 11);
+            GameScene.Stage<TutorialActionExecute>(tutorial).Action = () => tutorial.Targets.Add(field);
+            var collect = GameScene.Stage<TutorialPrefabJobCollect>(tutorial);
+            GameScene.Stage<TutorialActionPause>(tutorial);
+            field.StartJob();
+            tutorial.Begin();
+
+            // A window opened and closed while the field works.
+            Board.Repair();
+            Tap(Board.gameObject);
+            Window.Close();
+            Assert.Same(collect, tutorial.currentStage);
+            Assert.True(FloatingGUI.DoesExists(tutorial));
+            tutorial.Stop();
+        }
+
+        [Fact]
+        public void AnArrowSetOnAUITargetShows()
+        {
+            GameObject scene = Game.NewStart();
+            scene.GetComponentInChildren<Tutorial>().Stop();
+            Tutorial tutorial = GameScene.Child(scene, "Test tutorial").AddComponent<Tutorial>();
+            GameScene.Stage<TutorialActionExecute>(tutorial).Action = () => tutorial.Targets.Add(Board);
+            GameData.Set(GameScene.Stage<TutorialActionSetUITarget>(tutorial), "objectPath", new[] { "Scene/GUI/Canvas/UIActiveQuest" });
+            GameScene.Stage<TutorialActionArrow>(tutorial).ArrowMode = TutorialActionArrow.Mode.UI2Entity;
+            GameScene.Stage<TutorialActionPause>(tutorial);
+            tutorial.Begin();
+            Assert.Same(UIActiveQuest.instance.gameObject, tutorial.UITargets.Single());
+            Assert.Single(GUIManager.Canvas.GetComponentsInChildren<TutorialHand>());
+            tutorial.Stop();
+        }
     }
 }

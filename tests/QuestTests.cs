@@ -48,7 +48,7 @@ namespace Game.Tests
                 Assert.True(circus.CompleteTask(circus.Tasks[1]));
                 Assert.Equal(gems + 5, player.Items.ItemCount(2));
                 Assert.Empty(player.Quests.AllQuests[0].GetCurrents());
-                Assert.Equal(new[] { "begin Board True", "complete Board", "begin Circus True", "complete Circus" }, events);
+                Assert.Equal(new[] { "begin Board True", "complete Board", "begin Circus True", "progress", "progress", "complete Circus" }, events);
             }
             finally
             {
