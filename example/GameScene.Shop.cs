@@ -65,7 +65,7 @@ namespace Example
             EntityDatabase.instance[14].shopPacks[0].Parent = EntityDatabase.instance[13];
 
             Ui<UIBank>(_windows, "UIBank");
-            Ui<UIOrdersInterface>(_windows, "UIOrdersInterface");
+            AddOrders(Ui<UIOrdersInterface>(_windows, "UIOrdersInterface"));
             Ui<UISuperFriendly>(_windows, "UISuperFriendly");
             UINewFestivalInterface festival = Ui<UINewFestivalInterface>(_windows, "UINewFestivalInterface");
             GameData.Set(festival, "text", Ui<Text>(festival.gameObject, "Text"));
