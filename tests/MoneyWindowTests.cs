@@ -27,11 +27,6 @@ namespace Game.Tests
             return scene;
         }
 
-        private static void Tap(EntityBase _entity)
-        {
-            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _entity.ViewGameObject } });
-        }
-
         private static Button Button(Component _parent, string _name)
         {
             return _parent.transform.Find(_name).GetComponent<Button>();
@@ -72,7 +67,7 @@ namespace Game.Tests
             Assert.Equal(coins + 100, Player.Current.Items.ItemCount(Coins));
 
             GUIManager.Instance.CloseAllWindows(true);
-            Tap(statue);
+            Game.Tap(statue.ViewGameObject);
             Assert.True(window.IsOpened);
             Assert.False(window.transform.Find("Take").gameObject.activeSelf);
             Button(window, "Close").onClick.Invoke();
@@ -114,7 +109,7 @@ namespace Game.Tests
                     Language.CurrentLanguage = code;
                     Assert.All(tags, _tag => Assert.NotEqual(_tag, Language.Get(_tag)));
                     GUIManager.Instance.CloseAllWindows(true);
-                    Tap(raven);
+                    Game.Tap(raven.ViewGameObject);
                     UISubscribeItem row = subscribe.GetComponentInChildren<UISubscribeItem>();
                     Button(row, "Info").onClick.Invoke();
                     // The hint moves under the row that shows it.

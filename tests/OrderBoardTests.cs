@@ -7,7 +7,6 @@ using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Quests;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -26,17 +25,12 @@ namespace Game.Tests
             get { return GUIManager.Instance.GetWindow<UIOrdersInterface>(); }
         }
 
-        static void Tap(GameObject _target)
-        {
-            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _target } });
-        }
-
         /// <summary>A new start with the intro stopped and the board repaired; a tap opens its orders.</summary>
         static UIOrderRow[] OpenBoard()
         {
             Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
             Assert.True(Board.Repair());
-            Tap(Board.gameObject);
+            Game.Tap(Board.gameObject);
             Assert.True(Window.IsOpened);
             return Window.GetComponentsInChildren<UIOrderRow>();
         }
@@ -142,7 +136,7 @@ namespace Game.Tests
             EngineLoop.RunFrame(0.1f);
             // A main window opens during the button's hide animation (the special offer comes at once once no
             // window is open) and is closed again.
-            Tap(Board.gameObject);
+            Game.Tap(Board.gameObject);
             Assert.True(Window.IsOpened);
             Window.Close();
             EngineLoop.Run(3.5f, 0.1f);
@@ -191,7 +185,7 @@ namespace Game.Tests
 
             // A window opened and closed while the field works.
             Board.Repair();
-            Tap(Board.gameObject);
+            Game.Tap(Board.gameObject);
             Window.Close();
             Assert.Same(collect, tutorial.currentStage);
             Assert.True(FloatingGUI.DoesExists(tutorial));

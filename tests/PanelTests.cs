@@ -5,7 +5,6 @@ using Mimenia.SDK.GUI;
 using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Quests;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -23,16 +22,6 @@ namespace Game.Tests
             return (T)EntityBase.Create(EntityDatabase.instance[_id], _position);
         }
 
-        /// <summary>Drags the panel's cell of the item (-1: the basket) over the object for a while, then drops it there.</summary>
-        static void Drag(UIFeedBase _panel, int _item, GameObject _over, float _hold = 0.1f)
-        {
-            DragItemPrefab cell = Array.Find(_panel.GetComponentsInChildren<DragItemPrefab>(), _c => _c.ItemId == _item);
-            var data = new PointerEventData(null) { pointerEnter = _over };
-            cell.OnBeginDrag(data);
-            cell.OnDrag(data);
-            EngineLoop.Run(_hold);
-            cell.OnEndDrag(data);
-        }
 
         [Fact]
         public void ProducePanel_StartsARecipeDroppedOnAnIdleField_AndCollectsItsHarvest()
@@ -42,14 +31,14 @@ namespace Game.Tests
             var panel = Window<UIProduceInterface>();
             Assert.True(panel.Open(field));
 
-            Drag(panel, 3, field.ViewGameObject);
+            Game.Drag(panel, 3, field.ViewGameObject);
             Assert.True(field.IsWorking());
             Assert.Equal(4, Player.Current.Items.ItemCount(3));
             Assert.False(panel.IsOpened);
 
             EngineLoop.Run(31f);
             Assert.True(panel.Open(field));
-            Drag(panel, -1, field.ViewGameObject);
+            Game.Drag(panel, -1, field.ViewGameObject);
             Assert.False(field.IsReady());
             Assert.Equal(6, Player.Current.Items.ItemCount(3));
         }
@@ -64,7 +53,7 @@ namespace Game.Tests
             var panel = Window<UIFeedAnimalInterface>();
             Assert.True(panel.Open(cow.Yard));
 
-            Drag(panel, 4, cow.ViewGameObject);
+            Game.Drag(panel, 4, cow.ViewGameObject);
             Assert.True(cow.IsWorking());
             Assert.Equal(4, Player.Current.Items.ItemCount(3));
             // A busy cow has nothing to feed or collect: the panel closed itself.
@@ -72,7 +61,7 @@ namespace Game.Tests
 
             EngineLoop.Run(41f);
             Assert.True(panel.Open(cow));
-            Drag(panel, -1, cow.ViewGameObject);
+            Game.Drag(panel, -1, cow.ViewGameObject);
             Assert.Equal(1, Player.Current.Items.ItemCount(4));
         }
 
@@ -88,7 +77,7 @@ namespace Game.Tests
             Assert.True(Window<UITapTapPanel>().IsOpened);
 
             // Dropped anywhere on the map, the recipe goes to the factory.
-            Drag(factory, 5, new GameObject("Ground"));
+            Game.Drag(factory, 5, new GameObject("Ground"));
             Assert.True(bakery.IsWorking());
             Assert.True(factory.TaskPanel.GetComponentsInChildren<TaskItem>()[0].transform.Find("Image").GetComponent<Image>().enabled);
             factory.Close();
@@ -109,16 +98,16 @@ namespace Game.Tests
             var panel = Window<UIClearableObject>();
             Assert.True(panel.Open(log));
 
-            Drag(panel, -1, parts[0].gameObject, 0.5f);
+            Game.Drag(panel, -1, parts[0].gameObject, 0.5f);
             Assert.InRange(parts[0].Life, 0.4f, 0.6f);
             Assert.Equal(ClearableObjectItem.ClearState.Clearing, parts[0].State);
             Assert.True(panel.IsOpened);
 
-            Drag(panel, -1, parts[0].gameObject, 1f);
+            Game.Drag(panel, -1, parts[0].gameObject, 1f);
             Assert.Equal(ClearableObjectItem.ClearState.ClearingEnd, parts[0].State);
             Assert.NotNull(Player.Current.Entities.GetEntity(EntityDatabase.instance[90]));
 
-            Drag(panel, -1, parts[1].gameObject, 1.1f);
+            Game.Drag(panel, -1, parts[1].gameObject, 1.1f);
             Assert.Null(Player.Current.Entities.GetEntity(EntityDatabase.instance[90]));
             Assert.False(panel.IsOpened);
         }

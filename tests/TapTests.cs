@@ -1,11 +1,9 @@
-using System;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -15,20 +13,10 @@ namespace Game.Tests
         /// <summary>A tap on the object, as the event system hands it to the camera.</summary>
         static void Tap(GameObject _pressed)
         {
-            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _pressed } });
+            Game.Tap(_pressed);
             EngineLoop.RunFrame(0.1f);
         }
 
-        /// <summary>Drags the panel's cell of the item (-1: the basket) over the object and drops it there.</summary>
-        static void Drag(UIFeedBase _panel, int _item, GameObject _over, float _hold = 0.1f)
-        {
-            DragItemPrefab cell = Array.Find(_panel.GetComponentsInChildren<DragItemPrefab>(), _c => _c.ItemId == _item);
-            PointerEventData data = new PointerEventData(null) { pointerEnter = _over };
-            cell.OnBeginDrag(data);
-            cell.OnDrag(data);
-            EngineLoop.Run(_hold);
-            cell.OnEndDrag(data);
-        }
 
         static T Window<T>() where T : WindowBase
         {
@@ -55,14 +43,14 @@ namespace Game.Tests
             Tap(field.ViewGameObject);
             UIProduceInterface panel = Window<UIProduceInterface>();
             Assert.True(panel.IsOpened);
-            Drag(panel, 3, field.ViewGameObject);
+            Game.Drag(panel, 3, field.ViewGameObject);
             Assert.True(field.IsWorking());
             Assert.Equal(4, items.ItemCount(3));
 
             EngineLoop.Run(31f);
             Tap(field.ViewGameObject);
             Assert.True(panel.IsOpened);
-            Drag(panel, -1, field.ViewGameObject);
+            Game.Drag(panel, -1, field.ViewGameObject);
             Assert.Equal(6, items.ItemCount(3));
 
             Tap(Player.Current.Entities.GetEntity(EntityDatabase.instance[12]).ViewGameObject);
@@ -99,7 +87,7 @@ namespace Game.Tests
             Assert.True(panel.IsOpened);
             foreach (ClearableObjectItem part in log.ViewGameObject.GetComponentsInChildren<ClearableObjectItem>())
             {
-                Drag(panel, -1, part.gameObject, 1.1f);
+                Game.Drag(panel, -1, part.gameObject, 1.1f);
             }
             Assert.Null(Player.Current.Entities.GetEntity(EntityDatabase.instance[90]));
         }

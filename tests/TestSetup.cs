@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using Example;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 // The engine stand-in keeps one world in static state: tests run one after another.
@@ -29,6 +31,23 @@ namespace Game.Tests
             GameObject scene = GameScene.Build();
             EngineLoop.RunFrame(0.1f);
             return scene;
+        }
+
+        /// <summary>A tap on the object, as the event system hands it to the camera.</summary>
+        public static void Tap(GameObject _pressed)
+        {
+            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _pressed } });
+        }
+
+        /// <summary>Drags the panel's cell of the item (-1: the basket) over the object for a while, then drops it there.</summary>
+        public static void Drag(UIFeedBase _panel, int _item, GameObject _over, float _hold = 0.1f)
+        {
+            DragItemPrefab cell = Array.Find(_panel.GetComponentsInChildren<DragItemPrefab>(), _c => _c.ItemId == _item);
+            var data = new PointerEventData(null) { pointerEnter = _over };
+            cell.OnBeginDrag(data);
+            cell.OnDrag(data);
+            EngineLoop.Run(_hold);
+            cell.OnEndDrag(data);
         }
     }
 }

@@ -3,7 +3,6 @@ using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,11 +10,6 @@ namespace Game.Tests
 {
     public class ZoneTapTests
     {
-        static void Tap(GameObject _pressed)
-        {
-            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _pressed } });
-        }
-
         static string[] DialogTexts()
         {
             UIDialog dialog = GUIManager.Instance.GetWindow<UIDialog>();
@@ -34,7 +28,7 @@ namespace Game.Tests
             Game.NewStart();
             Area meadow = AreaManager.instance[1];
             int coins = Player.Current.Items.ItemCount(1);
-            Tap(meadow.gameObject);
+            Game.Tap(meadow.gameObject);
             Assert.Contains("Opens in 1m 00s", DialogTexts());
             Assert.Equal(0, meadow.UnlockFinishTime);
 
@@ -51,12 +45,12 @@ namespace Game.Tests
             Game.NewStart();
             AreaManager.instance[1].Set(true, true);
             Area field = AreaManager.instance[2];
-            Tap(field.gameObject);
+            Game.Tap(field.gameObject);
             Assert.Equal(new[] { "Needs 50 residents" }, DialogTexts());
             GUIManager.Instance.GetWindow<UIDialog>().Close();
 
             EntityBase.Create(EntityDatabase.instance[10], new Vector3(-8, 0, 4));
-            Tap(field.gameObject);
+            Game.Tap(field.gameObject);
             Confirm();
             Assert.True(field.UnlockFinishTime > 0);
         }
