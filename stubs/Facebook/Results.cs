@@ -9,8 +9,6 @@ namespace Facebook.Unity
         string Error { get; }
 
         IDictionary<string, object> ResultDictionary { get; }
-
-        bool Cancelled { get; }
     }
 
     public interface IGraphResult : IResult
@@ -60,11 +58,6 @@ namespace Facebook.Unity
         public string Error { get; private set; }
 
         public IDictionary<string, object> ResultDictionary { get; private set; }
-
-        public bool Cancelled
-        {
-            get { return false; }
-        }
     }
 
     class GraphResult : ResultBase, IGraphResult

@@ -56,7 +56,7 @@ namespace Pathfinding
         /// <summary>
         /// The node of the cell under the point, the point being clamped into the grid first.
         /// </summary>
-        public override NNInfo GetNearest(Vector3 _position)
+        public NNInfo GetNearest(Vector3 _position)
         {
             if (nodes == null || nodes.Length == 0)
             {

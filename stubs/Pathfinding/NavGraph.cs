@@ -9,10 +9,5 @@ namespace Pathfinding
         /// Builds the graph's nodes anew.
         /// </summary>
         public abstract void Scan();
-
-        /// <summary>
-        /// Nearest node to the point, whatever its walkability (as A*'s unconstrained query).
-        /// </summary>
-        public abstract NNInfo GetNearest(Vector3 _position);
     }
 }

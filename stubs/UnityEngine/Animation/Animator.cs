@@ -11,16 +11,10 @@ namespace UnityEngine
     {
         public string m_Name = "";
         public AnimatorControllerParameterType m_Type = AnimatorControllerParameterType.Float;
-        public float m_DefaultFloat;
-        public int m_DefaultInt;
-        public bool m_DefaultBool;
 
         public string name { get { return m_Name; } set { m_Name = value ?? ""; } }
         public int nameHash { get { return Animator.StringToHash(m_Name); } }
         public AnimatorControllerParameterType type { get { return m_Type; } set { m_Type = value; } }
-        public float defaultFloat { get { return m_DefaultFloat; } set { m_DefaultFloat = value; } }
-        public int defaultInt { get { return m_DefaultInt; } set { m_DefaultInt = value; } }
-        public bool defaultBool { get { return m_DefaultBool; } set { m_DefaultBool = value; } }
     }
 
     public struct AnimatorStateInfo

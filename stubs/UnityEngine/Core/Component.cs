@@ -167,15 +167,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine == null) return;
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Root == routine) c.Stop();
-            }
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null) return;

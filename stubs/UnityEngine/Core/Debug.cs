@@ -36,11 +36,6 @@ namespace UnityEngine
             Write(LogType.Error, message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            Write(LogType.Error, message, context);
-        }
-
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception);

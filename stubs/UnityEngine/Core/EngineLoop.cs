@@ -15,13 +15,6 @@ namespace UnityEngine
             public readonly string Method;
             public float Due;
             public readonly float Repeat;
-
-            public Invocation(string method, float due, float repeat)
-            {
-                Method = method;
-                Due = due;
-                Repeat = repeat;
-            }
         }
 
         private struct PendingDestroy
@@ -502,12 +495,6 @@ namespace UnityEngine
             {
                 if (d.Target.IsAlive) d.Target.DestroyNow();
             }
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to every active behaviour, as the host does when the app is sent to the background.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (Behaviour b in ActiveBehaviours().ToArray()) CallMessage(b, "OnApplicationPause", paused);
         }
 
         /// <summary>Sends OnApplicationQuit, then saves PlayerPrefs, as the host does on quit.</summary>

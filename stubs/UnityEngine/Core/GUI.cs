@@ -4,6 +4,5 @@ namespace UnityEngine
     public static class GUI
     {
         public static bool changed { get; set; }
-        public static bool enabled { get; set; } = true;
     }
 }

@@ -95,11 +95,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool IsScrolling()
-        {
-            return scrollDelta.sqrMagnitude > 0f;
-        }
-
         public override string ToString()
         {
             return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>eligibleForClick</b>: " + eligibleForClick

@@ -32,7 +32,6 @@ namespace UnityEngine.EventSystems
 
     public interface IInitializePotentialDragHandler : IEventSystemHandler
     {
-        void OnInitializePotentialDrag(PointerEventData eventData);
     }
 
     public interface IBeginDragHandler : IEventSystemHandler
@@ -67,6 +66,5 @@ namespace UnityEngine.EventSystems
 
     public interface ISubmitHandler : IEventSystemHandler
     {
-        void OnSubmit(BaseEventData eventData);
     }
 }

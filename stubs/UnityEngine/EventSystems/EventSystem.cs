@@ -14,9 +14,6 @@ namespace UnityEngine.EventSystems
         [NonSerialized]
         private GameObject m_CurrentSelected;
 
-        [NonSerialized]
-        private bool m_SelectionGuard;
-
         /// <summary>The first enabled event system.</summary>
         public static EventSystem current
         {
@@ -39,26 +36,6 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject
         {
             get { return m_CurrentSelected; }
-        }
-
-        /// <summary>Moves the selection, sending OnDeselect to the old object and OnSelect to the new one.</summary>
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (m_SelectionGuard)
-            {
-                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
-                return;
-            }
-            m_SelectionGuard = true;
-            if (selected == m_CurrentSelected)
-            {
-                m_SelectionGuard = false;
-                return;
-            }
-            ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
-            m_CurrentSelected = selected;
-            ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
-            m_SelectionGuard = false;
         }
 
         /// <summary>Remembers the latest pointer data of a pointer; ExecuteEvents feeds it.</summary>

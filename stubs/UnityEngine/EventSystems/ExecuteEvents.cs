@@ -17,11 +17,7 @@ namespace UnityEngine.EventSystems
             return data as T;
         }
         private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler = (h, e) => h.OnPointerClick(ValidateEventData<PointerEventData>(e));
-        private static readonly EventFunction<ISelectHandler> s_SelectHandler = (h, e) => h.OnSelect(e);
-        private static readonly EventFunction<IDeselectHandler> s_DeselectHandler = (h, e) => h.OnDeselect(e);
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return s_PointerClickHandler; } }
-        public static EventFunction<ISelectHandler> selectHandler { get { return s_SelectHandler; } }
-        public static EventFunction<IDeselectHandler> deselectHandler { get { return s_DeselectHandler; } }
 
         /// <summary>
         /// Calls the functor on every component of the object that implements T and is enabled

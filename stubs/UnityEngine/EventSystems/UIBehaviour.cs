@@ -49,18 +49,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void OnDidApplyAnimationProperties()
-        {
-        }
-
-        protected virtual void OnCanvasGroupChanged()
-        {
-        }
-
-        protected virtual void OnCanvasHierarchyChanged()
-        {
-        }
-
         /// <summary>True once the component was destroyed.</summary>
         public bool IsDestroyed()
         {

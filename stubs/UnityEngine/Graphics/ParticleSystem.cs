@@ -13,34 +13,15 @@ namespace UnityEngine
         public struct MinMaxCurve
         {
             [SerializeField] private ParticleSystemCurveMode m_Mode;
-            [SerializeField] private float m_ConstantMin;
             [SerializeField] private float m_ConstantMax;
             [SerializeField] private float m_CurveMultiplier;
-            [SerializeField] private AnimationCurve m_Curve;
 
             public MinMaxCurve(float constant)
             {
                 this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.Constant, m_ConstantMax = constant, m_CurveMultiplier = 1f };
             }
 
-            public MinMaxCurve(float min, float max)
-            {
-                this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.TwoConstants, m_ConstantMin = min, m_ConstantMax = max, m_CurveMultiplier = 1f };
-            }
-
-            public MinMaxCurve(float multiplier, AnimationCurve curve)
-            {
-                this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.Curve, m_CurveMultiplier = multiplier, m_Curve = curve };
-            }
-
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-
-            public float Evaluate(float time, float lerpFactor = 1f)
-            {
-                if (m_Mode == ParticleSystemCurveMode.TwoConstants) return Mathf.Lerp(m_ConstantMin, m_ConstantMax, lerpFactor);
-                if (m_Mode == ParticleSystemCurveMode.Curve) return m_Curve != null ? m_Curve.Evaluate(time) * m_CurveMultiplier : 0f;
-                return m_ConstantMax;
-            }
 
             public static implicit operator MinMaxCurve(float constant)
             {
@@ -86,7 +67,6 @@ namespace UnityEngine
 
         public MainModule main { get { return new MainModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
-        public bool isPlaying { get { return m_Playing; } }
 
         public void Play()
         {

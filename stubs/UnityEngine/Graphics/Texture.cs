@@ -45,10 +45,6 @@ namespace UnityEngine
             EngineLoop.RegisterAsset(this);
         }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain)
-        {
-        }
-
         private Texture2D()
         {
         }

@@ -23,18 +23,9 @@ namespace UnityEngine.Networking
 
     public class UploadHandler : IDisposable
     {
-        public byte[] data { get; protected set; }
 
         public void Dispose()
         {
-        }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            this.data = data;
         }
     }
 
@@ -48,18 +39,9 @@ namespace UnityEngine.Networking
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
         private bool m_Sent;
 
         public UnityWebRequest() : this(null, kHttpVerbGET, null, null)
-        {
-        }
-
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET, null, null)
-        {
-        }
-
-        public UnityWebRequest(string url, string method) : this(url, method, null, null)
         {
         }
 

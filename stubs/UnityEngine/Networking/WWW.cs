@@ -14,12 +14,6 @@ namespace UnityEngine
             m_Request.SendWebRequest();
         }
 
-        public WWW(string url, byte[] postData)
-        {
-            m_Request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(postData));
-            m_Request.SendWebRequest();
-        }
-
         public bool isDone
         {
             get { return m_Request.isDone; }

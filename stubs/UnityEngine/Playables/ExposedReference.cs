@@ -8,11 +8,6 @@ namespace UnityEngine
     {
         [SerializeField] private string m_Name;
 
-        public PropertyName(string name)
-        {
-            m_Name = name;
-        }
-
         public bool Equals(PropertyName other)
         {
             return (m_Name ?? "") == (other.m_Name ?? "");
@@ -36,9 +31,7 @@ namespace UnityEngine
 
     public interface IExposedPropertyTable
     {
-        void SetReferenceValue(PropertyName id, Object value);
         Object GetReferenceValue(PropertyName id, out bool idValid);
-        void ClearReferenceValue(PropertyName id);
     }
 
     [Serializable]

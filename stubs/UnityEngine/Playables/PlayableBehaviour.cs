@@ -6,9 +6,7 @@ namespace UnityEngine.Playables
     public interface IPlayableBehaviour
     {
         void OnGraphStart(Playable playable);
-        void OnGraphStop(Playable playable);
         void OnPlayableCreate(Playable playable);
-        void OnPlayableDestroy(Playable playable);
         void OnBehaviourPlay(Playable playable, FrameData info);
         void OnBehaviourPause(Playable playable, FrameData info);
         void PrepareFrame(Playable playable, FrameData info);
@@ -22,15 +20,7 @@ namespace UnityEngine.Playables
         {
         }
 
-        public virtual void OnGraphStop(Playable playable)
-        {
-        }
-
         public virtual void OnPlayableCreate(Playable playable)
-        {
-        }
-
-        public virtual void OnPlayableDestroy(Playable playable)
         {
         }
 
@@ -58,8 +48,6 @@ namespace UnityEngine.Playables
 
     public interface IPlayableAsset
     {
-        double duration { get; }
-
         Playable CreatePlayable(PlayableGraph graph, GameObject owner);
     }
 
@@ -67,11 +55,5 @@ namespace UnityEngine.Playables
     public abstract class PlayableAsset : ScriptableObject, IPlayableAsset
     {
         public abstract Playable CreatePlayable(PlayableGraph graph, GameObject owner);
-
-        /// <summary>Unknown (infinite) unless the asset says otherwise, as Unity's.</summary>
-        public virtual double duration
-        {
-            get { return double.PositiveInfinity; }
-        }
     }
 }

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public interface IStoreExtension
-    {
-    }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
     }
 
     public interface IStoreController
@@ -18,8 +14,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
 
         void InitiatePurchase(string _productId);
-
-        void ConfirmPendingPurchase(Product _product);
     }
 
     public interface IStoreListener
@@ -233,14 +227,6 @@ namespace UnityEngine.Purchasing
             }
             _product.transactionID = null;
             _product.receipt = SubscriptionReceipt(_product.definition);
-        }
-
-        /// <summary>
-        /// The stand-in has no store-specific extensions.
-        /// </summary>
-        public T GetExtension<T>() where T : IStoreExtension
-        {
-            return default(T);
         }
     }
 

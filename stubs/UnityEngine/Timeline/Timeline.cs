@@ -26,46 +26,8 @@ namespace UnityEngine.Timeline
     }
 
     [Serializable]
-    public class TimelineClip
-    {
-        [SerializeField] private double m_Start;
-        [SerializeField] private double m_Duration = 5.0;
-
-        internal TimelineClip()
-        {
-        }
-
-        public double start
-        {
-            get { return m_Start; }
-            set { m_Start = Math.Max(0.0, value); }
-        }
-
-        public double end
-        {
-            get { return m_Start + m_Duration; }
-        }
-    }
-
-    [Serializable]
     public abstract class TrackAsset : PlayableAsset
     {
-        [SerializeField] private List<TimelineClip> m_Clips = new List<TimelineClip>();
-
-        public double start
-        {
-            get { return m_Clips.Count == 0 ? 0.0 : m_Clips.Min(c => c.start); }
-        }
-
-        public double end
-        {
-            get { return m_Clips.Count == 0 ? 0.0 : m_Clips.Max(c => c.end); }
-        }
-
-        public override double duration
-        {
-            get { return end - start; }
-        }
 
         /// <summary>The playable that mixes the clips' playables (connected as its inputs); a plain playable unless the track makes its own.</summary>
         public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount)

@@ -45,15 +45,6 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnDidApplyAnimationProperties()
-        {
-            if (graphic != null)
-            {
-                graphic.SetVerticesDirty();
-            }
-            base.OnDidApplyAnimationProperties();
-        }
-
         public abstract void ModifyMesh(VertexHelper vh);
     }
 }

@@ -42,16 +42,5 @@ namespace UnityEngine.UI
             }
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            DoStateTransition(SelectionState.Pressed, false);
-            DoStateTransition(currentSelectionState, false);
-        }
     }
 }

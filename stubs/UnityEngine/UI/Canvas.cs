@@ -95,12 +95,6 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Runs the pending layout and mesh rebuilds now.</summary>
-        public static void ForceUpdateCanvases()
-        {
-            SendWillRenderCanvases();
-        }
-
         /// <summary>The frame loop calls this once a frame, where the canvases would render.</summary>
         internal static void SendWillRenderCanvases()
         {
@@ -110,7 +104,6 @@ namespace UnityEngine
 
     public interface ICanvasRaycastFilter
     {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 
     public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
@@ -125,14 +118,7 @@ namespace UnityEngine
 
         public bool interactable { get; set; } = true;
 
-        public bool blocksRaycasts { get; set; } = true;
-
         public bool ignoreParentGroups { get; set; }
-
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return blocksRaycasts;
-        }
     }
 
     /// <summary>
@@ -141,8 +127,6 @@ namespace UnityEngine
     /// </summary>
     public sealed class CanvasRenderer : Component
     {
-        [System.NonSerialized]
-        private Color m_Color = Color.white;
 
         [System.NonSerialized]
         private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
@@ -157,16 +141,6 @@ namespace UnityEngine
         private Texture m_Texture;
 
         public bool cull { get; set; }
-
-        public void SetColor(Color color)
-        {
-            m_Color = color;
-        }
-
-        public Color GetColor()
-        {
-            return m_Color;
-        }
 
         public void SetMaterial(Material material, int index)
         {

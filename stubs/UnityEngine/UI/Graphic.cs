@@ -235,11 +235,6 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnDidApplyAnimationProperties()
-        {
-            SetAllDirty();
-        }
-
         public virtual void Rebuild(CanvasUpdate update)
         {
             if (canvasRenderer == null || canvasRenderer.cull)
@@ -326,38 +321,9 @@ namespace UnityEngine.UI
             vh.AddTriangle(2, 3, 0);
         }
 
-        public virtual void SetNativeSize()
-        {
-        }
-
         public Rect GetPixelAdjustedRect()
         {
             return rectTransform.rect;
-        }
-
-        /// <summary>Tints the CanvasRenderer. Nothing is animated: the target colour is applied at once.</summary>
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-        }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
-        {
-            if (canvasRenderer == null || (!useRGB && !useAlpha))
-            {
-                return;
-            }
-            Color current = canvasRenderer.GetColor();
-            Color result = targetColor;
-            if (!useRGB)
-            {
-                result = new Color(current.r, current.g, current.b, targetColor.a);
-            }
-            else if (!useAlpha)
-            {
-                result = new Color(targetColor.r, targetColor.g, targetColor.b, current.a);
-            }
-            canvasRenderer.SetColor(result);
         }
     }
 

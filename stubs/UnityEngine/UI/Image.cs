@@ -61,21 +61,6 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Shown instead of sprite while set (Selectable's sprite swap uses it).</summary>
-        public Sprite overrideSprite
-        {
-            get { return activeSprite; }
-            set
-            {
-                if (m_OverrideSprite == value)
-                {
-                    return;
-                }
-                m_OverrideSprite = value;
-                SetAllDirty();
-            }
-        }
-
         private Sprite activeSprite
         {
             get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
@@ -151,7 +136,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Sizes the rect to the sprite's pixel size (anchors collapsed onto anchorMin).</summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (activeSprite == null)
             {

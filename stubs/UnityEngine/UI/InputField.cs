@@ -29,11 +29,6 @@ namespace UnityEngine.UI
         }
 
         [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        [Serializable]
         public class OnChangeEvent : UnityEvent<string>
         {
         }
@@ -55,9 +50,6 @@ namespace UnityEngine.UI
 
         [SerializeField]
         private char m_AsteriskChar = '*';
-
-        [SerializeField]
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         [SerializeField]
         private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -116,17 +108,6 @@ namespace UnityEngine.UI
             m_HasFocus = true;
         }
 
-        /// <summary>Ends editing and raises onEndEdit with the text.</summary>
-        public void DeactivateInputField()
-        {
-            if (!m_HasFocus)
-            {
-                return;
-            }
-            m_HasFocus = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left)
@@ -134,28 +115,6 @@ namespace UnityEngine.UI
                 return;
             }
             ActivateInputField();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            if (m_HasFocus)
-            {
-                DeactivateInputField();
-            }
-            else
-            {
-                ActivateInputField();
-            }
-        }
-
-        public override void OnDeselect(BaseEventData eventData)
-        {
-            DeactivateInputField();
-            base.OnDeselect(eventData);
         }
 
         protected override void OnEnable()

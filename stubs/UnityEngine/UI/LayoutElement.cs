@@ -172,11 +172,6 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnDidApplyAnimationProperties()
-        {
-            SetDirty();
-        }
-
         protected override void OnBeforeTransformParentChanged()
         {
             SetDirty();

@@ -154,11 +154,6 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnDidApplyAnimationProperties()
-        {
-            SetDirty();
-        }
-
         protected float GetTotalMinSize(int axis)
         {
             return m_TotalMinSize[axis];

@@ -33,34 +33,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set
-            {
-                if (m_UVRect == value)
-                {
-                    return;
-                }
-                m_UVRect = value;
-                SetVerticesDirty();
-            }
-        }
-
-        /// <summary>Sizes the rect to the texture's pixel size times its UV rect.</summary>
-        public override void SetNativeSize()
-        {
-            Texture tex = mainTexture;
-            if (tex == null)
-            {
-                return;
-            }
-            int w = Mathf.RoundToInt(tex.width * uvRect.width);
-            int h = Mathf.RoundToInt(tex.height * uvRect.height);
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(w, h);
-        }
-
         protected override void OnPopulateMesh(VertexHelper vh)
         {
             Rect r = GetPixelAdjustedRect();

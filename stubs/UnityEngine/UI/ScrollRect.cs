@@ -8,9 +8,8 @@ namespace UnityEngine.UI
     [SelectionBase]
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
 
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -18,15 +17,10 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private RectTransform m_Content;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-
-        [NonSerialized] protected Vector2 m_ContentStartPosition = Vector2.zero;
         [NonSerialized] protected Bounds m_ContentBounds;
         [NonSerialized] private Bounds m_ViewBounds;
-        [NonSerialized] private Vector2 m_PointerStartLocalCursor;
         [NonSerialized] private Vector2 m_Velocity;
         [NonSerialized] private bool m_Dragging;
         [NonSerialized] private Vector2 m_PrevPosition;
@@ -36,9 +30,6 @@ namespace UnityEngine.UI
         protected ScrollRect()
         {
         }
-
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
@@ -58,55 +49,6 @@ namespace UnityEngine.UI
         public override bool IsActive()
         {
             return base.IsActive() && m_Content != null;
-        }
-
-        // Down is positive for the wheel, up for the UI.
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive()) return;
-            SetContentAnchoredPosition(m_Content.anchoredPosition + new Vector2(data.scrollDelta.x, -data.scrollDelta.y));
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            m_PointerStartLocalCursor = ScreenToView(eventData.position);
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) m_Dragging = false;
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            SetContentAnchoredPosition(m_ContentStartPosition + ScreenToView(eventData.position) - m_PointerStartLocalCursor);
-        }
-
-        // A screen-space overlay UI: a screen point is a world point.
-        private Vector2 ScreenToView(Vector2 screenPoint)
-        {
-            RectTransform view = viewRect;
-            return view.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, view.position.z));
-        }
-
-        protected virtual void SetContentAnchoredPosition(Vector2 position)
-        {
-            if (!m_Horizontal) position.x = m_Content.anchoredPosition.x;
-            if (!m_Vertical) position.y = m_Content.anchoredPosition.y;
-            if (position != m_Content.anchoredPosition)
-            {
-                m_Content.anchoredPosition = position;
-                UpdateBounds();
-            }
         }
 
         // Keeps a drag's velocity and reports a changed position through onValueChanged.

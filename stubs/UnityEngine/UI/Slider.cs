@@ -140,13 +140,6 @@ namespace UnityEngine.UI
             UpdateVisuals();
         }
 
-        protected override void OnDidApplyAnimationProperties()
-        {
-            m_Value = ClampValue(m_Value);
-            UpdateVisuals();
-            base.OnDidApplyAnimationProperties();
-        }
-
         private void UpdateCachedReferences()
         {
             m_FillImage = m_FillRect != null ? m_FillRect.GetComponent<Image>() : null;

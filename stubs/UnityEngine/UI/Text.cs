@@ -264,13 +264,6 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Sizes the rect to the text's preferred size.</summary>
-        public override void SetNativeSize()
-        {
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(preferredWidth, preferredHeight);
-        }
-
         public virtual void CalculateLayoutInputHorizontal()
         {
         }
