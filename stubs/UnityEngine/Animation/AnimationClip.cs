@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AnimationClip and AnimationEvent: a clip is a name, a length and a wrap mode (no curves, no events).
+// Stand-in for UnityEngine's AnimationClip: a name, a length and a wrap mode (no curves, no events).
 using System;
 
 namespace UnityEngine

@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.JsonUtility: JSON of an object's public and [SerializeField] fields, as Unity's serialiser sees them.
+// Stand-in for UnityEngine.JsonUtility: reads JSON into an object's public and [SerializeField] fields, as Unity's serialiser sees them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine

@@ -7,7 +7,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-
     public static class PlayerPrefs
     {
         private static Dictionary<string, string> s_Values;

@@ -1,18 +1,8 @@
-// Stand-in for UnityEngine.EventSystems' handler interfaces, which ExecuteEvents calls on components.
+// Stand-in for UnityEngine.EventSystems' handler interfaces, which the game's components implement (ExecuteEvents calls IPointerClickHandler).
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler
     {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
     }
 
     public interface IPointerDownHandler : IEventSystemHandler
@@ -28,10 +18,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IInitializePotentialDragHandler : IEventSystemHandler
-    {
     }
 
     public interface IBeginDragHandler : IEventSystemHandler
@@ -52,19 +38,5 @@ namespace UnityEngine.EventSystems
     public interface IScrollHandler : IEventSystemHandler
     {
         void OnScroll(PointerEventData eventData);
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
-    {
-        void OnSelect(BaseEventData eventData);
-    }
-
-    public interface IDeselectHandler : IEventSystemHandler
-    {
-        void OnDeselect(BaseEventData eventData);
-    }
-
-    public interface ISubmitHandler : IEventSystemHandler
-    {
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: the current system, selection, and RaycastAll over the enabled raycasters. There is no input module: tests and callers drive the handlers.
+// Stand-in for UnityEngine.EventSystems.EventSystem: the current system, which keeps the latest pointer data that ExecuteEvents feeds it. There is no input module: tests and callers drive the handlers.
 using System;
 using System.Collections.Generic;
 
@@ -10,9 +10,6 @@ namespace UnityEngine.EventSystems
 
         [NonSerialized]
         private readonly Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
-
-        [NonSerialized]
-        private GameObject m_CurrentSelected;
 
         /// <summary>The first enabled event system.</summary>
         public static EventSystem current
@@ -33,11 +30,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_CurrentSelected; }
-        }
-
         /// <summary>Remembers the latest pointer data of a pointer; ExecuteEvents feeds it.</summary>
         internal void RememberPointer(PointerEventData data)
         {
@@ -54,11 +46,6 @@ namespace UnityEngine.EventSystems
         {
             s_Systems.Remove(this);
             base.OnDisable();
-        }
-
-        public override string ToString()
-        {
-            return "<b>Selected:</b>" + currentSelectedGameObject;
         }
     }
 }

@@ -21,6 +21,7 @@ namespace UnityEngine
             this.z = z;
             this.w = w;
         }
+
         public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
 
         public static float Dot(Vector4 a, Vector4 b)

@@ -23,7 +23,6 @@ namespace UnityEngine.Networking
 
     public class UploadHandler : IDisposable
     {
-
         public void Dispose()
         {
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-
     public interface IExtensionProvider
     {
     }

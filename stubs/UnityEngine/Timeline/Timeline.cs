@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine.Timeline's track side: TrackClipTypeAttribute, TimelineClip (a clip's start and end) and TrackAsset, a track of clips whose CreateTrackMixer makes the playable that mixes its clips' playables.
+// Stand-in for UnityEngine.Timeline's track side: TrackClipTypeAttribute and TrackAsset, a track of clips whose CreateTrackMixer makes the playable that mixes its clips' playables.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Playables;
 
 namespace UnityEngine.Timeline
@@ -28,7 +26,6 @@ namespace UnityEngine.Timeline
     [Serializable]
     public abstract class TrackAsset : PlayableAsset
     {
-
         /// <summary>The playable that mixes the clips' playables (connected as its inputs); a plain playable unless the track makes its own.</summary>
         public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount)
         {

@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.UI.Button: a Selectable whose onClick runs on a left click (or submit) while it is active and interactable.
+// Stand-in for UnityEngine.UI.Button: a Selectable whose onClick runs on a left click while it is active and interactable.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent

@@ -102,11 +102,7 @@ namespace UnityEngine
         }
     }
 
-    public interface ICanvasRaycastFilter
-    {
-    }
-
-    public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
+    public sealed class CanvasGroup : Behaviour
     {
         private float m_Alpha = 1f;
 
@@ -122,12 +118,11 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Receives what a Graphic would draw: its tint, alpha, material and the built mesh. Nothing
+    /// Receives what a Graphic would draw: its material, texture and the built mesh. Nothing
     /// is drawn from it.
     /// </summary>
     public sealed class CanvasRenderer : Component
     {
-
         [System.NonSerialized]
         private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
 

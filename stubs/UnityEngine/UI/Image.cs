@@ -25,9 +25,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private Sprite m_Sprite;
 
-        [NonSerialized]
-        private Sprite m_OverrideSprite;
-
         [SerializeField]
         private Type m_Type = Type.Simple;
 
@@ -63,7 +60,7 @@ namespace UnityEngine.UI
 
         private Sprite activeSprite
         {
-            get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
+            get { return m_Sprite; }
         }
 
         public Type type

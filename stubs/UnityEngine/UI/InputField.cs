@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component, raises onValueChanged on change and onEndEdit when editing ends. There is no keyboard: callers set the text.
+// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component, raises onValueChanged on change. There is no keyboard: callers set the text.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable, IPointerClickHandler
     {
         public enum ContentType
         {

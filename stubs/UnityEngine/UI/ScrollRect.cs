@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect: drags move the content (no elasticity or inertia); the normalized position comes from the content's and the viewport's bounds.
+// Stand-in for UnityEngine.UI.ScrollRect: the normalized position comes from the content's and the viewport's bounds; a changed position raises onValueChanged. There is no dragging.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
         {
@@ -21,8 +20,6 @@ namespace UnityEngine.UI
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         [NonSerialized] protected Bounds m_ContentBounds;
         [NonSerialized] private Bounds m_ViewBounds;
-        [NonSerialized] private Vector2 m_Velocity;
-        [NonSerialized] private bool m_Dragging;
         [NonSerialized] private Vector2 m_PrevPosition;
         [NonSerialized] private Bounds m_PrevContentBounds;
         [NonSerialized] private Bounds m_PrevViewBounds;
@@ -30,34 +27,21 @@ namespace UnityEngine.UI
         protected ScrollRect()
         {
         }
+
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-        }
-
-        protected override void OnDisable()
-        {
-            m_Dragging = false;
-            m_Velocity = Vector2.zero;
-            base.OnDisable();
-        }
 
         public override bool IsActive()
         {
             return base.IsActive() && m_Content != null;
         }
 
-        // Keeps a drag's velocity and reports a changed position through onValueChanged.
+        // Reports a changed position through onValueChanged.
         protected virtual void LateUpdate()
         {
             if (m_Content == null) return;
             UpdateBounds();
-            float deltaTime = Time.unscaledDeltaTime;
-            m_Velocity = m_Dragging && deltaTime > 0f ? (m_Content.anchoredPosition - m_PrevPosition) / deltaTime : Vector2.zero;
             if (m_ViewBounds != m_PrevViewBounds || m_ContentBounds != m_PrevContentBounds || m_Content.anchoredPosition != m_PrevPosition)
             {
                 m_OnValueChanged.Invoke(normalizedPosition);
@@ -103,7 +87,6 @@ namespace UnityEngine.UI
             Vector2 position = m_Content.anchoredPosition;
             position[axis] += m_ViewBounds.min[axis] - value * hidden - m_ContentBounds.min[axis];
             m_Content.anchoredPosition = position;
-            m_Velocity[axis] = 0f;
             UpdateBounds();
         }
 
