@@ -9,27 +9,10 @@ public partial class ResourceIndicator : MonoBehaviour
 	public Text label;
 
 	private Color normalColor;
-	private int value;
 
 	protected Color GoodColor
 	{
 		get { return GUIItem.GoodColor; }
-	}
-
-	/// <summary>
-	/// The amount shown; a change pulses the label.
-	/// </summary>
-	public int Value
-	{
-		get { return value; }
-		set
-		{
-			if (this.value == value)
-				return;
-			this.value = value;
-			SetValue(value);
-			Pulse();
-		}
 	}
 
 	private void Awake()

@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class TutorialActionArrow : TutorialAction
 {
-    public const string Name = "Targets/Arrow";
-
     public enum Mode
     {
         FirstEntity,

@@ -10,11 +10,6 @@ namespace Mimenia.SDK
         [SerializeField]
         private Database owner;
 
-        public Database Owner
-        {
-            get { return owner; }
-        }
-
         public static DBComponentManager Create(Database _owner)
         {
             DBComponentManager manager = CreateInstance<DBComponentManager>();

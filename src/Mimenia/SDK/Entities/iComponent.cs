@@ -38,8 +38,6 @@ namespace Mimenia.SDK.Entities
 
     public interface iComponentSettings
     {
-        iComponent Owner { get; }
-
         void OnGUIChanged();
     } // interface iComponentSettings
 
