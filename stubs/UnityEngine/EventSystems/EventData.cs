@@ -9,16 +9,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
-        }
-
-        public EventSystem eventSystem
-        {
-            get { return m_EventSystem; }
         }
     }
 

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: the current system, which keeps the latest pointer data that ExecuteEvents feeds it. There is no input module: tests and callers drive the handlers.
-using System;
+// Stand-in for UnityEngine.EventSystems.EventSystem: the current system (the first enabled one). There is no input module: tests and callers drive the handlers.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -7,9 +6,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-
-        [NonSerialized]
-        private readonly Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 
         /// <summary>The first enabled event system.</summary>
         public static EventSystem current
@@ -28,12 +24,6 @@ namespace UnityEngine.EventSystems
                     s_Systems.Insert(0, value);
                 }
             }
-        }
-
-        /// <summary>Remembers the latest pointer data of a pointer; ExecuteEvents feeds it.</summary>
-        internal void RememberPointer(PointerEventData data)
-        {
-            m_PointerData[data.pointerId] = data;
         }
 
         protected override void OnEnable()

@@ -30,12 +30,6 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            PointerEventData pointer = eventData as PointerEventData;
-            if (pointer != null && pointer.eventSystem != null)
-            {
-                pointer.eventSystem.RememberPointer(pointer);
-            }
-
             List<T> handlers = GetEventList<T>(target);
             foreach (T handler in handlers)
             {

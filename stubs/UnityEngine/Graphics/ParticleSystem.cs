@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
 
     public sealed class ParticleSystem : Behaviour
@@ -12,13 +10,11 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxCurve
         {
-            [SerializeField] private ParticleSystemCurveMode m_Mode;
             [SerializeField] private float m_ConstantMax;
-            [SerializeField] private float m_CurveMultiplier;
 
             public MinMaxCurve(float constant)
             {
-                this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.Constant, m_ConstantMax = constant, m_CurveMultiplier = 1f };
+                m_ConstantMax = constant;
             }
 
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }

@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component, raises onValueChanged on change. There is no keyboard: callers set the text.
+// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component and raises onValueChanged on change. There is no keyboard: callers set the text.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IPointerClickHandler
+    public class InputField : Selectable
     {
         public enum ContentType
         {
@@ -57,9 +56,6 @@ namespace UnityEngine.UI
         [SerializeField]
         protected string m_Text = string.Empty;
 
-        [NonSerialized]
-        private bool m_HasFocus;
-
         protected InputField()
         {
         }
@@ -98,25 +94,6 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        /// <summary>Starts editing (when active and interactable).</summary>
-        public void ActivateInputField()
-        {
-            if (m_TextComponent == null || !IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            m_HasFocus = true;
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
-            ActivateInputField();
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -125,12 +102,6 @@ namespace UnityEngine.UI
                 m_Text = string.Empty;
             }
             UpdateLabel();
-        }
-
-        protected override void OnDisable()
-        {
-            m_HasFocus = false;
-            base.OnDisable();
         }
 
         /// <summary>Shows the text (masked for passwords and pins) and the placeholder only while the text is empty.</summary>
