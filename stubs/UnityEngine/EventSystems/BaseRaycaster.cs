@@ -1,45 +1,10 @@
-// Stand-in for UnityEngine.EventSystems.BaseRaycaster: raycasters register themselves while enabled so EventSystem.RaycastAll can ask them.
+// Stand-in for UnityEngine.EventSystems.BaseRaycaster: the base of the raycasters, which add what a pointer hits to a list.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public abstract class BaseRaycaster : UIBehaviour
     {
-        private static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
-
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-
-        public abstract Camera eventCamera { get; }
-
-        public virtual int sortOrderPriority
-        {
-            get { return int.MinValue; }
-        }
-
-        public virtual int renderOrderPriority
-        {
-            get { return int.MinValue; }
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (!s_Raycasters.Contains(this))
-            {
-                s_Raycasters.Add(this);
-            }
-        }
-
-        protected override void OnDisable()
-        {
-            s_Raycasters.Remove(this);
-            base.OnDisable();
-        }
-
-        public override string ToString()
-        {
-            return "Name: " + gameObject + "\neventCamera: " + eventCamera + "\nsortOrderPriority: " + sortOrderPriority
-                + "\nrenderOrderPriority: " + renderOrderPriority;
-        }
     }
 }

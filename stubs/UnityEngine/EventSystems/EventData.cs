@@ -47,8 +47,6 @@ namespace UnityEngine.EventSystems
         /// <summary>The object that last received the press; kept when pointerPress changes.</summary>
         public GameObject lastPress { get; private set; }
 
-        public GameObject pointerDrag { get; set; }
-
         public RaycastResult pointerPressRaycast { get; set; }
 
         public bool eligibleForClick { get; set; }
@@ -86,13 +84,6 @@ namespace UnityEngine.EventSystems
                 m_PointerPress = value;
             }
         }
-
-        public override string ToString()
-        {
-            return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>eligibleForClick</b>: " + eligibleForClick
-                + "\n<b>pointerEnter</b>: " + pointerEnter + "\n<b>pointerPress</b>: " + pointerPress
-                + "\n<b>lastPointerPress</b>: " + lastPress + "\n<b>pointerDrag</b>: " + pointerDrag;
-        }
     }
 
     public struct RaycastResult
@@ -100,27 +91,11 @@ namespace UnityEngine.EventSystems
         private GameObject m_GameObject;
 
         public BaseRaycaster module;
-        public float distance;
-        public int depth;
 
         public GameObject gameObject
         {
             get { return m_GameObject; }
             set { m_GameObject = value; }
-        }
-
-        public bool isValid
-        {
-            get { return module != null && gameObject != null; }
-        }
-
-        public override string ToString()
-        {
-            if (!isValid)
-            {
-                return "";
-            }
-            return "Name: " + gameObject + "\nmodule: " + module + "\ndistance: " + distance + "\ndepth: " + depth;
         }
     }
 }

@@ -173,10 +173,5 @@ namespace UnityEngine.UI
             LayoutRebuilder other = obj as LayoutRebuilder;
             return other != null && other.m_ToRebuild == m_ToRebuild;
         }
-
-        public override string ToString()
-        {
-            return "(Layout Rebuilder for) " + m_ToRebuild;
-        }
     }
 }

@@ -77,10 +77,5 @@ namespace UnityEngine
         {
             get { return m_Top + m_Bottom; }
         }
-
-        public override string ToString()
-        {
-            return string.Format("RectOffset (l:{0} r:{1} t:{2} b:{3})", m_Left, m_Right, m_Top, m_Bottom);
-        }
     }
 }
