@@ -61,8 +61,6 @@ namespace UnityEngine
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private SpriteDrawMode m_DrawMode = SpriteDrawMode.Simple;
-        [SerializeField] private Vector2 m_Size = Vector2.one;
 
         private static Material s_Default;
 
@@ -83,15 +81,7 @@ namespace UnityEngine
         public Sprite sprite
         {
             get { return m_Sprite; }
-            set
-            {
-                m_Sprite = value;
-                if (value != null && m_DrawMode == SpriteDrawMode.Simple)
-                {
-                    Vector3 s = value.bounds.size;
-                    m_Size = new Vector2(s.x, s.y);
-                }
-            }
+            set { m_Sprite = value; }
         }
 
         public Color color

@@ -6,8 +6,6 @@ namespace UnityEngine
 
     public enum SpritePackingMode { Tight = 0, Rectangle = 1 }
 
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-
     public sealed class Sprite : Object
     {
         [SerializeField] private Texture2D m_Texture;

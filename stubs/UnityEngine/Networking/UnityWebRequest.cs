@@ -35,8 +35,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
-
         public const string kHttpVerbGET = "GET";
         private bool m_Sent;
 
@@ -46,12 +44,8 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
-            this.url = url;
-            this.method = method;
             this.downloadHandler = downloadHandler;
             this.uploadHandler = uploadHandler;
-            result = Result.InProgress;
-            timeout = 0;
         }
 
         public static UnityWebRequest Get(string uri)
@@ -59,17 +53,12 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         }
 
-        public string url { get; set; }
-        public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
-        public Result result { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone { get; private set; }
 
         /// <summary>Fails at once: there is no network.</summary>
@@ -77,9 +66,7 @@ namespace UnityEngine.Networking
         {
             if (m_Sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin sending the request again");
             m_Sent = true;
-            result = Result.ConnectionError;
             error = "Cannot resolve destination host";
-            responseCode = 0;
             isDone = true;
             if (downloadHandler != null)
             {

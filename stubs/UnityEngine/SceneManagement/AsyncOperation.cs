@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AsyncOperation: an operation that finishes in a later frame (a coroutine can yield it); progress, allowSceneActivation and the completed event work as in Unity.
+// Stand-in for UnityEngine.AsyncOperation: an operation that finishes in a later frame (a coroutine can yield it); allowSceneActivation works as in Unity.
 using System;
 
 namespace UnityEngine
@@ -6,9 +6,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         private bool m_Done;
-        private float m_Progress;
         private bool m_AllowActivation = true;
-        private Action<AsyncOperation> m_Completed;
         // Moves the operation on when it is asked about (set by whoever started it).
         internal Action<AsyncOperation> m_Poll;
 
@@ -47,19 +45,9 @@ namespace UnityEngine
             }
         }
 
-        internal void SetProgress(float value)
-        {
-            m_Progress = value;
-        }
-
         internal void Complete()
         {
-            if (m_Done) return;
             m_Done = true;
-            m_Progress = 1f;
-            Action<AsyncOperation> handlers = m_Completed;
-            m_Completed = null;
-            handlers?.Invoke(this);
         }
     }
 }

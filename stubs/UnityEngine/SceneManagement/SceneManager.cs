@@ -136,11 +136,7 @@ namespace UnityEngine.SceneManagement
         {
             int i = s_Pending.FindIndex(p => p.Op == op);
             if (i < 0 || Time.frameCount <= s_Pending[i].Frame) return;
-            if (!op.allowSceneActivation)
-            {
-                op.SetProgress(0.9f);
-                return;
-            }
+            if (!op.allowSceneActivation) return;
             var pending = s_Pending[i];
             s_Pending.RemoveAt(i);
             Load(pending.Data, pending.Mode);

@@ -335,19 +335,9 @@ namespace UnityEngine.UI
     /// <summary>A Graphic that a Mask or RectMask2D can clip.</summary>
     public abstract class MaskableGraphic : Graphic, IMaterialModifier
     {
-
-        [System.NonSerialized]
-        protected bool m_ShouldRecalculateStencil = true;
-
         public virtual Material GetModifiedMaterial(Material baseMaterial)
         {
             return baseMaterial;
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            m_ShouldRecalculateStencil = true;
         }
     }
 }
