@@ -30,15 +30,9 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
             eligibleForClick = false;
-            pointerId = -1;
             position = Vector2.zero;
             delta = Vector2.zero;
-            pressPosition = Vector2.zero;
-            clickTime = 0f;
-            clickCount = 0;
             scrollDelta = Vector2.zero;
-            useDragThreshold = true;
-            dragging = false;
             button = InputButton.Left;
         }
 
@@ -51,23 +45,11 @@ namespace UnityEngine.EventSystems
 
         public bool eligibleForClick { get; set; }
 
-        public int pointerId { get; set; }
-
         public Vector2 position { get; set; }
 
         public Vector2 delta { get; set; }
 
-        public Vector2 pressPosition { get; set; }
-
-        public float clickTime { get; set; }
-
-        public int clickCount { get; set; }
-
         public Vector2 scrollDelta { get; set; }
-
-        public bool useDragThreshold { get; set; }
-
-        public bool dragging { get; set; }
 
         public InputButton button { get; set; }
 

@@ -46,11 +46,5 @@ namespace UnityEngine
             name = source.name;
             EngineLoop.RegisterAsset(this);
         }
-
-        /// <summary>Copies the source's property values; the stand-in keeps none, as nothing reads them.</summary>
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            if (mat == null) throw new ArgumentNullException(nameof(mat));
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Sprite: a rectangle of a texture with a pivot and a pixels-per-unit scale; bounds, quad vertices and UVs are computed from them. Nothing is drawn.
+// Stand-in for UnityEngine.Sprite: a rectangle of a texture with a pivot and a pixels-per-unit scale; its quad vertices and UVs are computed from them. Nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -58,17 +58,6 @@ namespace UnityEngine
         public SpritePackingMode packingMode
         {
             get { return m_PackingMode; }
-        }
-
-        /// <summary>The sprite's box in its own units, the pivot at the origin.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = m_Rect.size / m_PixelsPerUnit;
-                Vector2 center = (m_Rect.size * 0.5f - m_Pivot) / m_PixelsPerUnit;
-                return new Bounds(new Vector3(center.x, center.y, 0f), new Vector3(size.x, size.y, 0.2f));
-            }
         }
 
         /// <summary>The four corners of the quad, in units relative to the pivot (bottom-left, top-left, top-right, bottom-right).</summary>

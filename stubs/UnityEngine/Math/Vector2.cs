@@ -109,11 +109,6 @@ namespace UnityEngine
             return new Vector2(a.x * d, a.y * d);
         }
 
-        public static Vector2 operator /(Vector2 a, float d)
-        {
-            return new Vector2(a.x / d, a.y / d);
-        }
-
         /// <summary>Approximate, as in the engine: equal when the difference is shorter than 1e-5.</summary>
         public static bool operator ==(Vector2 lhs, Vector2 rhs)
         {
