@@ -19,12 +19,10 @@ namespace UnityEngine
             this.clip = clip;
             this.name = name;
             speed = 1f;
-            weight = 1f;
             wrapMode = clip.wrapMode;
         }
 
         public bool enabled { get; set; }
-        public float weight { get; set; }
         public WrapMode wrapMode { get; set; }
         public float speed { get; set; }
         public int layer { get; set; }

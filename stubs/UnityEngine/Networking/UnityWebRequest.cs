@@ -30,7 +30,6 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
@@ -73,7 +72,7 @@ namespace UnityEngine.Networking
                 downloadHandler.isDone = true;
                 downloadHandler.error = error;
             }
-            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation { webRequest = this };
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
         }
