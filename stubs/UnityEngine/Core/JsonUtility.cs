@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.JsonUtility: JSON of an object's public and [SerializeField] fields, as Unity's serialiser sees them.
+// Stand-in for UnityEngine.JsonUtility: reads JSON into an object's public and [SerializeField] fields, as Unity's serialiser sees them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -25,96 +23,6 @@ namespace UnityEngine
                     if (Cloner.IsSerializable(f.FieldType)) yield return f;
                 }
             }
-        }
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            using (var stream = new MemoryStream())
-            {
-                using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint }))
-                {
-                    WriteObject(w, obj, 0);
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
-        }
-
-        private static void WriteObject(Utf8JsonWriter w, object obj, int depth)
-        {
-            (obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
-            w.WriteStartObject();
-            foreach (FieldInfo f in Fields(obj.GetType()))
-            {
-                w.WritePropertyName(f.Name);
-                WriteValue(w, f.FieldType, f.GetValue(obj), depth + 1);
-            }
-            w.WriteEndObject();
-        }
-
-        private static void WriteValue(Utf8JsonWriter w, Type type, object v, int depth)
-        {
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                w.WriteStartObject();
-                w.WriteNumber("instanceID", v is Object o && o ? o.GetInstanceID() : 0);
-                w.WriteEndObject();
-                return;
-            }
-            if (type == typeof(string))
-            {
-                w.WriteStringValue((string)v ?? "");
-                return;
-            }
-            if (type.IsEnum)
-            {
-                w.WriteNumberValue(Convert.ToInt64(v));
-                return;
-            }
-            if (type == typeof(bool))
-            {
-                w.WriteBooleanValue((bool)v);
-                return;
-            }
-            if (type == typeof(float) || type == typeof(double))
-            {
-                w.WriteNumberValue(Convert.ToDouble(v));
-                return;
-            }
-            if (type == typeof(char))
-            {
-                w.WriteNumberValue((char)v);
-                return;
-            }
-            if (type.IsPrimitive)
-            {
-                if (type == typeof(ulong)) w.WriteNumberValue((ulong)v);
-                else w.WriteNumberValue(Convert.ToInt64(v));
-                return;
-            }
-            Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-            if (element != null)
-            {
-                w.WriteStartArray();
-                if (v != null)
-                {
-                    foreach (object item in (IEnumerable)v) WriteValue(w, element, item, depth);
-                }
-                w.WriteEndArray();
-                return;
-            }
-            if (v == null || depth > 10)
-            {
-                if (depth > 10 || type.IsAbstract) w.WriteNullValue();
-                else WriteObject(w, Cloner.CreateInstance(type), depth);
-                return;
-            }
-            WriteObject(w, v, depth);
         }
 
         public static T FromJson<T>(string json)

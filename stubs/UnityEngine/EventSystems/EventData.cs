@@ -9,16 +9,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
-        }
-
-        public EventSystem eventSystem
-        {
-            get { return m_EventSystem; }
         }
     }
 
@@ -38,15 +30,9 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
             eligibleForClick = false;
-            pointerId = -1;
             position = Vector2.zero;
             delta = Vector2.zero;
-            pressPosition = Vector2.zero;
-            clickTime = 0f;
-            clickCount = 0;
             scrollDelta = Vector2.zero;
-            useDragThreshold = true;
-            dragging = false;
             button = InputButton.Left;
         }
 
@@ -55,29 +41,15 @@ namespace UnityEngine.EventSystems
         /// <summary>The object that last received the press; kept when pointerPress changes.</summary>
         public GameObject lastPress { get; private set; }
 
-        public GameObject pointerDrag { get; set; }
-
         public RaycastResult pointerPressRaycast { get; set; }
 
         public bool eligibleForClick { get; set; }
-
-        public int pointerId { get; set; }
 
         public Vector2 position { get; set; }
 
         public Vector2 delta { get; set; }
 
-        public Vector2 pressPosition { get; set; }
-
-        public float clickTime { get; set; }
-
-        public int clickCount { get; set; }
-
         public Vector2 scrollDelta { get; set; }
-
-        public bool useDragThreshold { get; set; }
-
-        public bool dragging { get; set; }
 
         public InputButton button { get; set; }
 
@@ -94,18 +66,6 @@ namespace UnityEngine.EventSystems
                 m_PointerPress = value;
             }
         }
-
-        public bool IsScrolling()
-        {
-            return scrollDelta.sqrMagnitude > 0f;
-        }
-
-        public override string ToString()
-        {
-            return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>eligibleForClick</b>: " + eligibleForClick
-                + "\n<b>pointerEnter</b>: " + pointerEnter + "\n<b>pointerPress</b>: " + pointerPress
-                + "\n<b>lastPointerPress</b>: " + lastPress + "\n<b>pointerDrag</b>: " + pointerDrag;
-        }
     }
 
     public struct RaycastResult
@@ -113,27 +73,11 @@ namespace UnityEngine.EventSystems
         private GameObject m_GameObject;
 
         public BaseRaycaster module;
-        public float distance;
-        public int depth;
 
         public GameObject gameObject
         {
             get { return m_GameObject; }
             set { m_GameObject = value; }
-        }
-
-        public bool isValid
-        {
-            get { return module != null && gameObject != null; }
-        }
-
-        public override string ToString()
-        {
-            if (!isValid)
-            {
-                return "";
-            }
-            return "Name: " + gameObject + "\nmodule: " + module + "\ndistance: " + distance + "\ndepth: " + depth;
         }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: the current system, selection, and RaycastAll over the enabled raycasters. There is no input module: tests and callers drive the handlers.
-using System;
+// Stand-in for UnityEngine.EventSystems.EventSystem: the current system (the first enabled one). There is no input module: tests and callers drive the handlers.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -7,15 +6,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-
-        [NonSerialized]
-        private readonly Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
-
-        [NonSerialized]
-        private GameObject m_CurrentSelected;
-
-        [NonSerialized]
-        private bool m_SelectionGuard;
 
         /// <summary>The first enabled event system.</summary>
         public static EventSystem current
@@ -36,37 +26,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_CurrentSelected; }
-        }
-
-        /// <summary>Moves the selection, sending OnDeselect to the old object and OnSelect to the new one.</summary>
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (m_SelectionGuard)
-            {
-                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
-                return;
-            }
-            m_SelectionGuard = true;
-            if (selected == m_CurrentSelected)
-            {
-                m_SelectionGuard = false;
-                return;
-            }
-            ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
-            m_CurrentSelected = selected;
-            ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
-            m_SelectionGuard = false;
-        }
-
-        /// <summary>Remembers the latest pointer data of a pointer; ExecuteEvents feeds it.</summary>
-        internal void RememberPointer(PointerEventData data)
-        {
-            m_PointerData[data.pointerId] = data;
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -77,11 +36,6 @@ namespace UnityEngine.EventSystems
         {
             s_Systems.Remove(this);
             base.OnDisable();
-        }
-
-        public override string ToString()
-        {
-            return "<b>Selected:</b>" + currentSelectedGameObject;
         }
     }
 }

@@ -17,11 +17,7 @@ namespace UnityEngine.EventSystems
             return data as T;
         }
         private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler = (h, e) => h.OnPointerClick(ValidateEventData<PointerEventData>(e));
-        private static readonly EventFunction<ISelectHandler> s_SelectHandler = (h, e) => h.OnSelect(e);
-        private static readonly EventFunction<IDeselectHandler> s_DeselectHandler = (h, e) => h.OnDeselect(e);
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return s_PointerClickHandler; } }
-        public static EventFunction<ISelectHandler> selectHandler { get { return s_SelectHandler; } }
-        public static EventFunction<IDeselectHandler> deselectHandler { get { return s_DeselectHandler; } }
 
         /// <summary>
         /// Calls the functor on every component of the object that implements T and is enabled
@@ -34,12 +30,6 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            PointerEventData pointer = eventData as PointerEventData;
-            if (pointer != null && pointer.eventSystem != null)
-            {
-                pointer.eventSystem.RememberPointer(pointer);
-            }
-
             List<T> handlers = GetEventList<T>(target);
             foreach (T handler in handlers)
             {

@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
 
     public sealed class ParticleSystem : Behaviour
@@ -12,35 +10,14 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxCurve
         {
-            [SerializeField] private ParticleSystemCurveMode m_Mode;
-            [SerializeField] private float m_ConstantMin;
             [SerializeField] private float m_ConstantMax;
-            [SerializeField] private float m_CurveMultiplier;
-            [SerializeField] private AnimationCurve m_Curve;
 
             public MinMaxCurve(float constant)
             {
-                this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.Constant, m_ConstantMax = constant, m_CurveMultiplier = 1f };
-            }
-
-            public MinMaxCurve(float min, float max)
-            {
-                this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.TwoConstants, m_ConstantMin = min, m_ConstantMax = max, m_CurveMultiplier = 1f };
-            }
-
-            public MinMaxCurve(float multiplier, AnimationCurve curve)
-            {
-                this = new MinMaxCurve { m_Mode = ParticleSystemCurveMode.Curve, m_CurveMultiplier = multiplier, m_Curve = curve };
+                m_ConstantMax = constant;
             }
 
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-
-            public float Evaluate(float time, float lerpFactor = 1f)
-            {
-                if (m_Mode == ParticleSystemCurveMode.TwoConstants) return Mathf.Lerp(m_ConstantMin, m_ConstantMax, lerpFactor);
-                if (m_Mode == ParticleSystemCurveMode.Curve) return m_Curve != null ? m_Curve.Evaluate(time) * m_CurveMultiplier : 0f;
-                return m_ConstantMax;
-            }
 
             public static implicit operator MinMaxCurve(float constant)
             {
@@ -86,7 +63,6 @@ namespace UnityEngine
 
         public MainModule main { get { return new MainModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
-        public bool isPlaying { get { return m_Playing; } }
 
         public void Play()
         {

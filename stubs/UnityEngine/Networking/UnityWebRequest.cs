@@ -23,54 +23,28 @@ namespace UnityEngine.Networking
 
     public class UploadHandler : IDisposable
     {
-        public byte[] data { get; protected set; }
-
         public void Dispose()
         {
         }
     }
 
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            this.data = data;
-        }
-    }
-
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
-
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
         private bool m_Sent;
 
         public UnityWebRequest() : this(null, kHttpVerbGET, null, null)
         {
         }
 
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET, null, null)
-        {
-        }
-
-        public UnityWebRequest(string url, string method) : this(url, method, null, null)
-        {
-        }
-
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
-            this.url = url;
-            this.method = method;
             this.downloadHandler = downloadHandler;
             this.uploadHandler = uploadHandler;
-            result = Result.InProgress;
-            timeout = 0;
         }
 
         public static UnityWebRequest Get(string uri)
@@ -78,17 +52,12 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         }
 
-        public string url { get; set; }
-        public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
-        public Result result { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone { get; private set; }
 
         /// <summary>Fails at once: there is no network.</summary>
@@ -96,16 +65,14 @@ namespace UnityEngine.Networking
         {
             if (m_Sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin sending the request again");
             m_Sent = true;
-            result = Result.ConnectionError;
             error = "Cannot resolve destination host";
-            responseCode = 0;
             isDone = true;
             if (downloadHandler != null)
             {
                 downloadHandler.isDone = true;
                 downloadHandler.error = error;
             }
-            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation { webRequest = this };
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
         }

@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component, raises onValueChanged on change and onEndEdit when editing ends. There is no keyboard: callers set the text.
+// Stand-in for UnityEngine.UI.InputField: holds its text (cut to characterLimit), shows it in its Text component and raises onValueChanged on change. There is no keyboard: callers set the text.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable
     {
         public enum ContentType
         {
@@ -26,11 +25,6 @@ namespace UnityEngine.UI
             SingleLine,
             MultiLineSubmit,
             MultiLineNewline
-        }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
         }
 
         [Serializable]
@@ -57,16 +51,10 @@ namespace UnityEngine.UI
         private char m_AsteriskChar = '*';
 
         [SerializeField]
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
-
-        [SerializeField]
         private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         [SerializeField]
         protected string m_Text = string.Empty;
-
-        [NonSerialized]
-        private bool m_HasFocus;
 
         protected InputField()
         {
@@ -106,58 +94,6 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        /// <summary>Starts editing (when active and interactable).</summary>
-        public void ActivateInputField()
-        {
-            if (m_TextComponent == null || !IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            m_HasFocus = true;
-        }
-
-        /// <summary>Ends editing and raises onEndEdit with the text.</summary>
-        public void DeactivateInputField()
-        {
-            if (!m_HasFocus)
-            {
-                return;
-            }
-            m_HasFocus = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
-            ActivateInputField();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            if (m_HasFocus)
-            {
-                DeactivateInputField();
-            }
-            else
-            {
-                ActivateInputField();
-            }
-        }
-
-        public override void OnDeselect(BaseEventData eventData)
-        {
-            DeactivateInputField();
-            base.OnDeselect(eventData);
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -166,12 +102,6 @@ namespace UnityEngine.UI
                 m_Text = string.Empty;
             }
             UpdateLabel();
-        }
-
-        protected override void OnDisable()
-        {
-            m_HasFocus = false;
-            base.OnDisable();
         }
 
         /// <summary>Shows the text (masked for passwords and pins) and the placeholder only while the text is empty.</summary>

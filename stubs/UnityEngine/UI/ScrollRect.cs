@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect: drags move the content (no elasticity or inertia); the normalized position comes from the content's and the viewport's bounds.
+// Stand-in for UnityEngine.UI.ScrollRect: the normalized position comes from the content's and the viewport's bounds; a changed position raises onValueChanged. There is no dragging.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,27 +8,18 @@ namespace UnityEngine.UI
     [SelectionBase]
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
         {
         }
 
         [SerializeField] private RectTransform m_Content;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-
-        [NonSerialized] protected Vector2 m_ContentStartPosition = Vector2.zero;
         [NonSerialized] protected Bounds m_ContentBounds;
         [NonSerialized] private Bounds m_ViewBounds;
-        [NonSerialized] private Vector2 m_PointerStartLocalCursor;
-        [NonSerialized] private Vector2 m_Velocity;
-        [NonSerialized] private bool m_Dragging;
         [NonSerialized] private Vector2 m_PrevPosition;
         [NonSerialized] private Bounds m_PrevContentBounds;
         [NonSerialized] private Bounds m_PrevViewBounds;
@@ -37,85 +28,20 @@ namespace UnityEngine.UI
         {
         }
 
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-        }
-
-        protected override void OnDisable()
-        {
-            m_Dragging = false;
-            m_Velocity = Vector2.zero;
-            base.OnDisable();
-        }
 
         public override bool IsActive()
         {
             return base.IsActive() && m_Content != null;
         }
 
-        // Down is positive for the wheel, up for the UI.
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive()) return;
-            SetContentAnchoredPosition(m_Content.anchoredPosition + new Vector2(data.scrollDelta.x, -data.scrollDelta.y));
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            m_PointerStartLocalCursor = ScreenToView(eventData.position);
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) m_Dragging = false;
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            SetContentAnchoredPosition(m_ContentStartPosition + ScreenToView(eventData.position) - m_PointerStartLocalCursor);
-        }
-
-        // A screen-space overlay UI: a screen point is a world point.
-        private Vector2 ScreenToView(Vector2 screenPoint)
-        {
-            RectTransform view = viewRect;
-            return view.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, view.position.z));
-        }
-
-        protected virtual void SetContentAnchoredPosition(Vector2 position)
-        {
-            if (!m_Horizontal) position.x = m_Content.anchoredPosition.x;
-            if (!m_Vertical) position.y = m_Content.anchoredPosition.y;
-            if (position != m_Content.anchoredPosition)
-            {
-                m_Content.anchoredPosition = position;
-                UpdateBounds();
-            }
-        }
-
-        // Keeps a drag's velocity and reports a changed position through onValueChanged.
+        // Reports a changed position through onValueChanged.
         protected virtual void LateUpdate()
         {
             if (m_Content == null) return;
             UpdateBounds();
-            float deltaTime = Time.unscaledDeltaTime;
-            m_Velocity = m_Dragging && deltaTime > 0f ? (m_Content.anchoredPosition - m_PrevPosition) / deltaTime : Vector2.zero;
             if (m_ViewBounds != m_PrevViewBounds || m_ContentBounds != m_PrevContentBounds || m_Content.anchoredPosition != m_PrevPosition)
             {
                 m_OnValueChanged.Invoke(normalizedPosition);
@@ -161,7 +87,6 @@ namespace UnityEngine.UI
             Vector2 position = m_Content.anchoredPosition;
             position[axis] += m_ViewBounds.min[axis] - value * hidden - m_ContentBounds.min[axis];
             m_Content.anchoredPosition = position;
-            m_Velocity[axis] = 0f;
             UpdateBounds();
         }
 

@@ -56,14 +56,6 @@ namespace UnityEngine
         {
         }
 
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
         public int left
         {
             get { return m_Left; }
@@ -84,11 +76,6 @@ namespace UnityEngine
         public int vertical
         {
             get { return m_Top + m_Bottom; }
-        }
-
-        public override string ToString()
-        {
-            return string.Format("RectOffset (l:{0} r:{1} t:{2} b:{3})", m_Left, m_Right, m_Top, m_Bottom);
         }
     }
 }
