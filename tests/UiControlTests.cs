@@ -1,4 +1,3 @@
-using Example;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void CheckBoxButton_EachClickFlipsTheCheckMark()
         {
-            GameObject scene = GameScene.Build();
+            GameObject scene = Game.NewStart();
             GameObject box = new GameObject("CheckBox", typeof(RectTransform));
             box.transform.SetParent(scene.transform);
             GameObject mark = new GameObject("Mark", typeof(RectTransform));
