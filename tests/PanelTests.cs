@@ -24,26 +24,6 @@ namespace Game.Tests
 
 
         [Fact]
-        public void ProducePanel_StartsARecipeDroppedOnAnIdleField_AndCollectsItsHarvest()
-        {
-            Game.NewStart();
-            var field = (EntityProducer)Player.Current.Entities.GetEntity(EntityDatabase.instance[11]);
-            var panel = Window<UIProduceInterface>();
-            Assert.True(panel.Open(field));
-
-            Game.Drag(panel, 3, field.ViewGameObject);
-            Assert.True(field.IsWorking());
-            Assert.Equal(4, Player.Current.Items.ItemCount(3));
-            Assert.False(panel.IsOpened);
-
-            EngineLoop.Run(31f);
-            Assert.True(panel.Open(field));
-            Game.Drag(panel, -1, field.ViewGameObject);
-            Assert.False(field.IsReady());
-            Assert.Equal(6, Player.Current.Items.ItemCount(3));
-        }
-
-        [Fact]
         public void FeedPanel_FeedsThePenOnlyOnce_AndCollectsTheMilk()
         {
             Game.NewStart();

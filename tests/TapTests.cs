@@ -46,6 +46,7 @@ namespace Game.Tests
             Game.Drag(panel, 3, field.ViewGameObject);
             Assert.True(field.IsWorking());
             Assert.Equal(4, items.ItemCount(3));
+            Assert.False(panel.IsOpened);
 
             EngineLoop.Run(31f);
             Tap(field.ViewGameObject);
