@@ -1,4 +1,5 @@
 using Mimenia.SDK.GUI;
+using Mimenia.SDK.Road;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,8 +9,9 @@ namespace Example
     {
         /// <summary>
         /// The dialog's item and progress parts (item cells that can buy what is lacking), the shop window with its cells
-        /// and the button that opens it (the cow's pen set as its shop pack's parent), the shop hint, the bank and
-        /// the other windows after which the interstitial ad is shown, and the ad itself (from level 2, every 10 minutes).
+        /// and its road and footpath buttons (each starts an edit where the camera looks), the button that opens the shop
+        /// (the cow's pen set as its shop pack's parent), the shop hint, the bank and the other windows after which the
+        /// interstitial ad is shown, and the ad itself (from level 2, every 10 minutes).
         /// </summary>
         static void AddShop(GameObject _root, GameObject _windows, UIDialog _dialog)
         {
@@ -59,6 +61,8 @@ namespace Example
             GameData.Set(entry, "CountText", Ui<Text>(entry.gameObject, "Price"));
             entry.gameObject.AddComponent<Button>();
             GameData.Set(shop, "cells", CellList(shop.gameObject, MakeAsset(entry).GetComponent<ItemPrefab>()));
+            Ui<Button>(shop.gameObject, "Road").onClick.AddListener(() => { shop.Close(); TheRoad.Instance.AddPoint(GameCamera.PointCamera()); });
+            Ui<Button>(shop.gameObject, "Footpath").onClick.AddListener(() => { shop.Close(); Path.Instance.AddPoint(new RoadPoint(GameCamera.PointCamera(), Path.Instance)); });
             ShopButton shopButton = Ui<ShopButton>(_windows, "ShopButton");
             shopButton.Button = shopButton.gameObject.AddComponent<Button>();
             shopButton.Button.onClick.AddListener(shopButton.ShowButtonTap);

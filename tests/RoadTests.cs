@@ -3,6 +3,7 @@ using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Road;
 using Mimenia.SDK.Tools;
+using UnityEngine.UI;
 using Path = Mimenia.SDK.Road.Path;
 using UnityEngine;
 using Xunit;
@@ -63,6 +64,34 @@ namespace Game.Tests
             Assert.Empty(TheRoad.Instance.Points);
             TheRoad.Instance.DeleteAll();
             Assert.Equal(9, TheRoad.Instance.Points.Count);
+        }
+
+        [Fact]
+        public void TheShopsRoadAndFootpathButtonsStartAnEditWhereTheCameraLooksAndTheEditWindowConfirmsIt()
+        {
+            GameObject scene = Game.NewStart();
+            ShopWindow shop = GUIManager.Instance.GetWindow<ShopWindow>();
+            int coins = Coins;
+            void Press(string _control, Vector3 _look)
+            {
+                GameCamera.Instance.ShowInstant(_look);
+                scene.GetComponentInChildren<ShopButton>(true).Button.onClick.Invoke();
+                shop.transform.Find(_control).GetComponent<Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.False(shop.IsOpened);
+                Assert.True(UIRoadEditInterface.Instance.IsOpened);
+                UIRoadEditInterface.Instance.ConfirmButton.onClick.Invoke();
+            }
+
+            Press("Road", new Vector3(15f, 0f, 0f));
+            Assert.False(TheRoad.Instance.EditMode);
+            Assert.Equal(RoadPointType.Left, Cell(TheRoad.Instance, 15, 0).Type);
+            Assert.Equal(coins - 10, Coins);
+
+            Press("Footpath", new Vector3(9f, 0f, 6f));
+            Assert.False(Path.Instance.EditMode);
+            Assert.Empty(Path.Instance.UnconfirmedPoints);
+            Assert.Equal(5, Path.Instance.Points.Count);
         }
 
         [Fact]
