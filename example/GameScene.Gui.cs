@@ -56,8 +56,9 @@ namespace Example
 
         /// <summary>
         /// The producer and feed panels with the windows they open, the storage, the selection highlight, and the
-        /// achievements: the player's AchievementManager (src/Data/achievements.json), its window, and the board that
-        /// shows the waiting reward; the clearable log (src/Data/entities.panels.json) with its view of two parts.
+        /// achievements: the player's AchievementManager (src/Data/achievements.json), its window and the button that opens
+        /// it, and the board that shows the waiting reward; the clearable log (src/Data/entities.panels.json) with its view
+        /// of two parts.
         /// </summary>
         static void AddPanels(GameObject _root, GameObject _windows)
         {
@@ -85,6 +86,7 @@ namespace Example
             UIAchievementInterface achievements = Ui<UIAchievementInterface>(_windows, "UIAchievementInterface");
             GameData.Set(achievements, "closeButton", Ui<Button>(achievements.gameObject, "Close"));
             GameData.Set(achievements, "doneCount", Ui<Text>(achievements.gameObject, "Done"));
+            Ui<Button>(_windows, "AchievementsButton").onClick.AddListener(() => achievements.Open());
             PooledScrollPanel pool = achievements.achievementsPool = Ui<PooledScrollPanel>(achievements.gameObject, "List");
             GameData.Set(pool, "content", Ui<RectTransform>(pool.gameObject, "Content"));
             GameData.Set(pool, "scrollbar", Ui<Scrollbar>(pool.gameObject, "Scrollbar"));

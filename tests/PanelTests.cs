@@ -114,7 +114,9 @@ namespace Game.Tests
         {
             Game.NewStart();
             var window = Window<UIAchievementInterface>();
-            Assert.False(window.Open());
+            var button = GUIManager.Canvas.transform.Find("AchievementsButton").GetComponent<Button>();
+            button.onClick.Invoke();
+            Assert.False(window.IsOpened);
             Assert.Equal("Achievements open at level 2", SoaringText.instance.GetComponentInChildren<Text>(true).text);
 
             Player.Current.level = 2;
@@ -122,7 +124,8 @@ namespace Game.Tests
             var board = UnityEngine.Object.FindObjectsOfType<AchievementBubble>()[0].transform;
             Assert.Equal("Bronze", board.GetComponentInChildren<IconBubble>().GetComponentInChildren<SpriteRenderer>().sprite.name);
 
-            Assert.True(window.Open());
+            button.onClick.Invoke();
+            Assert.True(window.IsOpened);
             string Titles() => string.Join(", ", Array.ConvertAll(window.GetComponentsInChildren<AchievementLine>(), _l => _l.transform.Find("title").GetComponent<Text>().text));
             Assert.Equal("Baker, Wheat grower, Dairy farmer", Titles());
             Assert.Equal("0/9", window.transform.Find("Done").GetComponent<Text>().text);
