@@ -114,6 +114,7 @@ namespace Example
             UISpecialOfferButton offerButton = Ui<UISpecialOfferButton>(_windows, "UISpecialOfferButton");
             offerButton.Timer = Ui<Text>(offerButton.gameObject, "Timer");
             offerButton.LastSecondsEffect = Ui<ParticleSystem>(offerButton.gameObject, "Last seconds");
+            offerButton.gameObject.AddComponent<Button>().onClick.AddListener(() => offer.Open());
 
             UILootbox lootbox = Ui<UILootbox>(_windows, "UILootbox");
             go = lootbox.gameObject;

@@ -262,6 +262,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOfferButtonReopensTheClosedOfferWindow()
+        {
+            GameObject scene = Start();
+            RunClosing(30f, () => SpecialOffers.IsActive);
+            UISuperOfferInterface window = Window<UISuperOfferInterface>();
+            Button(window, "Close").onClick.Invoke();
+            Assert.False(window.IsOpened);
+
+            Button(scene.transform.Find("GUI/Canvas"), "UISpecialOfferButton").onClick.Invoke();
+            Assert.True(window.IsOpened);
+        }
+
+        [Fact]
         public void TheLootboxShowsItsBundlesOneByOneAndCollectsEachOnce()
         {
             Start();
