@@ -32,7 +32,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The cow's view: its picture and the cow (a YardUnit) that wanders in a 2 × 2 box of its pen.
+        /// The cow's view: its picture and the cow (a YardUnit with its collider, taking the taps on it) that wanders in a
+        /// 2 × 2 box of its pen.
         /// </summary>
         static void AddCowView()
         {
@@ -45,7 +46,7 @@ namespace Example
             pen.enabled = false;
             GameObject look = new GameObject("Cow look");
             look.AddComponent<UnitAppearance>().ScalingNode = look.transform;
-            YardUnit cow = Child(view, "Cow").AddComponent<YardUnit>();
+            YardUnit cow = Child(view, "Cow").AddComponent<BoxCollider>().gameObject.AddComponent<YardUnit>();
             cow.AutomaticWalkTarget = pen.gameObject;
             cow.appearancePrefab = EngineLoop.MakePrefab(look).GetComponent<UnitAppearance>();
             EntityDatabase.instance[14].View = ViewPrefab(view);

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Mimenia.SDK;
 
-public class YardUnit: Unit {
+public class YardUnit: Unit, IClickable {
 	public GameObject AutomaticWalkTarget;
 	protected Collider cldr;
 

@@ -69,7 +69,8 @@ namespace Game.Tests
         [Fact]
         public void CowWalksInItsPenAtItsSpeedAndStandsWhilePaused()
         {
-            Game.NewStart();
+            // The intro tutorial, which holds the taps for its own stages, is left aside.
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
             EntityBase.Create(EntityDatabase.instance[13], new Vector3(10f, 0f, 10f));
             EntityAnimal cow = (EntityAnimal)EntityBase.Create(EntityDatabase.instance[14], new Vector3(10f, 0f, 10f));
             YardUnit unit = cow.ViewGameObject.GetComponentInChildren<YardUnit>();
@@ -86,7 +87,8 @@ namespace Game.Tests
             // The cow's "speed" of 0.5 halves the unit's Speed of 1.
             Assert.InRange(walked, 0.1f, 1.01f);
 
-            unit.OnTap();
+            Game.Tap(unit.gameObject);
+            Assert.True(Mimenia.SDK.GUI.GUIManager.Instance.GetWindow<UIFeedAnimalInterface>().IsOpened);
             Vector3 at = unit.transform.position;
             EngineLoop.Run(1.5f, 0.1f);
             Assert.Equal(at, unit.transform.position);
