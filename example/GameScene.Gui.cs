@@ -49,6 +49,7 @@ namespace Example
             Text placeholder = Ui<Text>(field.gameObject, "Placeholder");
             GameData.Set(input, "backgroundText", placeholder);
             GameData.Set(field, "m_Placeholder", placeholder);
+            GameData.Set(field, "m_TextComponent", Ui<Text>(field.gameObject, "Text"));
             GameData.Set(dialog, "inputPart", EngineLoop.MakePrefab(input.gameObject).GetComponent<UIDialogInput>());
             AddPanels(_root, windows);
             AddShop(_root, windows, dialog);

@@ -24,6 +24,7 @@ namespace Game.Tests
             Assert.Equal("Green Hill", typed);
             Assert.Equal("Green Hill", input.InputData);
             Assert.False(placeholder.enabled);
+            Assert.Equal("Green Hill", input.GetComponentsInChildren<Text>().First(_t => _t.name == "Text").text);
         }
 
         [Fact]
