@@ -18,10 +18,12 @@ public class UISettingsInterface : WindowBase
     protected override void Awake()
     {
         base.Awake();
+        // The language picked in an earlier game, kept with the device's global values.
+        Language.CurrentLanguage = PlayerData.GetGlobal<LanguageCode?>("language") ?? Language.CurrentLanguage;
         fbButton.onClick.AddListener(() => SocialManager.FacebookLogin(OnOpen));
         foreach (LanguageToggleButton toggle in languageToggles)
         {
-            toggle.OnPress = SelectLanguage;
+            toggle.OnPress = _language => { PlayerData.SetGlobal("language", (int)_language); SelectLanguage(_language); };
         }
     }
 

@@ -36,5 +36,26 @@ namespace Game.Tests
                 Language.CurrentLanguage = LanguageCode.English;
             }
         }
+
+        [Fact]
+        public void RussianPickedInTheSettings_IsStillTheLanguageAfterARestart()
+        {
+            Game.NewStart();
+            try
+            {
+                var settings = GUIManager.Instance.OpenWindow<UISettingsInterface>();
+                settings.GetComponentsInChildren<LanguageToggleButton>(true).First(_t => _t.myLanguage == LanguageCode.Russian).GetComponent<Button>().onClick.Invoke();
+                Player.Current.Save(true, false);
+
+                // The next start begins in the system's language.
+                Language.CurrentLanguage = LanguageCode.English;
+                Game.Restart();
+                Assert.Equal(LanguageCode.Russian, Language.CurrentLanguage);
+            }
+            finally
+            {
+                Language.CurrentLanguage = LanguageCode.English;
+            }
+        }
     }
 }

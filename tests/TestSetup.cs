@@ -21,6 +21,7 @@ namespace Game.Tests
         public static GameObject NewStart()
         {
             PlayerPrefs.DeleteAll();
+            PlayerData.ClearGlobalData();
             Application.version = "1.0.0";
             return Restart();
         }
