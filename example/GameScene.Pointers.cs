@@ -9,8 +9,9 @@ namespace Example
     {
         /// <summary>
         /// The map camera (GameCamera on the main camera, looking down at the ground), the string table and the fonts
-        /// swapped for Russian, the world bubbles with their prefabs and icons, and under the GUI canvas the soaring text
-        /// and the pointers (FloatingGUI with the "gui" pool of the hand, the arrow and the frame).
+        /// swapped for Russian (their settings a scene root, as they outlive the scene), the world bubbles with their
+        /// prefabs and icons, and under the GUI canvas the soaring text and the pointers (FloatingGUI with the "gui" pool
+        /// of the hand, the arrow and the frame).
         /// </summary>
         static partial void AddPointers(GameObject _root)
         {
@@ -21,7 +22,7 @@ namespace Example
 
             Resources.Register("Language", new TextAsset(GameData.Read("language.json")));
             LanguageFontSwapperSettings.SwapTarget swap = new LanguageFontSwapperSettings.SwapTarget { Source = new Font("Regular"), Target = new Font("Regular Cyrillic"), fontResize = 0.9f, spacingResize = 1.2f };
-            GameData.Set(Child(_root, "Language").AddComponent<LanguageFontSwapperSettings>(), "swappers",
+            GameData.Set(new GameObject("Language").AddComponent<LanguageFontSwapperSettings>(), "swappers",
                 new[] { new LanguageFontSwapperSettings.SwapInfo { Code = LanguageCode.Russian, Swaps = new[] { swap } } });
 
             AddBubbles(Child(_root, "Bubbles").AddComponent<Bubbles>());

@@ -8,14 +8,15 @@ namespace Example
     public static partial class GameScene
     {
         /// <summary>
-        /// The start-up services (SocialManager, CrashlyticsInit, the browser bridge) and under the GUI canvas the
-        /// friend's header, the settings window, the pause window and the level-up window.
+        /// The start-up services (SocialManager, CrashlyticsInit, the browser bridge: a scene root, as it outlives the
+        /// scene) and under the GUI canvas the friend's header, the settings window, the pause window and the level-up
+        /// window.
         /// </summary>
         static partial void AddSocial(GameObject _root, GameObject _player)
         {
             Child(_root, "SocialManager").AddComponent<SocialManager>();
             Child(_root, "Firebase").AddComponent<CrashlyticsInit>();
-            Child(_root, "WebGLGateway").AddComponent<WebGLGateway>();
+            new GameObject("WebGLGateway").AddComponent<WebGLGateway>();
             Child(_root, "FriendReward").AddComponent<FriendReward>().Reward = new[] { new Mimenia.SDK.Items.Item(1, 10) };
             GameObject windows = _root.GetComponentInChildren<Canvas>(true).gameObject;
 

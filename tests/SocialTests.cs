@@ -184,10 +184,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStartLogsNoDontDestroyOnLoadWarning()
+        {
+            Assert.DoesNotContain(Logged(() => Game.NewStart()), _line => _line.Contains("DontDestroyOnLoad"));
+        }
+
+        [Fact]
         public void BrowserPause_SavesAndShowsTheQuitWindow_UnpauseAndFullscreenRestoreTime()
         {
-            var scene = Game.NewStart();
-            var gateway = scene.GetComponentInChildren<WebGLGateway>();
+            Game.NewStart();
+            var gateway = Object.FindObjectOfType<WebGLGateway>();
             var quit = GUIManager.Instance.GetWindow<QuitWindow>();
             try
             {
