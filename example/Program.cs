@@ -41,7 +41,6 @@ namespace Example
             }
             Print("Played");
 
-            player.Save(true, false);
             Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerEntities.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k).Length + " chars")));
             EngineLoop.Quit();
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Mimenia.SDK;
+using Mimenia.SDK.Plugins;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,21 @@ namespace Game.Tests
             {
                 PlayerData.SerializationUnsubscribe("score");
             }
+        }
+
+        [Fact]
+        public void LeavingTheGameSavesIt_OnAPauseAndOnQuit()
+        {
+            Game.NewStart();
+            Player.Current.Items.AddItem(40, 5, null, StatisticTag.NONE);
+            EngineLoop.Pause(true);
+            Game.Restart();
+            Assert.Equal(5, Player.Current.Items.ItemCount(40));
+
+            Player.Current.Items.AddItem(40, 3, null, StatisticTag.NONE);
+            EngineLoop.Quit();
+            Game.Restart();
+            Assert.Equal(8, Player.Current.Items.ItemCount(40));
         }
 
         [Fact]

@@ -189,6 +189,19 @@ namespace Mimenia.SDK
             if (OnSaved != null) OnSaved(this);
         }
 
+        /// <summary>
+        /// Leaving the game saves it: when the app is paused and when it quits.
+        /// </summary>
+        private void OnApplicationPause(bool _paused)
+        {
+            if (_paused) Save(true, false);
+        }
+
+        private void OnApplicationQuit()
+        {
+            Save(true, false);
+        }
+
         // added for zones
         private Population population;
 

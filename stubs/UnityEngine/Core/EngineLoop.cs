@@ -497,6 +497,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends OnApplicationPause, as the host does when the app goes to the background (true) and comes back (false).</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (Behaviour b in ActiveBehaviours().ToArray()) CallMessage(b, "OnApplicationPause", paused);
+        }
+
         /// <summary>Sends OnApplicationQuit, then saves PlayerPrefs, as the host does on quit.</summary>
         public static void Quit()
         {
