@@ -50,19 +50,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QueuedJobsFollowEachOtherWhileTheGameIsClosed()
+        public void DraggedBreadsQueueUpToTheBoughtSlots_AndFollowEachOtherWhileTheGameIsClosed()
         {
             Game.NewStart();
-            Player.Current.Items.AddItem(3, 1, null, StatisticTag.NONE);
-            Player.Current.Items.AddItem(4, 3, null, StatisticTag.NONE);
-            for (int i = 0; i < 3; i++) Assert.True(Bakery.StartJob(Bakery.jobs.Settings.RecipeList[0]));
-            Away(185f);
+            Player.Current.Items.AddItem(2, 20, null, StatisticTag.NONE);
+            Player.Current.Items.AddItem(3, 5, null, StatisticTag.NONE);
+            Player.Current.Items.AddItem(4, 5, null, StatisticTag.NONE);
+            UIFactory factory = GUIManager.Instance.GetWindow<UIFactory>();
+            Assert.True(factory.Open(Bakery));
+            for (int cell = 3; cell < 5; cell++) factory.TaskPanel.GetComponentsInChildren<TaskItem>()[cell].transform.Find("Buy").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(4, Bakery.jobs.GetQueueSlots());
+
+            for (int i = 0; i < 5; i++) Game.Drag(factory, 5, new GameObject("Ground"));
+            Assert.Equal(4, Bakery.jobs.GetJobs().Count);
+            Assert.Equal(2, Player.Current.Items.ItemCount(3));
+            factory.Close();
+            Away(245f);
 
             Game.Restart();
             EngineLoop.Run(4f, 1f);
-            Assert.Equal(3, Bakery.jobs.GetDrop().Length);
+            Assert.Equal(4, Bakery.jobs.GetDrop().Length);
             Assert.False(GUIManager.Instance.GetWindow<UIFactory>().Open(Bakery));
-            Assert.Equal(3, Player.Current.Items.ItemCount(5));
+            Assert.Equal(4, Player.Current.Items.ItemCount(5));
         }
     }
 }
