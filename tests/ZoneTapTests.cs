@@ -2,6 +2,7 @@ using System;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
+using Mimenia.SDK.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -40,16 +41,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSecondZoneOpensOnceHousesGiveItsPopulation()
+        public void TheSecondZoneOpensOnceItsHouseIsBuilt_NotWhileItIsAConstruction()
         {
-            Game.NewStart();
+            GameObject scene = Game.NewStart();
+            scene.GetComponentInChildren<Tutorial>().Stop();
             AreaManager.instance[1].Set(true, true);
             Area field = AreaManager.instance[2];
+            scene.GetComponentInChildren<ShopButton>(true).Button.onClick.Invoke();
+            Array.Find(GUIManager.Instance.GetWindow<ShopWindow>().GetComponentsInChildren<ItemPrefab>(), _cell => _cell.Entry == EntityDatabase.instance[10]).GetComponent<Button>().onClick.Invoke();
             Game.Tap(field.gameObject);
             Assert.Equal(new[] { "Needs 50 residents" }, DialogTexts());
             GUIManager.Instance.GetWindow<UIDialog>().Close();
 
-            EntityBase.Create(EntityDatabase.instance[10], new Vector3(-8, 0, 4));
+            EngineLoop.Run(61f, 1f);
             Game.Tap(field.gameObject);
             Confirm();
             Assert.True(field.UnlockFinishTime > 0);

@@ -3,7 +3,7 @@ using Mimenia.SDK.Entities;
 namespace Mimenia.SDK
 {
     /// <summary>
-    /// Население игрока: сумма значений "population" его сущностей (жилых домов).
+    /// Население игрока: сумма значений "population" его построенных сущностей (жилых домов); стройки не считаются.
     /// </summary>
     public class Population
     {
@@ -21,7 +21,7 @@ namespace Mimenia.SDK
                 int value = 0;
                 foreach (EntityBase entity in player.Entities.GetEntities())
                 {
-                    value += entity.EntityData.GetValue("population", 0);
+                    if (!(entity is EntityBuilder)) value += entity.EntityData.GetValue("population", 0);
                 }
                 return value;
             }
