@@ -28,12 +28,13 @@ public static class Players
     }
 
     /// <summary>
-    /// Back to the player's own farm; with _reload its saved data are read again, so that the windows
-    /// and the map show it as after a load.
+    /// Back to the player's own farm, saved with what it received during the visit; with _reload its saved
+    /// data are read again, so that the windows and the map show it as after a load.
     /// </summary>
     public static void ReturnHome(bool _reload)
     {
         Player.Current.Activate();
+        Player.Current.Save(false, false);
         if (_reload)
             Player.Current.Load();
     }

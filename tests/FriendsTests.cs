@@ -43,13 +43,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGiftTakenToday_IsRefusedAfterARestart_AndOfferedTheNextDay()
+        public void AGiftTakenOnAFriendsFarm_StaysPaidAndTakenAtHomeAndAfterARestart_AndIsOfferedTheNextDay()
         {
-            Game.NewStart();
+            GameObject scene = Game.NewStart();
+            int coins = Player.Current.Items.ItemCount(1);
+            Players.Visit(new SocialManager.SocialData { id = "f1", name = "Mila", level = 5 });
             Assert.True(FriendReward.Instance.TakeReward("f1", null));
-            Player.Current.Save(true, false);
+            scene.GetComponentInChildren<ShopButton>(true).Button.onClick.Invoke();
+            Assert.True(Player.Active.IsCurrent());
+            Assert.Equal(coins + 10, Player.Current.Items.ItemCount(1));
+            Assert.False(FriendReward.Instance.CanCollectReward("f1"));
 
             Game.Restart();
+            Assert.Equal(coins + 10, Player.Current.Items.ItemCount(1));
             Assert.False(FriendReward.Instance.CanCollectReward("f1"));
             Assert.True(FriendReward.Instance.CanCollectReward("f2"));
             EngineLoop.RunFrame(86400f);
