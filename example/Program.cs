@@ -63,12 +63,18 @@ namespace Example
             Console.WriteLine("Tutorial: " + intro.name + " played " + Tutorials.PlayCount(intro) + " time(s), playing now " + intro.IsPlaying);
         }
 
-        /// <summary>The first quest: the pending one is begun, and its objectives are played.</summary>
+        /// <summary>The first quest: the pending one is begun, and its objectives are played (the board repaired through its tap and offer).</summary>
         private static void PlayQuest(Player _player)
         {
             _player.Quests.QuestPendingBegin();
             EntityBoard board = _player.Entities.GetEntity<EntityBoard>();
-            bool repaired = board != null && (board.IsRepaired || board.Repair());
+            if (board != null && !board.IsRepaired)
+            {
+                // A tap on the broken board offers its repair; the offer's button repairs it.
+                board.GetData<ComponentMapObjectData>().mapObject.OnTap();
+                Mimenia.SDK.GUI.GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
+            }
+            bool repaired = board != null && board.IsRepaired;
             EngineLoop.Run(1f);
             EntityCircus circus = _player.Entities.GetEntity<EntityCircus>();
             int done = 0;

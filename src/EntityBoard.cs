@@ -12,7 +12,7 @@ using Mimenia.SDK.Tools;
 /// Доска заказов: работает после починки (RepairPrice); держит Size заказов из премейдов своего
 /// генератора (Task), а когда они кончаются, из заказов, созданных по формулам его категории.
 /// Место сданного или отклоненного заказа ждет RejectTime секунд, потом в нем появляется
-/// следующий заказ. Касание починенной доски открывает ее заказы.
+/// следующий заказ. Касание починенной доски открывает ее заказы, касание сломанной предлагает починку.
 /// </summary>
 public partial class EntityBoard : EntityBase, EntityDatabase.IUnlockable
 {
@@ -71,7 +71,9 @@ public partial class EntityBoard : EntityBase, EntityDatabase.IUnlockable
 
     private bool OnSelectFirst(bool _taken)
     {
-        return _taken || (IsRepaired && WindowBase.Open<UIOrdersInterface>(this));
+        if (_taken || IsRepaired) return _taken || WindowBase.Open<UIOrdersInterface>(this);
+        UIDialog.Show(new UIDialog.ItemListBuy(Language.Get("area_price"), GetPrice()), new UIDialog.Button(Language.Get("board_repair"), () => Repair()));
+        return true;
     }
 
     public override void Destroy(bool _isClearing = false, bool _removeViewObject = true)
