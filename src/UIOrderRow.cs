@@ -1,4 +1,5 @@
 using System;
+using Mimenia.SDK.Items;
 using Mimenia.SDK.Quests;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,7 +29,8 @@ public class UIOrderRow : GUIItem
 	{
 		bool active = _quest.State == QuestState.Active;
 		tasks.text = active ? string.Join(", ", Array.ConvertAll(_quest.Tasks.ToItems(), _item => _item.ToString())) : string.Empty;
-		rewards.text = active ? string.Join(", ", Array.ConvertAll(_quest.Rewards.ToItems(), _item => _item.ToString())) : string.Empty;
+		// A reward is shown as its item alone: QuestReward.ToString adds its visibility.
+		rewards.text = active ? string.Join(", ", Array.ConvertAll(_quest.Rewards.ToItems(), _item => new Item(_item).ToString())) : string.Empty;
 		completeButton.gameObject.SetActive(active);
 		rejectButton.gameObject.SetActive(active);
 		// Rows are reused, so the handlers of an earlier order go first.

@@ -96,6 +96,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOrderRowShowsItsRewardItemsOnly()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            Assert.Equal("Coins x60", rows[0].transform.Find("rewards").GetComponent<Text>().text);
+        }
+
+        [Fact]
         public void NewOrdersComeFromTheCategoryFormulas()
         {
             UIOrderRow[] rows = OpenBoard();
