@@ -112,10 +112,16 @@ public partial class EntityBoard : EntityBase, EntityDatabase.IUnlockable
     }
 
     /// <summary>
-    /// The next order comes at once.
+    /// The next order comes at once, for the gems of the wait left (GamePricing.SpeedUpPrice, as its row shows);
+    /// short of gems, nothing is taken and the bank opens.
     /// </summary>
     public void SpeedUp(QuestInfo _quest)
     {
+        if (!Player.Items.RemoveItem(ItemDatabase.instance.bankCurrencyId, GamePricing.SpeedUpPrice((int)(_quest.time - Clocks.time), QuestType.Animal), null, StatisticTag.PURCHASE))
+        {
+            Payment.ShowBank(ItemDatabase.instance.bankCurrencyId, StatisticTag.PURCHASE);
+            return;
+        }
         _quest.time = Clocks.time;
         OnTick();
     }

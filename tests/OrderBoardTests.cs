@@ -103,6 +103,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASpeedUpTakesTheGemsItsRowShows()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            Player player = Player.Current;
+            RowButton(rows[1], "rejectButton").onClick.Invoke();
+            Assert.Equal("10", rows[1].transform.Find("progress/priceText").GetComponent<Text>().text);
+            player.Items.RemoveItem(2, player.Items.ItemCount(2) - 9, null, StatisticTag.NONE);
+            SpeedUp(rows[1]);
+            Assert.Equal(QuestState.None, Board.Tasks[1].State);
+            Assert.Equal(9, player.Items.ItemCount(2));
+            Assert.True(GUIManager.Instance.GetWindow<UIBank>().IsOpened);
+
+            player.Items.AddItem(2, 1, null, StatisticTag.Reward);
+            SpeedUp(rows[1]);
+            Assert.Equal(QuestState.Active, Board.Tasks[1].State);
+            Assert.Equal(0, player.Items.ItemCount(2));
+        }
+
+        [Fact]
         public void NewOrdersComeFromTheCategoryFormulas()
         {
             UIOrderRow[] rows = OpenBoard();
