@@ -17,7 +17,7 @@ namespace Example
         /// <summary>
         /// The quests of src/Data/quests.json (each with its holder prefab: a QuestActionsOrder and one QuestActions per
         /// stage holding its steps), the task generators of tasks.json, the player's quests and orders, the quest window,
-        /// and the order board, the circus and a citizen on the map.
+        /// and the order board, the circus (a box in a place per task of its set, and the lion of its show) and a citizen on the map.
         /// </summary>
         static partial void AddQuests(GameObject _root, GameObject _player)
         {
@@ -78,10 +78,19 @@ namespace Example
             GameData.Set(window, "objectives", list);
 
             GameObject circus = new GameObject("Circus view");
+            circus.SetActive(false);
+            EntityCircusView circusView = circus.AddComponent<EntityCircusView>();
             EntityCircusBox box = Child(circus, "Box").AddComponent<EntityCircusBox>();
             GameData.Set(box, "icon", box.gameObject.AddComponent<SpriteRenderer>());
             GameData.Set(box, "done", Child(box.gameObject, "Done"));
-            EntityDatabase.instance[40].View = EngineLoop.MakePrefab(circus);
+            circusView.BoxPrefab = box;
+            circusView.BoxPositions = new[] { Child(circus, "Place 0").transform, Child(circus, "Place 1").transform };
+            circusView.LionPositon = Child(circus, "Lion place").transform;
+            GameObject lion = new GameObject("Lion");
+            lion.AddComponent<UnitAppearance>().ScalingNode = lion.transform;
+            lion.AddComponent<Animator>();
+            circusView.LionPrefab = EngineLoop.MakePrefab(lion);
+            EntityDatabase.instance[40].View = ViewPrefab(circus);
 
             GameObject board = new GameObject("Board view");
             EntityBoardView boardView = board.AddComponent<EntityBoardView>();

@@ -122,6 +122,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCircusShowsABoxPerTaskAndATapHandsItIn()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            Player player = Player.Current;
+            EntityCircus circus = player.Entities.GetEntity<EntityCircus>();
+            EntityCircusBox[] boxes = circus.ViewObject.GetComponentsInChildren<EntityCircusBox>();
+            Assert.Equal(circus.Tasks, boxes.Select(_box => _box.Quest));
+            // The second task wants a ribbon, which a new player has not: refused.
+            Game.Tap(boxes[1].gameObject);
+            Assert.False(circus.Tasks[1].IsComplete);
+            Game.Tap(boxes[0].gameObject);
+            Assert.True(circus.Tasks[0].IsComplete);
+            Assert.Equal(4, player.Items.ItemCount(3));
+        }
+
+        [Fact]
         public void NewOrdersComeFromTheCategoryFormulas()
         {
             UIOrderRow[] rows = OpenBoard();
