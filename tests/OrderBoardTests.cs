@@ -69,6 +69,74 @@ namespace Game.Tests
             Assert.False(rows[1].transform.Find("progress").gameObject.activeSelf);
         }
 
+        static void PressDialogButton()
+        {
+            GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
+        }
+
+        [Fact]
+        public void ATapOnTheBrokenBoardOffersItsRepairAndTheBoardQuestCompletes()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            Player player = Player.Current;
+            player.Quests.QuestPendingBegin();
+            player.Items.RemoveItem(1, player.Items.ItemCount(1) - 49, null, StatisticTag.NONE);
+            Game.Tap(Board.gameObject);
+            PressDialogButton();
+            Assert.False(Board.IsRepaired);
+            Assert.Equal(49, player.Items.ItemCount(1));
+
+            player.Items.AddItem(1, 1, null, StatisticTag.Reward);
+            Game.Tap(Board.gameObject);
+            PressDialogButton();
+            Assert.True(Board.IsRepaired);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(player.Quests.IsComplete(QuestDatabase.Instance[0]));
+            Assert.Equal(100, player.Items.ItemCount(1));
+        }
+
+        [Fact]
+        public void AnOrderRowShowsItsRewardItemsOnly()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            Assert.Equal("Coins x60", rows[0].transform.Find("rewards").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void ASpeedUpTakesTheGemsItsRowShows()
+        {
+            UIOrderRow[] rows = OpenBoard();
+            Player player = Player.Current;
+            RowButton(rows[1], "rejectButton").onClick.Invoke();
+            Assert.Equal("10", rows[1].transform.Find("progress/priceText").GetComponent<Text>().text);
+            player.Items.RemoveItem(2, player.Items.ItemCount(2) - 9, null, StatisticTag.NONE);
+            SpeedUp(rows[1]);
+            Assert.Equal(QuestState.None, Board.Tasks[1].State);
+            Assert.Equal(9, player.Items.ItemCount(2));
+            Assert.True(GUIManager.Instance.GetWindow<UIBank>().IsOpened);
+
+            player.Items.AddItem(2, 1, null, StatisticTag.Reward);
+            SpeedUp(rows[1]);
+            Assert.Equal(QuestState.Active, Board.Tasks[1].State);
+            Assert.Equal(0, player.Items.ItemCount(2));
+        }
+
+        [Fact]
+        public void TheCircusShowsABoxPerTaskAndATapHandsItIn()
+        {
+            Game.NewStart().GetComponentInChildren<Tutorial>().Stop();
+            Player player = Player.Current;
+            EntityCircus circus = player.Entities.GetEntity<EntityCircus>();
+            EntityCircusBox[] boxes = circus.ViewObject.GetComponentsInChildren<EntityCircusBox>();
+            Assert.Equal(circus.Tasks, boxes.Select(_box => _box.Quest));
+            // The second task wants a ribbon, which a new player has not: refused.
+            Game.Tap(boxes[1].gameObject);
+            Assert.False(circus.Tasks[1].IsComplete);
+            Game.Tap(boxes[0].gameObject);
+            Assert.True(circus.Tasks[0].IsComplete);
+            Assert.Equal(4, player.Items.ItemCount(3));
+        }
+
         [Fact]
         public void NewOrdersComeFromTheCategoryFormulas()
         {
