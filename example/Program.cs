@@ -6,6 +6,7 @@ using Mimenia.SDK.Plugins;
 using Mimenia.SDK.Quests;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Example
 {
@@ -56,7 +57,7 @@ namespace Example
             {
                 Mimenia.SDK.GUI.GUIManager.Instance.GetWindow<UITutorialInterface>().NextButton.onClick.Invoke();
                 EngineLoop.Run(1.1f);
-                _field.GetData<ComponentMapObjectData>().mapObject.OnTap();
+                Tap(_field);
                 EngineLoop.Run(1f);
             }
             Console.WriteLine("Tutorial: " + intro.name + " played " + Tutorials.PlayCount(intro) + " time(s), playing now " + intro.IsPlaying);
@@ -70,7 +71,7 @@ namespace Example
             if (board != null && !board.IsRepaired)
             {
                 // A tap on the broken board offers its repair; the offer's button repairs it.
-                board.GetData<ComponentMapObjectData>().mapObject.OnTap();
+                Tap(board);
                 Mimenia.SDK.GUI.GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
             }
             bool repaired = board != null && board.IsRepaired;
@@ -96,6 +97,12 @@ namespace Example
             var cars = _cars != null && _cars.Existing != null ? _cars.Existing.Select(u => "car at " + u.transform.position) : Enumerable.Empty<string>();
             var walkers = _player.Entities.GetEntities().Select(e => e.GetViewComponentInChildren<Unit>()).Where(u => u != null && u.IsMoving).Select(u => u.name + " at " + u.transform.position);
             Console.WriteLine("Traffic at " + Time.time.ToString("0") + " s: " + string.Join("; ", cars.Concat(walkers)));
+        }
+
+        /// <summary>A tap on the entity, as the event system hands it to the camera.</summary>
+        private static void Tap(EntityBase _entity)
+        {
+            GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _entity.gameObject } });
         }
 
         private static void Print(string _what)
