@@ -42,8 +42,8 @@ namespace Example
             }
             Print("Played");
 
-            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerEntities.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k).Length + " chars")));
             EngineLoop.Quit();
+            Console.WriteLine("Saved: " + string.Join(", ", new[] { "plr", PlayerItems.NameShort, PlayerEntities.NameShort }.Select(k => k + "=" + PlayerPrefs.GetString(k).Length + " chars")));
         }
 
         /// <summary>The intro tutorial of a new player: its dialog is read on, and the field it points at is tapped.</summary>
