@@ -69,11 +69,6 @@ namespace Game.Tests
             Assert.False(rows[1].transform.Find("progress").gameObject.activeSelf);
         }
 
-        static void PressDialogButton()
-        {
-            GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
-        }
-
         [Fact]
         public void ATapOnTheBrokenBoardOffersItsRepairAndTheBoardQuestCompletes()
         {
@@ -82,13 +77,13 @@ namespace Game.Tests
             player.Quests.QuestPendingBegin();
             player.Items.RemoveItem(1, player.Items.ItemCount(1) - 49, null, StatisticTag.NONE);
             Game.Tap(Board.gameObject);
-            PressDialogButton();
+            Game.ConfirmDialog();
             Assert.False(Board.IsRepaired);
             Assert.Equal(49, player.Items.ItemCount(1));
 
             player.Items.AddItem(1, 1, null, StatisticTag.Reward);
             Game.Tap(Board.gameObject);
-            PressDialogButton();
+            Game.ConfirmDialog();
             Assert.True(Board.IsRepaired);
             EngineLoop.RunFrame(0.1f);
             Assert.True(player.Quests.IsComplete(QuestDatabase.Instance[0]));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Example;
+using Mimenia.SDK.GUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -38,6 +39,12 @@ namespace Game.Tests
         public static void Tap(GameObject _pressed)
         {
             GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPressRaycast = new RaycastResult { gameObject = _pressed } });
+        }
+
+        /// <summary>Presses the open dialog's button.</summary>
+        public static void ConfirmDialog()
+        {
+            GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
         }
 
         /// <summary>Drags the panel's cell of the item (-1: the basket) over the object for a while, then drops it there.</summary>

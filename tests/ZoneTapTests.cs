@@ -18,11 +18,6 @@ namespace Game.Tests
             return Array.ConvertAll(dialog.GetComponentsInChildren<Text>(), _t => _t.text);
         }
 
-        static void Confirm()
-        {
-            GUIManager.Instance.GetWindow<UIDialog>().GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
-        }
-
         [Fact]
         public void ATapOnTheMeadowShowsItsTermsAndTheButtonUnlocksIt()
         {
@@ -33,7 +28,7 @@ namespace Game.Tests
             Assert.Contains("Opens in 1m 00s", DialogTexts());
             Assert.Equal(0, meadow.UnlockFinishTime);
 
-            Confirm();
+            Game.ConfirmDialog();
             Assert.Equal(coins - 100, Player.Current.Items.ItemCount(1));
             Assert.False(GUIManager.Instance.GetWindow<UIDialog>().IsOpened);
             EngineLoop.Run(61f, 1f);
@@ -55,7 +50,7 @@ namespace Game.Tests
 
             EngineLoop.Run(61f, 1f);
             Game.Tap(field.gameObject);
-            Confirm();
+            Game.ConfirmDialog();
             Assert.True(field.UnlockFinishTime > 0);
         }
 
