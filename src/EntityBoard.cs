@@ -71,9 +71,12 @@ public partial class EntityBoard : EntityBase, EntityDatabase.IUnlockable
 
     private bool OnSelectFirst(bool _taken)
     {
-        if (_taken || IsRepaired) return _taken || WindowBase.Open<UIOrdersInterface>(this);
-        UIDialog.Show(new UIDialog.ItemListBuy(Language.Get("area_price"), GetPrice()), new UIDialog.Button(Language.Get("board_repair"), () => Repair()));
-        return true;
+        if (!_taken && !IsRepaired)
+        {
+            UIDialog.Show(new UIDialog.ItemListBuy(Language.Get("area_price"), GetPrice()), new UIDialog.Button(Language.Get("board_repair"), () => Repair()));
+            return true;
+        }
+        return _taken || WindowBase.Open<UIOrdersInterface>(this);
     }
 
     public override void Destroy(bool _isClearing = false, bool _removeViewObject = true)
