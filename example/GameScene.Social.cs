@@ -9,8 +9,8 @@ namespace Example
     {
         /// <summary>
         /// The start-up services (SocialManager, CrashlyticsInit, the browser bridge: a scene root, as it outlives the
-        /// scene) and under the GUI canvas the friend's header, the settings window, the pause window and the level-up
-        /// window.
+        /// scene) and under the GUI canvas the friend's header, the friend and gift buttons, the settings window, the
+        /// pause window and the level-up window.
         /// </summary>
         static partial void AddSocial(GameObject _root, GameObject _player)
         {
@@ -25,6 +25,17 @@ namespace Example
             GameData.Set(like, "level", Ui<Text>(like.gameObject, "Level"));
             GameData.Set(like, "image", Ui<RawImage>(like.gameObject, "Photo"));
             GameData.Set(like, "noImage", Ui<Image>(like.gameObject, "NoPhoto"));
+
+            UISuperFriendlyButton friend = Asset<UISuperFriendlyButton>("Friend", true);
+            Button button = Ui<Button>(friend.gameObject, "Button");
+            button.gameObject.AddComponent<Image>();
+            GameData.Set(friend, "button", button);
+            GameData.Set(friend, "buttonText", Ui<Text>(button.gameObject, "Text"));
+            ModeSwitcher mode = Ui<ModeSwitcher>(friend.gameObject, "Mode");
+            Child(mode.gameObject, "Todo");
+            Child(mode.gameObject, "Done");
+            GameData.Set(friend, "mode", mode);
+            GameData.Set(Ui<UIFriendButtons>(windows, "Friends"), "prefab", MakeAsset(friend).GetComponent<UISuperFriendlyButton>());
 
             UISettingsInterface settings = Ui<UISettingsInterface>(windows, "UISettingsInterface");
             GameData.Set(settings, "fbButton", Ui<Button>(settings.gameObject, "Facebook login"));
