@@ -18,7 +18,7 @@ public class TutorialActionJobAdd : TutorialAction {
     protected override void Begin() {
         // Sound is muted during the burst of job changes and unmuted before completion.
         SoundManager.ForceMute(true);
-        if (Job != null) {
+        if (Job != null || InstantFinished) {
             foreach (var target in Owner.Targets) {
                 var dataJobQ = target.GetData<ComponentJobQueueData>();
                 if (dataJobQ == null) {

@@ -15,6 +15,8 @@ public class TutorialConditionCitizenQuestDone : TutorialCondition
 
     protected override void Begin()
     {
+        citizens = new List<EntityNPC>();
+
         // With no targets there is nothing to wait on, so the step completes at once after logging
         // instead of blocking the tutorial.
         if (Owner.Targets.Count == 0)
@@ -23,8 +25,6 @@ public class TutorialConditionCitizenQuestDone : TutorialCondition
             Complete();
             return;
         }
-
-        citizens = new List<EntityNPC>();
 
         for (int i = Owner.Targets.Count - 1; i >= 0; i--)
         {

@@ -19,14 +19,14 @@ public class TutorialConditionQuestDone : TutorialCondition
     /// </summary>
     protected override void Begin()
     {
+        customers = new List<EntityNPC>();
+
         if (Owner.Targets.Count == 0)
         {
             Debug.LogError("No targets selected. Can't select a quest");
             Complete();
             return;
         }
-
-        customers = new List<EntityNPC>();
 
         for (int i = Owner.Targets.Count - 1; i >= 0; i--)
         {

@@ -130,6 +130,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StagesWithoutTargetsOrAJobGoOnAndDoTheirPart()
+        {
+            Tutorial tutorial = NewTutorial();
+            Stage<TutorialConditionQuestDone>(tutorial);
+            Stage<TutorialConditionCitizenQuestDone>(tutorial);
+            var dialog = Stage<TutorialStageDialog>(tutorial, s => { s.Text = "tutorial_tap"; s.Position = UITutorialInterface.TutorialPosition.TopRight; });
+            TargetField(tutorial);
+            Stage<TutorialActionJobAdd>(tutorial, s => s.Job = null);
+            Stage<TutorialActionPause>(tutorial);
+            Player.Current.Items.AddItem(4, 2, null, StatisticTag.Reward);
+            Field.StartJob();
+
+            tutorial.Begin();
+            Assert.Same(dialog, tutorial.currentStage);
+            Assert.Equal("Tap the field.", Window.Text.text);
+            Window.NextButton.onClick.Invoke();
+            // The job add without a job still finishes the running job.
+            Assert.False(Field.GetData<ComponentJobQueueData>().GotJob());
+            Assert.True(Field.GetData<ComponentJobQueueData>().GotDrop());
+        }
+
+        [Fact]
         public void ConditionsCompleteOnTheirEvents()
         {
             Tutorial tutorial = NewTutorial();

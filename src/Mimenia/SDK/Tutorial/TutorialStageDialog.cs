@@ -46,8 +46,8 @@ namespace Mimenia.SDK.Tutorial
 
 		protected override void Begin()
 		{
-			// First throws when Owner has no targets, so this step needs at least one.
-			EntityBase speaker = BubbleDialog.GetTarget(Owner.Targets.First(), SpeakerObject);
+			// Without targets the speaker is SpeakerObject's entity, if any; else the UI targets or the window show the text.
+			EntityBase speaker = BubbleDialog.GetTarget(Owner.Targets.FirstOrDefault(), SpeakerObject);
 
 			if (Position == UITutorialInterface.TutorialPosition.OverHead)
 			{
