@@ -87,10 +87,11 @@ public class TutorialConditionClickUI : TutorialCondition
                 }
 
 
-                // First phase: the press must land on an object that contains a target.
+                // First phase: the press must land on an object that contains a target (a spot
+                // without a click handler has no pointerPress).
                 if (!isPressed)
                 {
-                    if (target.transform.IsChildOf(_data.pointerPress.transform))
+                    if (_data.pointerPress != null && target.transform.IsChildOf(_data.pointerPress.transform))
                     {
                         // Нажали
                         isPressed = true;

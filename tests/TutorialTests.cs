@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Example;
 using Mimenia.SDK;
@@ -175,6 +176,29 @@ namespace Game.Tests
             Assert.Same(destroyed, tutorial.currentStage);
             Field.Destroy();
             Assert.True(destroyed.IsComplete);
+        }
+
+        [Fact]
+        public void UiClickConditionCompletesOnAPressAndReleaseOverItsTarget()
+        {
+            Tutorial tutorial = NewTutorial();
+            GameObject text = Window.Text.gameObject;
+            Stage<TutorialActionExecute>(tutorial, s => s.Action = () => tutorial.UITargets.Add(text));
+            var click = Stage<TutorialConditionClickUI>(tutorial);
+            Stage<TutorialActionPause>(tutorial);
+            GraphicRaycasterEx raycaster = GUIManager.Canvas.gameObject.AddComponent<GraphicRaycasterEx>();
+            var hits = new List<RaycastResult> { new RaycastResult { gameObject = text } };
+
+            tutorial.Begin();
+            // A press on a spot without a click handler does not count.
+            raycaster.Raycast(new PointerEventData(EventSystem.current) { eligibleForClick = true }, hits);
+            var press = new PointerEventData(EventSystem.current) { eligibleForClick = true, pointerPress = text, pointerPressRaycast = hits[0] };
+            raycaster.Raycast(press, hits);
+            Assert.Same(click, tutorial.currentStage);
+            press.eligibleForClick = false;
+            press.pointerPress = null;
+            raycaster.Raycast(press, hits);
+            Assert.True(click.IsComplete);
         }
 
         [Fact]
