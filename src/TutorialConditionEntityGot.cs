@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
@@ -53,8 +54,8 @@ public class TutorialConditionEntityGot : TutorialCondition
 
     void OnBuilt(EntityBase _entityBase, bool _isBuilt)
     {
-        // Any single finished building of the type completes the step, whatever Count is.
-        if (_isBuilt && _entityBase.EntityData == Entity)
+        // A finished building of the type completes the step once the player has Count of them.
+        if (_isBuilt && _entityBase.EntityData == Entity && (Player.Current).Entities.GetEntities(Entity).Count(_e => IncludeNotComplete || !(_e is EntityBuilder)) >= Count)
         {
             Complete();
         }

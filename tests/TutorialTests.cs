@@ -213,7 +213,7 @@ namespace Game.Tests
             var opened = Stage<TutorialConditionWindowOpened>(tutorial, s => s.Target = info);
             var none = Stage<TutorialConditionNoWindows>(tutorial);
             var task = Stage<TutorialConditionTaskComplete>(tutorial);
-            var built = Stage<TutorialConditionEntityGot>(tutorial, s => { s.Entity = EntityDatabase.instance[1]; s.Count = 2; });
+            var built = Stage<TutorialConditionEntityGot>(tutorial, s => { s.Entity = EntityDatabase.instance[1]; s.Count = 3; });
             var state = Stage<TutorialConditionEntityState>(tutorial, s => s.TargetState = EntityState.PRODUCE);
             Stage<TutorialActionPause>(tutorial);
 
@@ -235,6 +235,8 @@ namespace Game.Tests
             EntityBuilder builder = EntityBuilder.CreateStatic(EntityDatabase.instance[1], new Vector3(4, 0, 4), true);
             Assert.Same(built, tutorial.currentStage);
             builder.BuildTimerComplete();
+            Assert.Same(built, tutorial.currentStage);
+            EntityBuilder.CreateStatic(EntityDatabase.instance[1], new Vector3(6, 0, 4), true).BuildTimerComplete();
             Assert.Same(state, tutorial.currentStage);
             Field.CurrentEntityState = EntityState.PRODUCE;
             Assert.True(state.IsComplete);
