@@ -42,8 +42,9 @@ public class TutorialConditionEvent : TutorialCondition
 
     protected override void Begin()
     {
-        // Reset so a restarted step counts invocations from zero.
+        // Reset so a restarted step counts invocations from zero and listens to its current targets only.
         invokeCount = 0;
+        InvokeTargets.Clear();
 
         // Static selects static events, the other modes instance events; a missing event completes
         // the step so it cannot hang.

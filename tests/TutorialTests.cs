@@ -202,6 +202,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventConditionBegunAgainListensToItsNewTargetsOnly()
+        {
+            Tutorial tutorial = NewTutorial();
+            EntityProducer bakery = Player.Current.Entities.GetEntities<EntityProducer>().First(e => e.EntityData.id != 11);
+            int passed = 0;
+            TargetField(tutorial);
+            var tapped = Stage<TutorialConditionEvent>(tutorial, s => { GameData.Set(s.TargetType = new TypeSerialized(), "typeName", "Mimenia.SDK.Entities.ComponentMapObjectData"); s.EventName = "OnSelectSecond"; s.Type = TutorialConditionEvent.EventType.AnyTarget; });
+            Stage<TutorialActionExecute>(tutorial, s => s.Action = () => { passed++; tutorial.Targets.Clear(); tutorial.Targets.Add(bakery); });
+            Stage<TutorialActionGoTo>(tutorial, s => s.Target = tapped);
+            Action<EntityBase> tapTwice = _e => { Game.Tap(_e.ViewGameObject); Game.Tap(_e.ViewGameObject); };
+
+            tutorial.Begin();
+            tapTwice(Field);
+            Assert.Equal(1, passed);
+            tapTwice(Field);
+            Assert.Equal(1, passed);
+            tapTwice(bakery);
+            Assert.Equal(2, passed);
+            tutorial.Stop();
+        }
+
+        [Fact]
         public void LevelQuestWindowTaskBuildAndStateConditionsCompleteOnTheirEvents()
         {
             Tutorial tutorial = NewTutorial();
