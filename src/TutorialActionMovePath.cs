@@ -62,6 +62,16 @@ public class TutorialActionMovePath : TutorialAction {
     }
 
     /// <summary>
+    /// A unit still walking when the step is over (not waited for, or left early) no longer reports to it.
+    /// </summary>
+    protected override void End() {
+        foreach (var unit in waitList) {
+            unit.OnStop -= StopChecker;
+        }
+        waitList.Clear();
+    }
+
+    /// <summary>
     /// Юнит окончил движение
     /// </summary>
     void StopChecker(Unit _caller) {

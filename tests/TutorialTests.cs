@@ -224,6 +224,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void QuestStepThatMovesAUnitWithoutWaitingMovesItAgainWhenTheQuestGoesBack()
+        {
+            Game.NewStart();
+            Unit walker = new GameObject("Walker").AddComponent<Unit>();
+            BezierPath path = new GameObject("Path").AddComponent<BezierPath>();
+            path.Points = new[] { new GameObject("From").transform, new GameObject("To").transform };
+            path.Points[1].position = new Vector3(2f, 0f, 0f);
+            GameObject holder = new GameObject("Walk quest");
+            QuestActions act = new GameObject("Stage").AddComponent<QuestActions>();
+            act.transform.SetParent(holder.transform);
+            var click = act.gameObject.AddComponent<TutorialConditionAnyclick>();
+            var move = act.gameObject.AddComponent<TutorialActionMovePath>();
+            move.Path = path;
+            move.WaitForComplete = false;
+            act.Stages.AddRange(new TutorialStage[] { click, move, act.gameObject.AddComponent<TutorialConditionAnyclick>(), act.gameObject.AddComponent<TutorialActionGoTo>() });
+            ((TutorialActionGoTo)act.Stages[3]).Target = click;
+            holder.AddComponent<QuestActionsOrder>().Acts.Add(act);
+            var quest = ScriptableObject.CreateInstance<QuestData>();
+            quest.id = 98;
+            GameData.Set(quest, "holder", EngineLoop.MakePrefab(holder));
+            QuestActions running = Player.Current.Quests.Begin(quest).Acts[0];
+            running.UITargets.Add(walker.gameObject);
+            Action tap = () => GameCamera.Instance.OnPointerClick(new PointerEventData(EventSystem.current));
+
+            tap();
+            Assert.True(walker.IsMoving);
+            // The quest goes back to its first step while the unit walks; its arrival completes nothing.
+            tap();
+            EngineLoop.Run(3f);
+            Assert.False(walker.IsMoving);
+            tap();
+            Assert.True(walker.IsMoving);
+            running.Stop();
+        }
+
+        [Fact]
         public void LevelQuestWindowTaskBuildAndStateConditionsCompleteOnTheirEvents()
         {
             Tutorial tutorial = NewTutorial();
