@@ -82,7 +82,10 @@ public class TutorialConditionEvent : TutorialCondition
                 foreach (EntityBase target in Owner.Targets)
                 {
                     iComponentData component = target.GetData(TargetType);
-                    InvokeTargets.Add(component);
+                    if (component != null)
+                    {
+                        InvokeTargets.Add(component);
+                    }
                 }
             }
             else if(typeof(PlayerStored).IsAssignableFrom(TargetType))

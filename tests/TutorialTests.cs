@@ -160,6 +160,9 @@ namespace Game.Tests
             TutorialStageClickEntity click = Stage<TutorialStageClickEntity>(tutorial);
             var items = Stage<TutorialConditionsOnItemCollected>(tutorial, s => { s.ItemData = ItemDatabase.instance[3]; s.Count = 50; });
             var saved = Stage<TutorialConditionEvent>(tutorial, s => { GameData.Set(s.TargetType = new TypeSerialized(), "typeName", "Mimenia.SDK.Player"); s.EventName = "OnSaved"; });
+            // A target without the event's component (the cottage has no job queue) is passed over.
+            Stage<TutorialActionExecute>(tutorial, s => s.Action = () => tutorial.Targets.Add(Player.Current.Entities.GetEntity(EntityDatabase.instance[1])));
+            var queued = Stage<TutorialConditionEvent>(tutorial, s => { GameData.Set(s.TargetType = new TypeSerialized(), "typeName", "Mimenia.SDK.Entities.ComponentJobQueueData"); s.EventName = "OnProduceEnqueue"; s.Type = TutorialConditionEvent.EventType.AnyTarget; });
             var destroyed = Stage<TutorialConditionEntityDestroyed>(tutorial);
             Stage<TutorialActionPause>(tutorial);
 
@@ -171,6 +174,8 @@ namespace Game.Tests
             Player.Current.Items.AddItem(3, 50, null, StatisticTag.Reward);
             Assert.Same(saved, tutorial.currentStage);
             Player.Current.Save(false, false);
+            Assert.Same(queued, tutorial.currentStage);
+            Field.GetData<ComponentJobQueueData>().AddJob(ItemDatabase.instance[3]);
             Assert.Same(destroyed, tutorial.currentStage);
             Player.Current.Entities.GetEntities<EntityProducer>().First(e => e.EntityData.id != 11).Destroy();
             Assert.Same(destroyed, tutorial.currentStage);
