@@ -30,8 +30,7 @@ namespace Mimenia.SDK.Tutorial
             SubscribedTo = new List<ComponentMapObjectData>();
             GameCamera.Allow(this, GameCamera.Restrictions.None, Owner.Targets, null);
 
-            // Targets without map object data are skipped and never subscribed, so a step whose
-            // targets all lack it waits with nothing to complete it.
+            // Targets without map object data are skipped and never subscribed.
             foreach (var _target in Owner.Targets)
             {
                 var _data = _target.GetData<ComponentMapObjectData>();
@@ -50,6 +49,12 @@ namespace Mimenia.SDK.Tutorial
                 {
                     _data.OnSelectSecond += OnSelect;
                 }
+            }
+
+            // With no target to tap, the step completes at once as it does without targets.
+            if (SubscribedTo.Count == 0)
+            {
+                Complete();
             }
         }
 

@@ -48,16 +48,16 @@ namespace Mimenia.SDK.Tutorial
 		{
 			// Without targets the speaker is SpeakerObject's entity, if any; else the UI targets or the window show the text.
 			EntityBase speaker = BubbleDialog.GetTarget(Owner.Targets.FirstOrDefault(), SpeakerObject);
+			UITutorialInterface.TutorialPosition position = Position;
 
-			if (Position == UITutorialInterface.TutorialPosition.OverHead)
+			if (position == UITutorialInterface.TutorialPosition.OverHead)
 			{
 				// The over-head mode hides the window before it tries to use a bubble.
 				UITutorialInterface.Hide(true);
 				if (Mimenia.SDK.GUI.GUIManager.Instance.AnyWindowsOpened(true, true, true))
 				{
-					// This writes to the serialized field, so any later run of the step also uses
-					// TopLeft.
-					Position = UITutorialInterface.TutorialPosition.TopLeft;
+					// This run alone shows the window top-left; the serialized Position stays.
+					position = UITutorialInterface.TutorialPosition.TopLeft;
 				}
 				else
 				{
@@ -98,7 +98,7 @@ namespace Mimenia.SDK.Tutorial
 			if (!HideNextButton)
 			{
 				// When DoNotWait is set, no callback is passed, so the step has to complete here.
-				UITutorialInterface.Show((string)Text, DoNotWait ? null : (System.Action)OnNext, Position, DoNotWait, (UnityEngine.Object)speaker ?? SpeakerObject, CloseOnAnyClick);
+				UITutorialInterface.Show((string)Text, DoNotWait ? null : (System.Action)OnNext, position, DoNotWait, (UnityEngine.Object)speaker ?? SpeakerObject, CloseOnAnyClick);
 				if (DoNotWait)
 					Complete();
 				else
@@ -110,7 +110,7 @@ namespace Mimenia.SDK.Tutorial
 			else
 			{
 				// The window stays open with no button; something later has to close it.
-				UITutorialInterface.Show((string)Text, null, Position, false, (UnityEngine.Object)speaker ?? SpeakerObject);
+				UITutorialInterface.Show((string)Text, null, position, false, (UnityEngine.Object)speaker ?? SpeakerObject);
 				Complete();
 			}
 
