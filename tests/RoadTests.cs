@@ -64,6 +64,26 @@ namespace Game.Tests
             Assert.Empty(TheRoad.Instance.Points);
             TheRoad.Instance.DeleteAll();
             Assert.Equal(9, TheRoad.Instance.Points.Count);
+
+            // A town without footpaths: a cancelled edit, a deleted line and DeleteAll go through all the same.
+            Path path = Path.Instance;
+            Path.Instance = null;
+            try
+            {
+                road = TheRoad.Instance;
+                road.AddPoint(new Vector3(15f, 0f, 0f));
+                EngineLoop.RunFrame(0.1f);
+                UIRoadEditInterface.Instance.CancelButton.onClick.Invoke();
+                Assert.Equal(9, road.Points.Count);
+                road.Delete(road.GetLine(Cell(road, 12, 0)));
+                Assert.Empty(road.Points);
+                road.DeleteAll();
+                Assert.Equal(9, road.Points.Count);
+            }
+            finally
+            {
+                Path.Instance = path;
+            }
         }
 
         [Fact]

@@ -385,15 +385,17 @@ namespace Mimenia.SDK.Road
                     SidewalkNodes.Remove(node);
                 }
                 // Clears to tag 0, then marks any footpath still covered by this cell with tag 3.
-                // Needs Path.Instance, which is not checked for null here.
                 node.Tag = 0;
             }
 
-            foreach (var point in Path.Instance.Points.Values)
+            if (Path.Instance != null)
             {
-                if(roadPoint.NodesContainPoint(point))
+                foreach (var point in Path.Instance.Points.Values)
                 {
-                    point.GetPointNodes().First().Tag = 3;
+                    if(roadPoint.NodesContainPoint(point))
+                    {
+                        point.GetPointNodes().First().Tag = 3;
+                    }
                 }
             }
         }
@@ -456,7 +458,10 @@ namespace Mimenia.SDK.Road
                 }
             }
 
-            Path.Instance.ReBuild(true);
+            if (Path.Instance != null)
+            {
+                Path.Instance.ReBuild(true);
+            }
             EditModeOff();
             ReBuild(true);
         }
