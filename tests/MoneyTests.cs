@@ -125,16 +125,28 @@ namespace Game.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(2, items.ItemCount(WateringCan));
 
-            // Two cooldowns go by while the game is closed: the saved timer is put two hours back.
+            // Time goes by while the game is closed: the saved timer is put back by that much.
+            void RestartAfter(long _seconds)
+            {
+                Player.Current.Save(true, false);
+                JsonObject saved = JsonObject.FromJson(PlayerPrefs.GetString(PlayerData.NameShort));
+                JsonObject timer = (JsonObject)((JsonObject)((JsonArray)((JsonObject)saved["bstr"])["bd"])[0])["d"];
+                timer["t"] = Clocks.time - _seconds;
+                PlayerPrefs.SetString(PlayerData.NameShort, saved.ToJson());
+                Game.Restart();
+            }
             items.RemoveItem(WateringCan, 1, null, StatisticTag.NONE);
-            Player.Current.Save(true, false);
-            JsonObject saved = JsonObject.FromJson(PlayerPrefs.GetString(PlayerData.NameShort));
-            JsonObject timer = (JsonObject)((JsonObject)((JsonArray)((JsonObject)saved["bstr"])["bd"])[0])["d"];
-            timer["t"] = Clocks.time - 2 * 3600;
-            PlayerPrefs.SetString(PlayerData.NameShort, saved.ToJson());
-            Game.Restart();
+            RestartAfter(2 * 3600);
             Assert.Equal(3, Player.Current.Items.ItemCount(WateringCan));
             Assert.Equal(1, VIP.BoosterGetLevel(VIP.BoosterType.Subscribtion));
+
+            // The timer ran out half a cooldown ago: one can, and the next one half a cooldown after the restart.
+            Player.Current.Items.RemoveItem(WateringCan, 3, null, StatisticTag.NONE);
+            RestartAfter(1800);
+            Assert.Equal(1, Player.Current.Items.ItemCount(WateringCan));
+            EngineLoop.RunFrame(1801f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(2, Player.Current.Items.ItemCount(WateringCan));
 
             EngineLoop.RunFrame(StandInStore.SubscriptionPeriod);
             EngineLoop.RunFrame(0.1f);

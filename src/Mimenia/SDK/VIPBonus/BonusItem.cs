@@ -74,6 +74,8 @@ namespace Mimenia.SDK.VIPBonus
 
                     if (Clocks.time >= NextTimer)
                         sum = Mathf.Min(MaxCount - count, 1 + Mathf.FloorToInt( (float)(Clocks.time - NextTimer) / Cooldown ));
+                    // The timer moves on by the cooldowns paid, so a partly run one goes on from where it was.
+                    NextTimer += (long)sum * Cooldown;
                 }
 
                 Player.Current.Items.AddItem(Item.id, sum, null, StatisticTag.Reward, ProcessMethod.SignalAndSave,
