@@ -373,9 +373,9 @@ public class PlayerData : PlayerStored
 
 	public static void ClearGlobalData(string _key = null)
 	{
-		// Skips loading from PlayerPrefs just to clear data that has never been read.
-		if (_currentGlobalData == null)
-			return;
+		// Clearing it all needs no load from PlayerPrefs: the next read gets the empty data, the next save writes it.
+		if (_currentGlobalData == null && _key == null)
+			_currentGlobalData = new JsonObject();
 
 		if (_key != null)
 		{
