@@ -87,6 +87,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "id", "ow", "g", "t", "st", "tm", "task", "rew" }, new List<string>(saved.Serialize().Keys));
             Assert.Equal(QuestState.Active, saved.State);
             Assert.Equal(2, (int)saved.Tasks[0].Count);
+            // An order not begun (state None) reads back as not begun.
+            QuestInfo idle = new QuestInfo();
+            idle.Deserialize(JsonObject.FromJson(new QuestInfo().Serialize().ToJson()));
+            Assert.Equal(QuestState.None, idle.State);
         }
 
         [Fact]

@@ -176,7 +176,7 @@ namespace Mimenia.SDK.Quests
 
             questGiver = JSONHelper.Get(_data, "g", (sbyte)-1);
             Type = JSONHelper.Get(_data, "t", QuestType.Bonus);
-            State = JSONHelper.Get(_data, "st", QuestState.Started);
+            State = JSONHelper.Get(_data, "st", QuestState.None);
             _time = JSONHelper.Get(_data, "tm", -1L);
 
             // A missing "task" or "rew" array leaves the existing list untouched rather than
@@ -204,9 +204,7 @@ namespace Mimenia.SDK.Quests
         public virtual JsonObject Serialize()
         {
             JsonObject data = new JsonObject();
-            // Fields equal to their load defaults are omitted to keep the JSON compact. The
-            // exception is State: its omission test uses None while Deserialize defaults to
-            // Started, so a None state reads back as Started.
+            // Fields equal to their load defaults are omitted to keep the JSON compact.
             if (ID >= 0)
                 data["id"] = ID;
             if (OwnerID >= 0)
