@@ -51,6 +51,19 @@ namespace Game.Tests
             Assert.Equal(6, items.ItemCount(3));
             Assert.True(Plays(crop, "harvest"));
             Assert.True(field.StartJob());
+
+            // With fields tagged for wheat, an idle one is the next free field for wheat, though it has no job to compare.
+            EntityData data = field.EntityData;
+            data.TagMask = ItemDatabase.instance[3].TagMask;
+            try
+            {
+                EntityBase idle = EntityBase.Create(data, new Vector3(-6, 0, -4));
+                Assert.Same(idle, field.GetNextByCategory(false, 3));
+            }
+            finally
+            {
+                data.TagMask = 0;
+            }
         }
 
         [Fact]

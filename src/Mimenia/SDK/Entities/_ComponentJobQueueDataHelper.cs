@@ -116,7 +116,8 @@ namespace Mimenia.SDK.Entities
 
 				if ( component == null || component.GotJob() != _mustHaveJob ) continue;
 
-				if ( component.GetCurrentJob().ID == productId ) {
+				// An idle entity has no job to compare, so the first one found is taken.
+				if ( !_mustHaveJob || component.GetCurrentJob().ID == productId ) {
 					return entity; // Сразу выходим, потому что найден фабричный дом с таким-же продуктом
 				}
 
