@@ -201,12 +201,9 @@ namespace Mimenia.SDK.Road
             // Tags of cells outside InitPoints are cleared; the road then resets to InitPoints.
             foreach (var point in Points.Values)
             {
-                foreach (var initPoint in InitPoints)
+                if (!InitPoints.Exists(_initPoint => _initPoint.Point == point.Point))
                 {
-                    if (initPoint.Point != point.Point)
-                    {
-                        DeleteTags(point);
-                    }
+                    DeleteTags(point);
                 }
             }
             Init(InitPoints);
