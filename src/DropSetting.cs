@@ -93,13 +93,13 @@ public class DropSetting
     }
 
     /// <summary>
-    /// Draws k from 0 to ChanceSum inclusive and returns the first item whose threshold is at least
-    /// k. With thresholds 3 and 5, a k of 0 to 3 picks the first item and 4 or 5 picks the second.
-    /// An empty list returns null.
+    /// Draws k from 1 to ChanceSum inclusive and returns the first item whose threshold is at least
+    /// k. With thresholds 3 and 5, a k of 1 to 3 picks the first item and 4 or 5 picks the second.
+    /// An empty list, or one whose chances are all zero, returns null.
     /// </summary>
     public Item GetRandomItem()
     {
-        int k = Random.Range(0, ChanceSum + 1);
+        int k = Random.Range(1, ChanceSum + 1);
         for (int j = 0; j < Items.Length; j++)
         {
             if (Items[j].ChanceSum < k)
