@@ -161,8 +161,9 @@ public class ItemDatabase : Database
 
 	public List<ItemData> GetByTag ( int _tagMask, int _exclusiveTagMask = 0 )
 	{
-		// A zero mask would match every item, so it returns the shared empty list instead.
-		if (_tagMask == 0) return nullResult;
+		// A zero mask, or one with no bit allowed by eraser, would match every item, so it returns the
+		// shared empty list instead.
+		if ((_tagMask & eraser) == 0) return nullResult;
 		// Both masks are cut down to the bits allowed by eraser before lookup, so masks that
 		// differ only outside eraser share one cache entry.
 		_tagMask &= eraser;
@@ -229,8 +230,11 @@ public class ItemDatabase : Database
 		{
 			return nullResult;
 		}
-		// The tag's position in Tags becomes a single bit, so tag index 3 gives mask 8.
-		int _mask = 1 << instance.Tags.IndexOf(_tag);
+		// The tag's position in Tags becomes a single bit, so tag index 3 gives mask 8; an unknown tag
+		// matches nothing.
+		int _index = instance.Tags.IndexOf(_tag);
+		if (_index < 0) return nullResult;
+		int _mask = 1 << _index;
 		return GetByTag ( _mask );
 	}
 
