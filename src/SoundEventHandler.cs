@@ -55,16 +55,19 @@ public class SoundEventHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Drops the handle once the clip has ended, so the next play does not stop a finished object.
+    /// Drops the handle once its clip has ended, so the next play does not stop a finished object; a
+    /// clip that still plays after it keeps its handle.
     /// </summary>
     private void OnSoundEnded(AudioObject finished)
     {
         finished.completelyPlayedDelegate -= OnSoundEnded;
-        player = null;
+        if (finished == player)
+            player = null;
     }
 
     private void OnDestroy()
     {
-        stopSound();
+        if (!remainOnDestroy)
+            stopSound();
     }
 }
