@@ -184,6 +184,8 @@ public class InterstitialAdMimenia : MonoBehaviour
 
     private void OnDestroy()
     {
+        // A second component removed in Awake never made its ad nor subscribed.
+        if (interstitialAd == null) return;
         interstitialAd.Destroy();
         // Handlers are removed after the ad object is destroyed; the window lookups must still
         // resolve during teardown.
