@@ -172,9 +172,13 @@ namespace Mimenia.SDK.Items
             return _i1;
         }
 
+        /// <summary>
+        /// By the catalogue entry, as Equals compares.
+        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            ItemData data = Data;
+            return data != null ? data.GetHashCode() : 0;
         }
 
         public override string ToString()
