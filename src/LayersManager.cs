@@ -44,6 +44,6 @@ public static class LayersManager
 	{
 		if (obj == null)
 			return false;
-		return (mask.value & (1 << obj.layer)) > 0;
+		return (mask.value & (1 << obj.layer)) != 0;
 	}
 }
