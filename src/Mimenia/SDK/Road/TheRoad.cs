@@ -201,12 +201,9 @@ namespace Mimenia.SDK.Road
             // Tags of cells outside InitPoints are cleared; the road then resets to InitPoints.
             foreach (var point in Points.Values)
             {
-                foreach (var initPoint in InitPoints)
+                if (!InitPoints.Exists(_initPoint => _initPoint.Point == point.Point))
                 {
-                    if (initPoint.Point != point.Point)
-                    {
-                        DeleteTags(point);
-                    }
+                    DeleteTags(point);
                 }
             }
             Init(InitPoints);
@@ -385,15 +382,17 @@ namespace Mimenia.SDK.Road
                     SidewalkNodes.Remove(node);
                 }
                 // Clears to tag 0, then marks any footpath still covered by this cell with tag 3.
-                // Needs Path.Instance, which is not checked for null here.
                 node.Tag = 0;
             }
 
-            foreach (var point in Path.Instance.Points.Values)
+            if (Path.Instance != null)
             {
-                if(roadPoint.NodesContainPoint(point))
+                foreach (var point in Path.Instance.Points.Values)
                 {
-                    point.GetPointNodes().First().Tag = 3;
+                    if(roadPoint.NodesContainPoint(point))
+                    {
+                        point.GetPointNodes().First().Tag = 3;
+                    }
                 }
             }
         }
@@ -456,7 +455,10 @@ namespace Mimenia.SDK.Road
                 }
             }
 
-            Path.Instance.ReBuild(true);
+            if (Path.Instance != null)
+            {
+                Path.Instance.ReBuild(true);
+            }
             EditModeOff();
             ReBuild(true);
         }
