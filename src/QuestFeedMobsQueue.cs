@@ -67,6 +67,11 @@ public class QuestFeedMobsQueue : QuestLogic
 
 	}
 
+	private void OnDestroy()
+	{
+		EntityNPC.OnGlobalQuestComplete -= Refresh;
+	}
+
 	/// <summary>
 	/// Every completed NPC quest advances the queue, whichever NPC it came from.
 	/// </summary>
@@ -102,16 +107,17 @@ public class QuestFeedMobsQueue : QuestLogic
 	}
 
 	/// <summary>
-	/// Always spawns the first mob, even when progress was restored from a save.
+	/// Spawns the current mob, the first one or the one the progress restored from a save points at.
 	/// </summary>
 	protected override void OnStart()
 	{
 		if (Progress >= MobQueue.Length)
 		{
 			Complete();
+			return;
 		}
 
-		var _mob = EntityBase.Create(MobQueue[0], Position) as EntityCitizen;
+		var _mob = EntityBase.Create(MobQueue[Progress], Position) as EntityCitizen;
 
 		if (!_mob)
 		{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Mimenia.SDK;
 using Example;
 using Facebook.Unity;
@@ -133,6 +134,23 @@ namespace Game.Tests
             Assert.Empty(player.Entities.GetEntities(fisher));
             Assert.True(player.Quests.IsComplete(QuestDatabase.Instance[7]));
             Assert.Equal(gems + 3, player.Items.ItemCount(2));
+        }
+
+        [Fact]
+        public void FeedQueueGoesOnWithItsCurrentGuestAfterARestart()
+        {
+            Game.NewStart();
+            Player.Current.Quests.Begin(QuestDatabase.Instance[7]);
+            Player.Current.Entities.GetEntity(EntityDatabase.instance[62]).GetComponent<MapObject>().OnTap();
+            Player.Current.Save(true, false);
+
+            Game.Restart();
+            Player player = Player.Current;
+            // The baker was fed before the restart: the order comes with the fisher, and feeding him ends the quest.
+            Assert.Empty(player.Entities.GetEntities(EntityDatabase.instance[62]));
+            EntityBase fisher = player.Entities.GetEntities(EntityDatabase.instance[63]).Single(_e => ((EntityCitizen)_e).IsWaitingForQuest);
+            fisher.GetComponent<MapObject>().OnTap();
+            Assert.True(player.Quests.IsComplete(QuestDatabase.Instance[7]));
         }
 
         [Fact]
