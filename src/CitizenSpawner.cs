@@ -11,7 +11,7 @@ public class CitizenSpawner : MonoBehaviour
 {
     /// <summary>
     /// One customer type and what unlocks it. Existing stays null until a mob of this kind is
-    /// created.
+    /// created, and is null again after a cleanup.
     /// </summary>
     [Serializable]
     public class MobKind
@@ -97,7 +97,7 @@ public class CitizenSpawner : MonoBehaviour
         foreach (var mobKind in mobs)
         {
             if (mobKind.Existing != null)
-                mobKind.Existing.Clear();
+                mobKind.Existing = null;
         }
         foreach (var item in existing)
         {
@@ -175,6 +175,9 @@ public class CitizenSpawner : MonoBehaviour
     private Coroutine loading;
     void DoSpawn(Player _player)
     {
+        if (!isEnabled)
+            return;
+
         // Restarts the pass instead of running two spawn passes together.
         if (loading != null)
             StopCoroutine(loading);

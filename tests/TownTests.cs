@@ -109,6 +109,16 @@ namespace Game.Tests
 
             tutorial.Begin();
             Assert.Empty(Player.Current.Entities.GetEntities(baker));
+
+            // Off, a load of the farm brings none; switched on again, the baker comes back.
+            Players.ReturnHome(true);
+            EngineLoop.Run(6f, 0.1f);
+            Assert.Empty(Player.Current.Entities.GetEntities(baker));
+            Tutorial on = Example.GameScene.Child(scene, "Citizens on").AddComponent<Tutorial>();
+            Example.GameScene.Stage<CitizenSpawnerTutHandle>(on);
+            on.Begin();
+            EngineLoop.Run(6f, 0.1f);
+            Assert.Single(Player.Current.Entities.GetEntities(baker));
         }
     }
 }
