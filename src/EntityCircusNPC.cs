@@ -36,6 +36,9 @@ public class EntityCircusNPC : EntityCustomer {
     /// Matches the owner's OnComplete event; true switches to the show route and cheers.
     /// </summary>
     void RefreshPath(EntityCircus _entityCircus, bool _b) {
+        // With the view off OnViewEnable picks the route when it comes back.
+        if (settings == null)
+            return;
         walkPath = (_b ? settings.ShowPath : settings.NormalPath).Path;
         if (_b)
             PlayHappy();

@@ -130,6 +130,20 @@ namespace Game.Tests
             Game.Tap(boxes[0].gameObject);
             Assert.True(circus.Tasks[0].IsComplete);
             Assert.Equal(4, player.Items.ItemCount(3));
+
+            // A clown of the circus with its view off while the show ends: back in view, it walks the show's route.
+            GameObject look = new GameObject("Clown view");
+            EntityCircusNPCSettings routes = look.AddComponent<EntityCircusNPCSettings>();
+            routes.NormalPath = GameScene.Child(look, "Stroll").AddComponent<UnitPathMono>();
+            routes.ShowPath = GameScene.Child(look, "Show").AddComponent<UnitPathMono>();
+            EntityDatabase.instance[60].View = EngineLoop.MakePrefab(look);
+            EntityBase clown = EntityBase.Create(EntityDatabase.instance[60], Vector3.zero, _behaviour: typeof(EntityCircusNPC));
+            EngineLoop.RunFrame(0.1f);
+            clown.ViewObjectDestroy();
+            player.Items.AddItems(circus.Tasks[1].Tasks.ToItems(), null, StatisticTag.NONE);
+            Assert.True(circus.CompleteTask(circus.Tasks[1]));
+            clown.ViewObjectCreate();
+            Assert.Same(clown.GetViewComponent<EntityCircusNPCSettings>().ShowPath.Path, ((EntityCustomer)clown).WalkPath);
         }
 
         [Fact]
