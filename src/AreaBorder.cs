@@ -22,8 +22,7 @@ public class AreaBorder : MonoBehaviour
     {
         if (Dependencies != null)
         {
-            // Null entries are skipped here, but Check reads every entry, so a null slot only
-            // fails later.
+            // Null entries are skipped here and in Check.
             for (int a = Dependencies.Length - 1; a >= 0; --a)
             {
                 if(Dependencies[a] != null)
@@ -82,7 +81,7 @@ public class AreaBorder : MonoBehaviour
 
                 for (int a = Dependencies.Length - 1; a >= 0; --a)
                 {
-                    if (!Dependencies[a].Unlocked)
+                    if (Dependencies[a] != null && !Dependencies[a].Unlocked)
                     {
                         activate = true;
                         break;
@@ -94,7 +93,7 @@ public class AreaBorder : MonoBehaviour
 
                 for (int a = Dependencies.Length - 1; a >= 0; --a)
                 {
-                    if (Dependencies[a].EnabledForOpen)
+                    if (Dependencies[a] != null && Dependencies[a].EnabledForOpen)
                     {
                         activate = true;
                         break;

@@ -27,6 +27,8 @@ namespace Game.Tests
             SpriteRenderer thicket = Player.Current.Entities.GetEntity(EntityDatabase.instance[22]).GetViewComponent<SpriteRenderer>();
             Assert.True(border.activeSelf);
             Assert.NotEqual(Color.white, thicket.color);
+            // An empty slot among the border's zones is passed over.
+            border.GetComponent<AreaBorder>().Dependencies = new[] { meadow, null };
             int coins = Coins;
 
             Assert.True(meadow.Unlock());
