@@ -247,7 +247,8 @@ public class ClickerArea : MonoBehaviour, ISerializationCallbackReceiver
 
 		while (true)
 		{
-			foreach (var i in info)
+			// A copy: Activate may add another group's entries while this waits.
+			foreach (var i in info.ToArray())
 			{
 				if (objects.Count >= MaxCount)
 				{

@@ -43,8 +43,19 @@ namespace Game.Tests
             Assert.Equal(0, zone.Count);
             Assert.Empty(zone.GetComponentsInChildren<ClickerObject>());
             Player.Current.Save(true, false);
-            Game.Restart();
+            GameObject scene = Game.Restart();
             Assert.Equal(5, Usages);
+
+            // A zone of one group that gets another group's single clicker while it waits goes on to MaxCount.
+            ClickerArea meadow = Example.GameScene.Child(scene, "Meadow clickers").AddComponent<ClickerArea>();
+            Example.GameData.Set(meadow, "owner", ClickerManager.Instance);
+            meadow.Groups.Add(new ClickerArea.ClickerGroup(meadow, 1, null, -1, false));
+            meadow.Groups.Add(new ClickerArea.ClickerGroup(meadow, 2, null, -1, false));
+            meadow.Activate(1);
+            EngineLoop.Run(2.3f, 0.1f);
+            meadow.Activate(2, true);
+            EngineLoop.Run(25f, 0.5f);
+            Assert.Equal(meadow.MaxCount, meadow.Count);
         }
 
         [Fact]
