@@ -108,8 +108,21 @@ public class CarSpawner : MonoBehaviour
 
         EntityBase.OnEntityVisibility += OnVisible;
         // Targets only come from visibility events, so they are dropped before a load.
-        Player.OnBeforeLoad += (_player, _b) => Targets.Clear();
+        Player.OnBeforeLoad += ClearTargets;
         Player.OnAfterLoaded += OnLoad;
+    }
+
+    // The events are static, so a spawner destroyed with its scene leaves them.
+    private void OnDestroy()
+    {
+        EntityBase.OnEntityVisibility -= OnVisible;
+        Player.OnBeforeLoad -= ClearTargets;
+        Player.OnAfterLoaded -= OnLoad;
+    }
+
+    private void ClearTargets(Player _player, bool _b)
+    {
+        Targets.Clear();
     }
 
     private void OnVisible(EntityView _entityView, bool _b)

@@ -75,15 +75,30 @@ public class CitizenSpawner : MonoBehaviour
     {
         Instance = this;
 
-        // Each load gets a fresh tracking list, and then spawning starts again.
-        Player.OnAfterLoaded += (_player, _b) =>
-            {
-                existing = new List<EntityBase>();
-                DoSpawn(_player);
-            };
+        Player.OnAfterLoaded += OnAfterLoaded;
         // Each level-up reruns the filter, so newly unlocked kinds can appear.
         Player.OnLevelUp += DoSpawn;
-        Player.OnBeforeLoad += (_player, _b) => CleanupMobs();
+        Player.OnBeforeLoad += OnBeforeLoad;
+    }
+
+    // The events are static, so a spawner destroyed with its scene leaves them.
+    private void OnDestroy()
+    {
+        Player.OnAfterLoaded -= OnAfterLoaded;
+        Player.OnLevelUp -= DoSpawn;
+        Player.OnBeforeLoad -= OnBeforeLoad;
+    }
+
+    // Each load gets a fresh tracking list, and then spawning starts again.
+    private void OnAfterLoaded(Player _player, bool _b)
+    {
+        existing = new List<EntityBase>();
+        DoSpawn(_player);
+    }
+
+    private void OnBeforeLoad(Player _player, bool _b)
+    {
+        CleanupMobs();
     }
 
     private void CleanupMobs()

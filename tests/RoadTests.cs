@@ -167,6 +167,14 @@ namespace Game.Tests
             Assert.False(spawner.Existing.Contains(first));
             Assert.False(first.gameObject.activeSelf);
             Assert.True(spawner.CommonCount <= spawner.CurrentCount);
+
+            // The spawners of a scene gone hear no more loads: a restart starts nothing on them.
+            int dead = 0;
+            Application.LogCallback log = (_text, _stack, _type) => { if (_text.StartsWith("Coroutine couldn't be started")) dead++; };
+            Application.logMessageReceived += log;
+            try { Game.Restart(); }
+            finally { Application.logMessageReceived -= log; }
+            Assert.Equal(0, dead);
         }
 
         [Fact]
