@@ -161,6 +161,10 @@ public class CarSpawner : MonoBehaviour
         // This is only capacity; the cap is still checked on every spawn.
         Existing = new List<Unit>(CurrentCount + 5);
 
+        // A spawner turned off stays empty until it is turned on again.
+        if (!isEnabled)
+            return;
+
         StartCoroutine(InitCarSpawn());
         Respawn();
     }

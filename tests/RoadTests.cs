@@ -3,6 +3,7 @@ using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Road;
 using Mimenia.SDK.Tools;
+using Mimenia.SDK.Tutorial;
 using UnityEngine.UI;
 using Path = Mimenia.SDK.Road.Path;
 using UnityEngine;
@@ -170,11 +171,20 @@ namespace Game.Tests
 
             // The spawners of a scene gone hear no more loads: a restart starts nothing on them.
             int dead = 0;
+            GameObject scene;
             Application.LogCallback log = (_text, _stack, _type) => { if (_text.StartsWith("Coroutine couldn't be started")) dead++; };
             Application.logMessageReceived += log;
-            try { Game.Restart(); }
+            try { scene = Game.Restart(); }
             finally { Application.logMessageReceived -= log; }
             Assert.Equal(0, dead);
+
+            // Turned off, the spawner sends no car after a load of the farm.
+            Tutorial off = Example.GameScene.Child(scene, "Cars off").AddComponent<Tutorial>();
+            Example.GameScene.Stage<CarSpawnerTutHandle>(off).IsEnabled = false;
+            off.Begin();
+            Players.ReturnHome(true);
+            EngineLoop.Run(3f, 0.1f);
+            Assert.Empty(CarSpawner.Instance.Existing);
         }
 
         [Fact]
