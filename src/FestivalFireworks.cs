@@ -56,6 +56,8 @@ public class FestivalFireworks : MonoBehaviour {
 			return;
 		}
 		gameObject.SetActive (true);
+		// A show still running gives way to the new one, which reuses its fireworks.
+		StopAllCoroutines ();
 		StartCoroutine (FireworkShow ());	//start workplay
 	}
 
@@ -73,10 +75,10 @@ public class FestivalFireworks : MonoBehaviour {
 		// The fixed 0.2 second step is used here, not timeDelay.
 		WaitForSeconds sec = new WaitForSeconds (0.2f);	// parameter needs after every firework prefab appear
 
-		// The first show builds fireworkCount objects; later shows reuse them, so lowering
-		// fireworkCount afterwards has no effect.
+		// The first show builds fireworkCount objects (a later one the missing ones); later shows
+		// reuse them, so lowering fireworkCount afterwards has no effect.
 		if (fireworks.Count < fireworkCount) {
-			for (var i = 0; i < fireworkCount; i++) {
+			for (var i = fireworks.Count; i < fireworkCount; i++) {
 				Transform newItemObjectTransform = Instantiate (fireworkPrefab[UnityEngine.Random.Range(0, fireworkPrefab.Length)]);	// copy prefab
 				newItemObjectTransform.SetParent (transform);		//self another object
 				newItemObjectTransform.localScale = Vector3.one;	//reset some params

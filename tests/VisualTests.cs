@@ -270,6 +270,8 @@ namespace Game.Tests
             Assert.Equal(1, show.transform.childCount);
             EngineLoop.RunFrame(0.2f);
             Assert.Equal(2, show.transform.childCount);
+            // Asked again during the show: one show goes on, with the same fireworks.
+            FestivalFireworks.Play();
             EngineLoop.Run(5.5f);
             Assert.Equal(3, show.transform.childCount);
             Assert.False(show.activeSelf);
