@@ -170,7 +170,11 @@ public class DeskShipController : MonoBehaviour, IEntityView
         if ((port.Level > Player.Current.level) ||
             !Player.Current.IsCurrent())
         {
-            HideBoxes();
+            // Hidden with the ship at home too, where HideBoxes leaves them.
+            foreach (var portBox in _portBox)
+            {
+                portBox.Hide();
+            }
             return;
         }
 

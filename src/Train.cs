@@ -97,7 +97,8 @@ public class Train : Vehicle
 		// Speed per animator unit, capped at 3; at 0.5 units per frame, 0.02 s frames and 10 units
 		// per speed step this gives 2.5.
 		float unit = Mathf.Clamp( positionDelta.magnitude / Time.deltaTime / animatorSpeedPerUnit, 0f, 3f );
-		anim.SetFloat(Hash.idSpeed, unit);
+		if (anim != null)
+			anim.SetFloat(Hash.idSpeed, unit);
 
 		base.OnMove(_trans, _positionPrevious, _positionCurrent, _nodeRotation);
 

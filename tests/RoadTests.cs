@@ -292,6 +292,11 @@ namespace Game.Tests
             Assert.Equal(coins + 40, Coins);
             Assert.False(port.Requests[0].BaseQuest.IsComplete);
             Assert.True(boxes[0].gameObject.activeSelf);
+            // Above the player's level the port shows no boxes, with the ship at home too.
+            port.Level = 99;
+            port.ViewObjectDestroy();
+            port.ViewObjectCreate();
+            Assert.DoesNotContain(port.ViewGameObject.GetComponentsInChildren<PortBox>(true), _box => _box.gameObject.activeSelf);
 
             EntityExportParts station = Player.Current.Entities.GetEntity<EntityExportParts>();
             Train train = station.ViewGameObject.GetComponentInChildren<Train>();
@@ -304,6 +309,12 @@ namespace Game.Tests
             Assert.True(train.Available);
             Assert.Equal(coins + 50, Coins);
             Assert.Equal(2, System.Array.FindAll(train.Carriages, _c => _c.gameObject.activeSelf).Length);
+
+            // An engine without its animator makes the trip as well.
+            Example.GameData.Set(train, "anim", null);
+            foreach (Carriage carriage in train.Carriages) carriage.OnTap();
+            EngineLoop.Run(17f, 0.1f);
+            Assert.Equal(coins + 100, Coins);
         }
 
         [Fact]
