@@ -74,7 +74,7 @@ public class EntityView : MonoBehaviour, IEntityView
                 childNode = go.transform;
                 var parent = Transform;
                 childNode.SetParent(parent, false);
-                if (Transform.childCount > 0)
+                if (Transform.childCount > 1)
                 {
                     childNode.SetParent(Transform.GetChild(0), true);
                 }
@@ -118,9 +118,6 @@ public class EntityView : MonoBehaviour, IEntityView
         {
             return;
         }
-        // The flag is set before the zero-size check, so a sizeless object stays in foundation
-        // mode while nothing was hidden or spawned.
-        foundationMode = true;
 
         ComponentMapObjectData mapObject = Entity.GetData<ComponentMapObjectData>();
         ComponentMapObjectSettings mapObjectSettings = mapObject.Settings;
@@ -129,6 +126,9 @@ public class EntityView : MonoBehaviour, IEntityView
         {
             return;
         }
+        // The flag is set after the zero-size check, so a sizeless object never enters foundation
+        // mode, where nothing would be hidden or spawned.
+        foundationMode = true;
 
         // Прячем все что наверху
         for (int i = 0; i < Transform.childCount; i++)
@@ -173,7 +173,7 @@ public class EntityView : MonoBehaviour, IEntityView
         }
         this.foundationMode = false;
 
-        // Assumes ShowFoundation got past the zero-size check and created the bubble.
+        // In foundation mode ShowFoundation got past the zero-size check and created the bubble.
         this.editModeBubble.Hide(0);
         foreach (GameObject part in this.visibleParts)
         {

@@ -55,5 +55,18 @@ namespace Game.Tests
             Assert.Single(left);
             Assert.False(left[0].IsDefault);
         }
+
+        [Fact]
+        public void AViewWithoutASizeShowsNoFoundationAndHidesNone()
+        {
+            Game.NewStart();
+            EntityBase stop = Player.Current.Entities.GetEntity(EntityDatabase.instance[61]);
+            EntityView view = stop.ViewGameObject.GetComponent<EntityView>();
+            stop.GetSettings<ComponentMapObjectSettings>().Size = Vector3.zero;
+            int parts = view.transform.childCount;
+            view.ShowFoundation();
+            view.HideFoundation();
+            Assert.Equal(parts, view.transform.childCount);
+        }
     }
 }
