@@ -25,7 +25,7 @@ public class AnimationsRandomize : MonoBehaviour
         foreach (Animation curAnim in Legacy)
         {
             AnimationState state = curAnim.CrossFadeQueued(curAnim.clip.name, 0.1f, QueueMode.PlayNow, PlayMode.StopAll);
-            state.time = Random.value;
+            state.time = Random.value * state.length;
             state.normalizedSpeed = Mathf.Lerp(SpeedRange.x, SpeedRange.y, Random.value);
         }
     }

@@ -70,6 +70,8 @@ public class UfoAnimatorManager : MonoBehaviour, IEntityView
 
                 firstTime = false;
 
+                yield return null;
+
                 state = boxAnimator.GetCurrentAnimatorStateInfo( 0 );
 
                 yield return new WaitForSeconds( state.length * ( 1f - state.normalizedTime % 1f ) );
