@@ -220,6 +220,12 @@ public class CustomerSpawner : MonoBehaviour
         Player.OnLoaded += (p, b) => RestoreNPC();
     }
 
+    void OnDestroy()
+    {
+        // Static: a spawner gone with its scene leaves it.
+        OnQuestPoolChanged -= StartCooldown;
+    }
+
     void StartCooldown(int _i)
     {
         // The cooldown runs only while pool plus active customers is below QuestPoolSize. For
@@ -249,10 +255,12 @@ public class CustomerSpawner : MonoBehaviour
     #region Events
     void OnEnable()
     { 
+        // Play mode only, as in OnDisable, which would not remove them in edit mode.
+        if (!Application.isPlaying) return;
+
         EntityBase.OnEntityCreate += FillData;
         Mimenia.SDK.Player.OnLevelUp += OnPlayerLeveled;
         
-        // Subscribed in edit mode as well, since only OnDisable checks isPlaying.
         PlayerData.SerializationSubscribe("cswn", Serialize, Deserialize, true);
     }
 
