@@ -108,8 +108,21 @@ public class CarSpawner : MonoBehaviour
 
         EntityBase.OnEntityVisibility += OnVisible;
         // Targets only come from visibility events, so they are dropped before a load.
-        Player.OnBeforeLoad += (_player, _b) => Targets.Clear();
+        Player.OnBeforeLoad += ClearTargets;
         Player.OnAfterLoaded += OnLoad;
+    }
+
+    // The events are static, so a spawner destroyed with its scene leaves them.
+    private void OnDestroy()
+    {
+        EntityBase.OnEntityVisibility -= OnVisible;
+        Player.OnBeforeLoad -= ClearTargets;
+        Player.OnAfterLoaded -= OnLoad;
+    }
+
+    private void ClearTargets(Player _player, bool _b)
+    {
+        Targets.Clear();
     }
 
     private void OnVisible(EntityView _entityView, bool _b)
@@ -147,6 +160,10 @@ public class CarSpawner : MonoBehaviour
         Clear();
         // This is only capacity; the cap is still checked on every spawn.
         Existing = new List<Unit>(CurrentCount + 5);
+
+        // A spawner turned off stays empty until it is turned on again.
+        if (!isEnabled)
+            return;
 
         StartCoroutine(InitCarSpawn());
         Respawn();

@@ -3,6 +3,7 @@ using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Road;
 using Mimenia.SDK.Tools;
+using Mimenia.SDK.Tutorial;
 using UnityEngine.UI;
 using Path = Mimenia.SDK.Road.Path;
 using UnityEngine;
@@ -187,6 +188,23 @@ namespace Game.Tests
             Assert.False(spawner.Existing.Contains(first));
             Assert.False(first.gameObject.activeSelf);
             Assert.True(spawner.CommonCount <= spawner.CurrentCount);
+
+            // The spawners of a scene gone hear no more loads: a restart starts nothing on them.
+            int dead = 0;
+            GameObject scene;
+            Application.LogCallback log = (_text, _stack, _type) => { if (_text.StartsWith("Coroutine couldn't be started")) dead++; };
+            Application.logMessageReceived += log;
+            try { scene = Game.Restart(); }
+            finally { Application.logMessageReceived -= log; }
+            Assert.Equal(0, dead);
+
+            // Turned off, the spawner sends no car after a load of the farm.
+            Tutorial off = Example.GameScene.Child(scene, "Cars off").AddComponent<Tutorial>();
+            Example.GameScene.Stage<CarSpawnerTutHandle>(off).IsEnabled = false;
+            off.Begin();
+            Players.ReturnHome(true);
+            EngineLoop.Run(3f, 0.1f);
+            Assert.Empty(CarSpawner.Instance.Existing);
         }
 
         [Fact]
@@ -294,6 +312,11 @@ namespace Game.Tests
             Assert.Equal(coins + 40, Coins);
             Assert.False(port.Requests[0].BaseQuest.IsComplete);
             Assert.True(boxes[0].gameObject.activeSelf);
+            // Above the player's level the port shows no boxes, with the ship at home too.
+            port.Level = 99;
+            port.ViewObjectDestroy();
+            port.ViewObjectCreate();
+            Assert.DoesNotContain(port.ViewGameObject.GetComponentsInChildren<PortBox>(true), _box => _box.gameObject.activeSelf);
 
             EntityExportParts station = Player.Current.Entities.GetEntity<EntityExportParts>();
             Train train = station.ViewGameObject.GetComponentInChildren<Train>();
@@ -306,6 +329,12 @@ namespace Game.Tests
             Assert.True(train.Available);
             Assert.Equal(coins + 50, Coins);
             Assert.Equal(2, System.Array.FindAll(train.Carriages, _c => _c.gameObject.activeSelf).Length);
+
+            // An engine without its animator makes the trip as well.
+            Example.GameData.Set(train, "anim", null);
+            foreach (Carriage carriage in train.Carriages) carriage.OnTap();
+            EngineLoop.Run(17f, 0.1f);
+            Assert.Equal(coins + 100, Coins);
         }
 
         [Fact]
