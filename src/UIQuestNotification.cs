@@ -137,7 +137,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
 
         var prefab = Quest.GiverPrefab;
         if (prefab != null) ShowPrefab(prefab);
-        else ShowPrefab(Quest.GiverPrefab);
+        else ShowPrefab(Quest.icon);
     }
 
     private void HideMobPrefabs()

@@ -272,5 +272,16 @@ namespace Game.Tests
             EngineLoop.Run(60.5f, 0.5f);
             Assert.Equal(Mimenia.SDK.Tools.Clocks.SecToTime(240), time.text);
         }
+
+        [Fact]
+        public void APendingQuestWithoutAGiverShowsItsIcon()
+        {
+            Game.NewStart();
+            QuestData board = QuestDatabase.Instance[0];
+            board.GiverPrefab = null;
+            board.icon = Bubbles.GetSprite(Icons.people);
+            EngineLoop.Run(1.1f, 0.1f);
+            Assert.Same(board.icon, UIQuestNotification.Instance.Panel.Find(board.icon.name).GetComponentInChildren<Image>(true).sprite);
+        }
     }
 }
