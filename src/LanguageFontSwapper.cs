@@ -17,6 +17,7 @@ public sealed class LanguageFontSwapper : LanguageReciever
         public OrignalState(Text _target)
         {
             Target = _target;
+            if(_target == null) return;
             Font = _target.font;
             size = _target.fontSize;
             spacing = _target.lineSpacing;
@@ -24,6 +25,7 @@ public sealed class LanguageFontSwapper : LanguageReciever
 
         public void DoRevert()
         {
+            if(Target == null) return;
             Target.font = Font;
             Target.fontSize = size;
             Target.lineSpacing = spacing;

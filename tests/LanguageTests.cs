@@ -19,7 +19,7 @@ namespace Game.Tests
             title.font = swap.Source;
             title.fontSize = 20;
             title.gameObject.AddComponent<UILocale>().Localize("new_level", "3");
-            GameData.Set(panel.AddComponent<LanguageFontSwapper>(), "possibleTargets", new[] { title });
+            GameData.Set(panel.AddComponent<LanguageFontSwapper>(), "possibleTargets", new[] { title, null });
             TextMesh sign = new GameObject("Sign").AddComponent<TextMesh>();
             sign.gameObject.AddComponent<TextMeshLocale>().Localize("stday", 2);
             StringLocale helpers = "Clickers";
