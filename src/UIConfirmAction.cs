@@ -35,8 +35,9 @@ public class UIConfirmAction : WindowBase
         {
             Close();
         });
-        // Added even when onCancel is the null default.
-        CancelButton.onClick.AddListener(onCancel);
+        // Added only when given; onCancel defaults to null.
+        if (onCancel != null)
+            CancelButton.onClick.AddListener(onCancel);
     }
 
     public override void OnOpen()
