@@ -81,6 +81,7 @@ public class UISubscribe : WindowBase
         subscribeButton.onClick.RemoveAllListeners();
         unsubscribeButton.onClick.RemoveAllListeners();
         this.hintAnimaion.gameObject.SetActive(false);
+        unclickableBG.enabled = false;
         // Unsubscribed here because Init subscribes on every open while the subscription is
         // active.
         Clocks.OnTick -= UpdateTimer;

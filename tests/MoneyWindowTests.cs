@@ -121,6 +121,10 @@ namespace Game.Tests
                 Language.CurrentLanguage = LanguageCode.English;
             }
             Assert.Equal(new[] { "Пополняется сама, пока действует подписка.", "Refills by itself while the subscription is on." }, hints);
+            // Closed with its hint up, the window reopens clickable.
+            GUIManager.Instance.CloseAllWindows(true);
+            Game.Tap(raven.ViewGameObject);
+            Assert.False(subscribe.transform.Find("Blocker").GetComponent<Image>().enabled);
         }
     }
 }
