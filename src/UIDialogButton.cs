@@ -14,8 +14,8 @@ public class UIDialogButton : UIDialogPart {
 	public Text ItemCount;
 
 	/// <summary>
-	/// Binds a button part from its data; when CallOnClose is set, OnPressed also runs on any
-	/// close, so one close path may run it twice.
+	/// Binds a button part from its data; when CallOnClose is set, OnPressed runs on any close,
+	/// the press of this button included.
 	/// </summary>
 	public override void Init ( UIDialog _owmer, UIDialog.Data _data, ref Action _onClosed ) {
 		var info = (Data)_data;
@@ -25,7 +25,7 @@ public class UIDialogButton : UIDialogPart {
 		// Parts are reused across dialogs, so old listeners are dropped before the new one is
 		// added.
 		Button.onClick.RemoveAllListeners ( );
-		var onClick = _owmer.ExecuteAndClose ( info.OnPressed );
+		var onClick = _owmer.ExecuteAndClose ( info.CallOnClose ? null : info.OnPressed );
 		Button.onClick.AddListener ( onClick );
 		if ( Text != null ) {
 			Text.text = info.Text;

@@ -80,6 +80,11 @@ namespace Game.Tests
             Assert.Equal(new[] { "closed", "pressed, open False" }, log);
             EngineLoop.RunFrame(0.1f);
             Assert.Empty(dialog.GetComponentsInChildren<UIDialogPart>(true));
+
+            // The button that also runs on close runs once when pressed.
+            dialog = UIDialog.Show(new UIDialog.Button("Later", () => log.Add("later"), true));
+            dialog.GetComponentInChildren<UIDialogButton>().Button.onClick.Invoke();
+            Assert.Equal(new[] { "closed", "pressed, open False", "later" }, log);
         }
     
         [Fact]
