@@ -182,10 +182,13 @@ public class Bubbles : MonoBehaviour {
         if (group != null) {
             return group;
         }
+        // Confirm on the left, cancel on the right; the flip button between them only with a flip
+        // action, else its slot stays empty.
         var res = ShowCustom(_root, "Confirm",
             5f,
-            BButton(Extensions.GetSprite(global::Icons.flip), _doFlip),
-            null
+            BButton(Extensions.GetSprite(global::Icons.ok), _onConfirm),
+            _doFlip != null ? BButton(Extensions.GetSprite(global::Icons.flip), _doFlip) : null,
+            BButton(Extensions.GetSprite(global::Icons.cancel), _onCancel)
         );
         // This lifts the confirm group 1.15 units above the usual bubble height.
         res.transform.Translate(0, 1.15f, 0, Space.Self);

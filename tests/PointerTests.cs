@@ -44,9 +44,13 @@ namespace Game.Tests
             ExecuteEvents.Execute(icon.bubbles[0].gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Assert.True(tapped);
 
-            // The confirm group is made once, raised above the others, and hides after its delay.
-            BubbleGroup confirm = Bubbles.ShowConfirm(cottage, null, null, () => { });
+            // The confirm group is made once with its confirm and cancel buttons, raised above the others, and hides after its delay.
+            var pressed = new System.Collections.Generic.List<string>();
+            BubbleGroup confirm = Bubbles.ShowConfirm(cottage, () => pressed.Add("ok"), () => pressed.Add("cancel"), null);
             Assert.Same(confirm, Bubbles.ShowConfirm(cottage, null, null, null));
+            Bubbles.GetConfirmBubble(cottage).GetComponent<IconBubble>().OnTap();
+            Bubbles.GetCancelBubble(cottage).GetComponent<IconBubble>().OnTap();
+            Assert.Equal(new[] { "ok", "cancel" }, pressed);
             Assert.Equal(1.15f, confirm.transform.localPosition.y, 4);
             Bubbles.Hide(confirm, 0.5f);
             EngineLoop.Run(0.3f);
