@@ -51,7 +51,7 @@ public class ScrollbarEdgeScaling : MonoBehaviour
 		var edgeAxis = size * .5f;
 		// Distance to the nearer left or right viewport edge, corrected so a non-centered pivot
 		// still measures from the center.
-		var distance = edgeAxis - Mathf.Abs(localPos.x + size * (-view.pivot.x + .5f));
+		var distance = edgeAxis - Mathf.Abs(localPos.x + size * (view.pivot.x - .5f));
 		var offset = 0f;
 		if(distance < Edge.y)
 			offset = Mathf.Min(1f, (Edge.y - distance) / (Edge.y - Edge.x));

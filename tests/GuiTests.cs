@@ -118,7 +118,19 @@ namespace Game.Tests
             OnTapListener listener = GameScene.Ui<OnTapListener>(box, "Listener");
             TapPasser passer = GameScene.Ui<TapPasser>(box, "Passer");
             passer.Target = listener;
+            ScrollRect scroll = GameScene.Ui<ScrollRect>(box, "Scroll");
+            scroll.viewport = GameScene.Ui<RectTransform>(scroll.gameObject, "Viewport");
+            scroll.viewport.sizeDelta = new Vector2(100f, 20f);
+            scroll.viewport.pivot = new Vector2(0f, 0.5f);
+            ScrollbarEdgeScaling item = GameScene.Ui<ScrollbarEdgeScaling>(scroll.viewport.gameObject, "Item");
+            item.Owner = scroll;
+            item.transform.localPosition = new Vector3(50f, 0f, 0f);
             box.SetActive(true);
+            // An item in the middle of a left-pivoted viewport keeps its size; at its edge it shrinks away.
+            Assert.Equal(Vector3.one, item.transform.localScale);
+            item.transform.localPosition = new Vector3(95f, 0f, 0f);
+            scroll.onValueChanged.Invoke(Vector2.zero);
+            Assert.Equal(0.5f, item.transform.localScale.x, 3);
 
             // Pressed the button shrinks and lights up additively; released under the pointer it grows to hover size.
             var pointer = new PointerEventData(EventSystem.current);
