@@ -230,14 +230,14 @@ public class FloatingGUI : MonoBehaviour
 
     /// <summary>
     /// Destroyed Unity objects compare equal to null, but ReferenceEquals still sees a live
-    /// reference; this finds targets that were destroyed without being hidden.
+    /// reference; this finds owners and targets that were destroyed without being hidden.
     /// </summary>
     public static void CheckUnused()
     {
         var spawnArr = Spawns.ToArray();
         for(int i = spawnArr.Length - 1; i >= 0; i--)
-            if(spawnArr[i].Key == null)
-                Spawns.Remove(spawnArr[i]);
+            if(spawnArr[i].Key is UnityEngine.Object && (UnityEngine.Object)spawnArr[i].Key == null)
+                Hide(spawnArr[i].Key, spawnArr[i].Value.Target, spawnArr[i].Value);
 
         var shownArr = Shown.ToArray();
         for(int i = shownArr.Length - 1; i >= 0; i--)

@@ -120,6 +120,13 @@ namespace Game.Tests
             Assert.False(hand.gameObject.activeSelf);
             Assert.True(FloatingGUI.DoesExists(tutorial) && FloatingGUI.DoesExists(quest));
 
+            // An owner destroyed without hiding its element loses it at the next check.
+            GameObject owner = new GameObject("Owner");
+            FloatingGUI.ArrowShow(owner, cottage, Vector3.up);
+            UnityEngine.Object.DestroyImmediate(owner);
+            FloatingGUI.CheckUnused();
+            Assert.False(FloatingGUI.DoesExists(owner));
+
             FloatingGUI.Hide(tutorial);
             FloatingGUI.Hide(quest);
             Assert.False(FloatingGUI.DoesExists(tutorial) || FloatingGUI.DoesExists(quest));
