@@ -51,9 +51,11 @@ public class EnhancedButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         // Without an Image no tweeners are made. Scaling still runs, but the color step returns
         // early.
         if (!image) return;
-        scaleTweener = GetComponent<TweenScale>() ?? gameObject.AddComponent<TweenScale>();
+        scaleTweener = GetComponent<TweenScale>();
+        if (!scaleTweener) scaleTweener = gameObject.AddComponent<TweenScale>();
         scaleTweener.duration = duration;
-        colorTweener = GetComponent<TweenColor>() ?? gameObject.AddComponent<TweenColor>();
+        colorTweener = GetComponent<TweenColor>();
+        if (!colorTweener) colorTweener = gameObject.AddComponent<TweenColor>();
         colorTweener.duration = duration;
 
         images = new[] { GetComponent<Image>() };
