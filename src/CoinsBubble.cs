@@ -19,7 +19,7 @@ public class CoinsBubble : BubbleButton
 			_shine.SetParent(base.transform);
 			_shine.localPosition = Vector3.zero;
 			_shine.localScale = Vector3.one;
-			_shine.rotation = new Quaternion(0f, 0f, 0f, 0f);
+			_shine.rotation = Quaternion.identity;
 		}
 		else
 		{

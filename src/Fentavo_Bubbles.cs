@@ -162,7 +162,8 @@ public class Bubbles : MonoBehaviour {
         var obj = UnityEngine.Object.Instantiate(_prefab);
         // This reuses the prefab's Bubble if it has one; otherwise it adds a plain Bubble so that
         // callers always get one back.
-        return obj.GetComponent<Bubble>() ?? obj.AddComponent<Bubble>();
+        var bubble = obj.GetComponent<Bubble>();
+        return bubble ? bubble : obj.AddComponent<Bubble>();
     }
 
     public static BubbleGroup ShowCancel([NotNull] Transform _root, Action _onCancel) {
@@ -230,7 +231,7 @@ public class Bubbles : MonoBehaviour {
         // The shine is pushed 0.1 forward in local space, relative to the root.
         shine.localPosition = Vector3.zero + Vector3.forward * 0.1f;
         shine.localScale = Vector3.one;
-        shine.rotation = new Quaternion(0, 0, 0, 0);
+        shine.rotation = Quaternion.identity;
     }
 
     public static BubbleGroup ShowCustom(Transform _root, string _name, float _spacing, params Bubble[] _bubbles) {
