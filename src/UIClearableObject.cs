@@ -30,9 +30,9 @@ public class UIClearableObject : UIFeedBase {
 
 	void OnCleared(bool _b) {
 		if (_b) {
-			// Cleared before Close so OnClose finds no entity to unsubscribe from.
-			target = null;
+			// Cleared after Close, which unsubscribes from the entity.
 			Close();
+			target = null;
 		}
 	}
 

@@ -153,7 +153,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         PlayAppearance();
 
         // Restarts the idle loop on this component, tracked through mobAnimRoutine.
-        UnitAppearance.StartAnimationLoop(currentPrefab.GetComponent<UnitAppearance>(), this, ref mobAnimRoutine);
+        UnitAppearance.StartAnimationLoop(currentPrefab.GetComponentInChildren<UnitAppearance>(true), this, ref mobAnimRoutine);
     }
 
     private void ShowPrefab(Sprite _image)
