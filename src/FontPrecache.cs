@@ -45,7 +45,7 @@ public class FontPrecache : MonoBehaviour
     /// </summary>
     int Comparison(CacheFont _l, CacheFont _r)
     {
-        if(_l.theFont == null) return -1;
+        if(_l.theFont == null) return _r.theFont == null ? 0 : -1;
         if(_r.theFont == null) return 1;
 
         if(_l.theFont != _r.theFont) return string.Compare(_l.theFont.name, _r.theFont.name);

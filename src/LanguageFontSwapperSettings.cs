@@ -30,7 +30,9 @@ public class LanguageFontSwapperSettings : MonoBehaviour
     void OnEnable()
     {
         instance = this;
-        DontDestroyOnLoad(gameObject);
+        // Kept across scenes in play mode; in the editor outside it DontDestroyOnLoad is refused.
+        if (Application.isPlaying)
+            DontDestroyOnLoad(gameObject);
     }
 
     private static LanguageFontSwapperSettings instance;

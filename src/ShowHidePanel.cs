@@ -61,7 +61,7 @@ public class ShowHidePanel : MonoBehaviour
         Alpha.forwardSpeed = _speed;
         Alpha.reverseSpeed = _speed;
         // After fading out, the image is disabled and OnHidden is raised.
-        Alpha.onFinished += _direction =>
+        Alpha.onFinished = _direction =>
         {
             Image.enabled = false;
             OnHidden.Execute();

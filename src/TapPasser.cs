@@ -24,7 +24,7 @@ public class TapPasser : MonoBehaviour, IClickable
     {
         if (Target != null)
         {
-            (Target as IClickable).OnTap();
+            (Target as IClickable)?.OnTap();
         }
     }
 }

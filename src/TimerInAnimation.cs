@@ -22,7 +22,7 @@ public class TimerInAnimation : MonoBehaviour
     {
         WindowBase parentWindow = GetComponentInParent<WindowBase>();
 
-        while (parentWindow != null && parentWindow.IsOpened)
+        while (parentWindow != null && parentWindow.IsOpened && currentTime > 0)
         {
             yield return new WaitForSeconds(1f);
             currentTime--;
