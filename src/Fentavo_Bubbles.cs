@@ -162,7 +162,8 @@ public class Bubbles : MonoBehaviour {
         var obj = UnityEngine.Object.Instantiate(_prefab);
         // This reuses the prefab's Bubble if it has one; otherwise it adds a plain Bubble so that
         // callers always get one back.
-        return obj.GetComponent<Bubble>() ?? obj.AddComponent<Bubble>();
+        var bubble = obj.GetComponent<Bubble>();
+        return bubble ? bubble : obj.AddComponent<Bubble>();
     }
 
     public static BubbleGroup ShowCancel([NotNull] Transform _root, Action _onCancel) {
@@ -182,10 +183,13 @@ public class Bubbles : MonoBehaviour {
         if (group != null) {
             return group;
         }
+        // Confirm on the left, cancel on the right; the flip button between them only with a flip
+        // action, else its slot stays empty.
         var res = ShowCustom(_root, "Confirm",
             5f,
-            BButton(Extensions.GetSprite(global::Icons.flip), _doFlip),
-            null
+            BButton(Extensions.GetSprite(global::Icons.ok), _onConfirm),
+            _doFlip != null ? BButton(Extensions.GetSprite(global::Icons.flip), _doFlip) : null,
+            BButton(Extensions.GetSprite(global::Icons.cancel), _onCancel)
         );
         // This lifts the confirm group 1.15 units above the usual bubble height.
         res.transform.Translate(0, 1.15f, 0, Space.Self);
@@ -227,7 +231,7 @@ public class Bubbles : MonoBehaviour {
         // The shine is pushed 0.1 forward in local space, relative to the root.
         shine.localPosition = Vector3.zero + Vector3.forward * 0.1f;
         shine.localScale = Vector3.one;
-        shine.rotation = new Quaternion(0, 0, 0, 0);
+        shine.rotation = Quaternion.identity;
     }
 
     public static BubbleGroup ShowCustom(Transform _root, string _name, float _spacing, params Bubble[] _bubbles) {

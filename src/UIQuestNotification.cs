@@ -137,7 +137,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
 
         var prefab = Quest.GiverPrefab;
         if (prefab != null) ShowPrefab(prefab);
-        else ShowPrefab(Quest.GiverPrefab);
+        else ShowPrefab(Quest.icon);
     }
 
     private void HideMobPrefabs()
@@ -153,7 +153,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         PlayAppearance();
 
         // Restarts the idle loop on this component, tracked through mobAnimRoutine.
-        UnitAppearance.StartAnimationLoop(currentPrefab.GetComponent<UnitAppearance>(), this, ref mobAnimRoutine);
+        UnitAppearance.StartAnimationLoop(currentPrefab.GetComponentInChildren<UnitAppearance>(true), this, ref mobAnimRoutine);
     }
 
     private void ShowPrefab(Sprite _image)
